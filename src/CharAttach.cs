@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class CharAttach : MonoBehaviour
+{
+    public GameObject fallEffect;
+    public GameObject hpBar;
+    public GameObject hitDirEffect;
+    public GameObject rectTop;
+    public GameObject rectDown;
+    public GameObject rectLeft;
+    public GameObject rectRight;
+    public GameObject blockBreakEffect;
+    
+    public GameObject badFullness;
+    public GameObject badFullness2;
+    public GameObject badPoison;
+    public GameObject badPower;
+    public GameObject badSpeed;
+    public GameObject badStan;
+    
+    
+    public static CharAttach main;
+    // Start is called before the first frame update
+    private void Awake()
+    {
+        main = this;
+    }
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        float tempY = Camera.main.transform.position.y;
+        rectLeft.transform.position = new Vector3(rectLeft.transform.position.x, tempY, rectLeft.transform.position.z) ;
+        rectRight.transform.position = new Vector3(rectRight.transform.position.x, tempY, rectRight.transform.position.z) ;
+    }
+}

@@ -1,0 +1,10 @@
+/*
+ * Callbacks for a scrolling list: after item setup and per item update.
+ */
+using UnityEngine;
+
+public interface IInfiniteScrollSetup
+{
+	void OnPostSetupItems();
+	void OnUpdateItem(int itemCount, GameObject obj);
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MenuNull : MonoBehaviour
+{
+	void Start() {
+	}
+	void Update() {
+	}
+}

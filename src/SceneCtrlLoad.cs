@@ -1,0 +1,52 @@
+/*
+ * Placed in scenes to bootstrap shared scenes: it adds the black fade scene when it is missing,
+ * and adds the SceneCtrl and Sound scenes once per run, all additively.
+ */
+using UnityEngine;
+using UnityEngine.SceneManagement;
+[DefaultExecutionOrder(1000)]
+public class SceneCtrlLoad : MonoBehaviour
+{
+    public bool blackFadeOut = true;
+    /// <summary>
+    /// Statics survive scene changes, so these flags stop repeat loads for the whole run.
+    /// </summary>
+    static bool oneLoad;
+    static bool oneLoadScemeCtrl;
+
+    void Awake()
+    {
+        if (blackFadeOut)
+        {
+            // Loads the fade scene only if no scene named BlackFade is already loaded.
+            if (!SceneManager.GetSceneByName("BlackFade").IsValid())
+            {
+                SceneCtrl.loadSceneName = "BlackFade";
+                SceneManager.LoadScene("Scenes/Fade/BlackFade", LoadSceneMode.Additive);
+            }
+            NextSceneVer2.fadeStatus = 2;
+        }
+        if (!oneLoadScemeCtrl)
+        {
+            SceneManager.LoadScene("Scenes/Others/SceneCtrl", LoadSceneMode.Additive);
+            oneLoadScemeCtrl = true;
+        }
+        if (!oneLoad)
+        {
+            SceneManager.LoadScene("Scenes/Others/Sound", LoadSceneMode.Additive);
+            oneLoad = true;
+        }
+    }
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

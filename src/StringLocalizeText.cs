@@ -1,0 +1,19 @@
+/*
+ * Serves only as an inspector holder for a StringLocalize; it runs no code.
+ */
+using UnityEngine;
+
+public class StringLocalizeText : MonoBehaviour
+{
+	public StringLocalize text;
+
+	//OK
+	private void Start()
+	{
+	}
+
+	//OK
+	private void Update()
+	{
+	}
+}

@@ -1,0 +1,21 @@
+/*
+ * Blinks a sprite, switching between opaque white and transparent black every ninth of a second.
+ */
+using UnityEngine;
+
+public class Tenmetu : MonoBehaviour
+{
+	private float flashingCnt = 0;
+
+	void Start()
+	{
+	}
+
+	void Update()
+	{
+        int puri = (int)(flashingCnt * 9f) % 2;
+        GetComponent<SpriteRenderer>().color = new Color(puri, puri, puri, puri);
+
+        flashingCnt += Time.deltaTime;
+	}
+}

@@ -1,0 +1,11 @@
+/*
+ * Contract for a clipboard backend that reads and writes plain text.
+ */
+namespace UniClipboard
+{
+    public interface IClipboard
+    {
+        string GetText();
+        void SetText(string text);
+    }
+}
