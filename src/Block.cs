@@ -32,6 +32,7 @@ public class Block : MonoBehaviour
         pandora,
         trap,
         mimic,
+        empty,
     }
 
     public Type type;

@@ -293,7 +293,7 @@ public class Bullet : MonoBehaviour
     /// Supplies the Random.Range bounds and multipliers used by Hit; if it is never called, both
     /// bounds stay 0 and every hit deals 0 damage.
     /// </summary>
-    public void SetData(float min,float max,float knock,float bonus)
+    public void SetData(float min,float max,float knock,float bonus = 1)
     {
         powerMin = min;
         powerMax = max;

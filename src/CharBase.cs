@@ -5,6 +5,7 @@ using System.Collections.Generic;
 /* 敵、プレイヤーの基本スクリプト */
 [DefaultExecutionOrder(250)] // 実行順変更
 public class CharBase : MonoBehaviour {
+    public enum DamageType { TRAP = 1 }
     public int tempID;
     public int rare;
     public StringLocalize charName;
@@ -465,7 +466,7 @@ public class CharBase : MonoBehaviour {
         // collisionの作業が残っているのでCoroutineで分離
         StartCoroutine(BulletSpecial2(damageRate, melee, splv, itemSPID, w.tempBullet, w.transform.parent, w.bulletOffset, w.bulletID, w.myParent,w.dirBool,w.powerMin,w.powerMax,w.knockRate,w.attackBonus));
     }
-    public IEnumerator BulletSpecial2(float damageRate, bool melee, int splv, int itemSPID, Bullet tempBullet, Transform pp, Vector3 bulletOffset, int bulletID, GameObject myParent, bool dirBool, float powerMin,float powerMax,float knockRate, float attackBonus) {
+    public IEnumerator BulletSpecial2(float damageRate, bool melee, int splv, int itemSPID, Bullet tempBullet, Transform pp, Vector3 bulletOffset, int bulletID, GameObject myParent, bool dirBool, float powerMin,float powerMax,float knockRate, float attackBonus = 1) {
         int shotCnt = 1;
         bool bullet = false;
         float lifeAdd = 0;

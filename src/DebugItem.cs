@@ -38,7 +38,7 @@ public class DebugItem : UIBehaviour
         // The ID is zero-padded to three digits, so ID 7 shows as 007.
         uiText.text = i.ToString("000");
 
-        if (itemctrl.GetComponent<ItemControllerLimited>().type == ItemControllerLimited.Type.accessory)   // アクセサリー
+        if (itemctrl.GetComponent<ItemControllerLimited>().type == ItemControllerLimited.IconType.player)   // アクセサリー
         {
             // Accessories use sprite sheet 1 at spriteID times 12, so spriteID 3 gives frame 36.
             // Items use sheet 0 at spriteID.

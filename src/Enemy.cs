@@ -27,7 +27,8 @@ public class Enemy : CharBase
     {
         bullet,
         clone,
-        explosion
+        explosion,
+        none
     }
     public enum StateTypeJP
     {

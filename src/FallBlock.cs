@@ -247,7 +247,7 @@ public class FallBlock : MonoBehaviour
 
             if (isPandoraOnly)
             {
-                tempBlock = DropRate.Choose2(pandoraOnly);
+                tempBlock = DropRate.Choose2(new[] { pandoraOnly });
                 Debug.LogWarning("パンドラのみ落下");
                 isPandoraOnly = false;
             }

@@ -32,6 +32,10 @@ public partial class Frame : MonoBehaviour
 
         stop = 64,
         stopSub = 128,
+        result = 256,
+        menu = 512,
+        equipRack = 1024,
+        status = 2048,
     }
 
     public static float frameRate = 1f;

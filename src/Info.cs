@@ -1896,7 +1896,7 @@ public class Info : MonoBehaviour
     /// </summary>
     /// <param name="c"></param>
     /// <returns></returns>
-    public IEnumerator SetRetry3(Action c)
+    public IEnumerator SetRetry3(System.Action c)
     {
         Debug.LogWarning("???");
         print("サーバーに登録開始");
@@ -1925,7 +1925,7 @@ public class Info : MonoBehaviour
     /// </summary>
     /// <param name="c"></param>
     /// <returns></returns>
-    static IEnumerator TestWait(Action c)
+    static IEnumerator TestWait(System.Action c)
     {
         yield return new WaitForSecondsRealtime(10.0f);
         c.Invoke();

@@ -13,6 +13,7 @@ public class Key2 : MonoBehaviour {
     public enum Type {
         u, d, l, r, m,
     }
+    public enum KeySet { Tweet = 4 }
     // 全てのキーの入力取り駅準備に使う
     private static bool[] isKey = new bool[5];
     // 犬子されて1フレーム以内だけ取るやねんで

@@ -44,7 +44,8 @@ public class Message : MonoBehaviour
 		BadPow,
 		BadSpeed,
 		BadStan,
-		Sonae
+		Sonae,
+		Home
 	}
 	
 	//OK

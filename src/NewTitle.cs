@@ -49,7 +49,7 @@ public class NewTitle : MonoBehaviour
     void Start() {
 		titleImagesPos = titleImages.GetComponent<RectTransform>().anchoredPosition3D;
 
-		Frame.SetFrameState(Frame.FrameState.cool);
+		Frame.SetFrameState(Frame.FrameState.cool, true);
 
 		if (autoStartFlag == true) {
 			eventFirst = true;

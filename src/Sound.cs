@@ -10,6 +10,8 @@ using UnityEngine.UI;
 
 public class Sound : MonoBehaviour
 {
+    public enum ID { bun = 1, Recovery = 2, on = 3 }
+    public static class Bgs { public const int Backfill = 34; }
     public float volume = 1;
     public AudioClip[] audioClip;
     public static AudioClip[] audioClip2;

@@ -461,8 +461,8 @@ public class Weapons : MonoBehaviour
                 0,
                 knock,
                 false, spid, splv,
-                isInduce: true,
-                angSide: aang);
+                isMuteki: true,
+                hitDir: aang);
         }
     }
 
