@@ -1,11 +1,13 @@
 /*
  * Shakes its object, usually the camera, around where it stands. SetData sets how long a shake
  * lasts and how far it may move on each axis; Shake starts one, or stops it when the time is 0.
- * Each LateUpdate takes back the last frame's offset and adds a new random one, so the object
- * may still be moved by others while it shakes, and ends where it would be without the shake.
+ * Update takes back the last frame's offset and LateUpdate adds a new random one, so others
+ * (CameraControl, order 100, runs between the two) move the object from where it stands, and it
+ * ends there when the shake is over.
  */
 using UnityEngine;
 
+[DefaultExecutionOrder(101)]
 public class ShakeCamera : MonoBehaviour
 {
 	private float time;
@@ -24,10 +26,14 @@ public class ShakeCamera : MonoBehaviour
 		cnt = time;
 	}
 
-	void LateUpdate()
+	void Update()
 	{
 		transform.localPosition -= offset;
 		offset = Vector3.zero;
+	}
+
+	void LateUpdate()
+	{
 		if (cnt > 0)
 		{
 			cnt -= Time.deltaTime;

@@ -30,16 +30,6 @@ namespace UnityEngine
 
         public void StopAllCoroutines() => Engine.StopCoroutines(this);
 
-        // Calls the named method (any visibility, no parameters) after time seconds of scaled time.
-        public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
-        IEnumerator InvokeLater(string methodName, float time)
-        {
-            yield return new WaitForSeconds(time);
-            MethodInfo m = Engine.FindMessage(GetType(), methodName, null);
-            if (m != null) Engine.Call(this, m, null);
-            else Debug.LogError("Invoke: no method " + methodName + " on " + GetType().Name);
-        }
-
         public static void print(object message) => Debug.Log(message);
     }
 

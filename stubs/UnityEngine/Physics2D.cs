@@ -181,19 +181,11 @@ namespace UnityEngine
         internal static long serials;
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-        static readonly int[] ignored = new int[32];
         // Pairs touching after the last step; the value tells whether it was a trigger pair.
         static Dictionary<(Collider2D, Collider2D), bool> pairs = new Dictionary<(Collider2D, Collider2D), bool>();
 
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
 
-        // As in the engine's layer collision matrix (for a host mirroring a project's settings).
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) { ignored[layer1] |= 1 << layer2; ignored[layer2] |= 1 << layer1; }
-            else { ignored[layer1] &= ~(1 << layer2); ignored[layer2] &= ~(1 << layer1); }
-        }
-        static bool Collide(int a, int b) => (ignored[a] & (1 << b)) == 0;
 
         // ---- queries (triggers included, colliders holding the start point included) ----
 
@@ -421,7 +413,7 @@ namespace UnityEngine
         }
 
         static bool Solid(Entry own, Entry other, Rigidbody2D rb) =>
-            !other.c.isTrigger && (object)other.body != rb && Collide(own.c.gameObject.layer, other.c.gameObject.layer);
+            !other.c.isTrigger && (object)other.body != rb;
 
         // Shortens a move along one axis so the body's solid colliders stop at the first solid
         // collider in the way; true if one was in the way.
@@ -490,7 +482,6 @@ namespace UnityEngine
                 {
                     Entry b = live[j];
                     if ((object)a.body == b.body || (object)a.c.gameObject == b.c.gameObject) continue;
-                    if (!Collide(a.c.gameObject.layer, b.c.gameObject.layer)) continue;
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!trigger && !IsDynamic(a.body) && !IsDynamic(b.body)) continue;
                     if (Overlap(a.s, b.s, trigger ? 0 : Skin))
