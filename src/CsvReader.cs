@@ -143,7 +143,7 @@ public class CsvReader
 	{
 		//aに数値が無ければ0
 		if (a as string != string.Empty) {
-			return float.Parse(a as string);
+			return float.Parse(a as string, System.Globalization.CultureInfo.InvariantCulture);
 		} else {
 			return 0;
 		}

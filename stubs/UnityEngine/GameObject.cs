@@ -102,15 +102,14 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        // Depth first over this object and its children, only on active objects.
+        // Depth first over this object (searched even when inactive) and its active children.
         public T GetComponentInChildren<T>()
         {
-            if (!activeInHierarchy) return default;
             T found = GetComponent<T>();
-            if (found != null) return found;
+            if (found != null || !activeInHierarchy) return found;
             foreach (Transform child in tr.children.ToArray())
             {
-                found = child.go.GetComponentInChildren<T>();
+                found = child.go.activeSelf ? child.go.GetComponentInChildren<T>() : default;
                 if (found != null) return found;
             }
             return default;
