@@ -35,12 +35,8 @@ namespace UnityEngine
         // while it runs belong to that scene, and their Awake/OnEnable run after it returns.
         public static void RegisterScene(string name, Action build) => SceneManager.builders[name] = build;
 
-        // The scene objects go to when no scene is loaded.
-        public static string DefaultSceneName { get => SceneManager.defaultSceneName; set => SceneManager.defaultSceneName = value; }
-
-        // Naming a file loads it if present; SavePrefs and Quit write it.
+        // Naming a file loads it if present; Quit writes it.
         public static string PlayerPrefsFile { get => PlayerPrefs.File; set => PlayerPrefs.File = value; }
-        public static void SavePrefs() => PlayerPrefs.Save();
         public static void Quit() => PlayerPrefs.Save();
 
         // Application.dataPath.

@@ -42,7 +42,6 @@ namespace UnityEngine.SceneManagement
         internal static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         internal static readonly SceneData dontDestroy = new SceneData { name = "DontDestroyOnLoad", path = "DontDestroyOnLoad", built = true };
         static SceneData building;
-        internal static string defaultSceneName = "Main";
 
         public static int sceneCount => loaded.Count;
         public static Scene GetSceneAt(int index) => new Scene { data = loaded[index] };
@@ -77,7 +76,7 @@ namespace UnityEngine.SceneManagement
         internal static SceneData SceneForNewObject()
         {
             if (building != null) return building;
-            if (loaded.Count == 0) loaded.Add(new SceneData { name = defaultSceneName, path = defaultSceneName, built = true });
+            if (loaded.Count == 0) loaded.Add(new SceneData { name = "Main", path = "Main", built = true });
             return loaded[0];
         }
 

@@ -61,8 +61,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while ((object)t.parentT != null) t = t.parentT; return t; } }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform p) => SetParent(p, true);
 

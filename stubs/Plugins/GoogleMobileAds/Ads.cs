@@ -2,27 +2,16 @@
 // once and every shown ad is watched to its end. (Gender, NativeAdType and the Common interfaces
 // are in src/GoogleMobileAds.)
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
     public class AdRequest
     {
-        internal readonly List<string> TestDevices;
-
-        AdRequest(List<string> testDevices) { TestDevices = testDevices; }
-
         public class Builder
         {
-            readonly List<string> testDevices = new List<string>();
+            public Builder AddTestDevice(string deviceId) { return this; }
 
-            public Builder AddTestDevice(string deviceId)
-            {
-                testDevices.Add(deviceId);
-                return this;
-            }
-
-            public AdRequest Build() { return new AdRequest(new List<string>(testDevices)); }
+            public AdRequest Build() { return new AdRequest(); }
         }
     }
 
@@ -56,12 +45,8 @@ namespace GoogleMobileAds.Api
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
-        // A loaded banner shows itself; a load without a request fails.
-        public void LoadAd(AdRequest request)
-        {
-            if (request == null) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad request" });
-            else Visible = true;
-        }
+        // A loaded banner shows itself.
+        public void LoadAd(AdRequest request) { Visible = true; }
 
         public void Show() { Visible = true; }
         public void Hide() { Visible = false; }
@@ -75,11 +60,7 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId) { }
 
-        public void LoadAd(AdRequest request)
-        {
-            if (request == null) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad request" });
-            else loaded = true;
-        }
+        public void LoadAd(AdRequest request) { loaded = true; }
 
         public bool IsLoaded() { return loaded; }
 
@@ -105,11 +86,7 @@ namespace GoogleMobileAds.Api
 
         RewardBasedVideoAd() { }
 
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            if (request == null) OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No ad request" });
-            else loaded = true;
-        }
+        public void LoadAd(AdRequest request, string adUnitId) { loaded = true; }
 
         public bool IsLoaded() { return loaded; }
 
