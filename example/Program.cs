@@ -1,8 +1,9 @@
 /*
  * The host's part: what the engine's player does for this game, and no more. It builds the objects
- * of the first scene (the title) and of the shared scenes that scene loads, hands the data files to
- * DataBase, names the PlayerPrefs file, runs frames, passes typed keys (left, right, up, down, menu;
- * one a line on standard input) to the game's own input handlers as the on-screen buttons do, and
+ * of the scenes (the logo, the title and the shared scenes they load), hands the data files to
+ * DataBase, names the PlayerPrefs file, runs frames, passes typed commands (one a line on standard
+ * input: held keys to the game's own input handlers as the on-screen buttons do, waits, taps on
+ * buttons, values for sliders, dropdowns, toggles and fields, and a look at the game's state) and
  * prints each text that changed on screen. It ends on "quit" or the end of input.
  *     dotnet run --project example [prefs file]
  */
@@ -10,13 +11,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.U2D;
 using UnityEngine.UI;
 
 public static class Example
 {
-    public const string FirstScene = "Scenes/NewTitle";
+    public const string FirstScene = "Scenes/Logo";
     static readonly SpriteAtlas art = new SpriteAtlas();
     static readonly Dictionary<Text, string> shown = new Dictionary<Text, string>();
 
@@ -36,7 +38,7 @@ public static class Example
         Frames(60);
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
-            if (line.Trim() != "") Press(line.Trim());
+            if (line.Trim() != "") Command(line.Trim());
         Host.Quit();
         return 0;
     }
@@ -49,7 +51,8 @@ public static class Example
         prefsFile = Path.GetFullPath(prefsFile);
         Console.WriteLine("[host] PlayerPrefs " + prefsFile + (File.Exists(prefsFile) ? " (found)" : " (new)"));
         Host.PlayerPrefsFile = prefsFile;
-        Host.RegisterScene(FirstScene, BuildTitle);
+        Host.RegisterScene(FirstScene, BuildLogo);
+        Host.RegisterScene("Scenes/NewTitle", BuildTitle);
         Host.RegisterScene("Scenes/Others/SceneCtrl", () => New("SceneCtrl").AddComponent<SceneCtrl>());
         Host.RegisterScene("Scenes/Others/Sound", BuildSound);
         Host.RegisterScene("Scenes/Fade/BlackFade", BuildBlackFade);
@@ -57,19 +60,98 @@ public static class Example
         SceneManager.LoadScene(FirstScene, LoadSceneMode.Single);
     }
 
-    // A typed key: a press, a few frames, the release, then frames for the game to react.
-    public static void Press(string key)
+    // One typed command: a key held for some frames, a wait, a tap, a value, or a look.
+    public static void Command(string line)
     {
-        if (!keys.TryGetValue(key, out var k))
+        string[] w = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+        int count = w.Length > 1 && int.TryParse(w[1], out int n) ? n : -1;
+        switch (w[0])
         {
-            Console.WriteLine("keys: left right up down menu quit");
-            return;
+            case "wait": Frames(count < 0 ? 60 : count); break;
+            case "tap": Tap(w.Length > 1 ? line.Substring(4).Trim() : ""); break;
+            case "set" when w.Length == 3: Set(w[1], w[2]); break;
+            case "look": Look(); break;
+            default:
+                if (keys.ContainsKey(w[0])) Press(w[0], count < 0 ? 2 : count);
+                else Console.WriteLine("commands: left right up down menu [frames], wait [frames], tap NAME, set NAME VALUE, look, quit");
+                break;
         }
+    }
+
+    // A typed key: a press held for some frames, the release, then frames for the game to react.
+    public static void Press(string key, int frames = 2)
+    {
+        var k = keys[key];
         k.down();
-        Frames(2);
+        Frames(frames);
         k.up();
         Frames(30);
     }
+
+    // A touch on the active button whose name is NAME (or whose path ends in it): its onClick.
+    public static void Tap(string name)
+    {
+        List<Button> buttons = Host.Components<Button>().FindAll(b => b.isActiveAndEnabled);
+        Button hit = buttons.Find(b => Named(b, name));
+        if (hit == null)
+        {
+            Console.WriteLine("taps: " + string.Join(" ", buttons.ConvertAll(b => b.name)));
+            return;
+        }
+        hit.onClick.Invoke();
+        Frames(30);
+    }
+
+    // A value given to the active slider, dropdown, toggle or input field named NAME, as a touch
+    // gives it; an input field's end of edit follows its new text.
+    public static void Set(string name, string value)
+    {
+        UIBehaviour ui = Host.Components<UIBehaviour>().Find(c => c.isActiveAndEnabled && Named(c, name)
+            && (c is Slider || c is Dropdown || c is Toggle || c is InputField));
+        float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v);
+        switch (ui)
+        {
+            case Slider s: s.value = v; break;
+            case Dropdown d: d.value = (int)v; break;
+            case Toggle t: t.isOn = v != 0; break;
+            case InputField f:
+                f.text = value;
+                f.onEndEdit.Invoke(f.text);
+                break;
+            default:
+                Console.WriteLine("no slider, dropdown, toggle or field named " + name);
+                return;
+        }
+        Frames(30);
+    }
+
+    static bool Named(Component c, string name) => c.name == name || PathOf(c.transform).EndsWith("/" + name);
+
+    // The headless screen: the run's values (a dash where there are none), then what the player can
+    // meet in the play area.
+    public static void Look()
+    {
+        Info info = Info.main;
+        Player pc = info ? info.pc : null;
+        string Val(bool has, object v) => has ? Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture) : "-";
+        Console.WriteLine("[look] scene " + (SceneManager.sceneCount > 0 ? SceneManager.GetSceneAt(0).name : "-")
+            + " floor " + Val(info && info.playerCreate, info ? info.GetF() + 1 : 0) + " best " + Val(info, info ? info.best : 0)
+            + " hp " + (pc ? pc.GetHPText() + "/" + (int)pc.GetHpMax() : "-") + " lv " + Val(pc, pc ? pc.LV : 0)
+            + " exp " + Val(pc, pc ? (int)pc.totalEXP : 0) + " gold " + Val(pc, pc ? pc.myCoin : 0)
+            + " fullness " + Val(pc, pc ? (int)pc.fullness : 0) + " at " + (pc ? At(pc.transform) : "-"));
+        var met = new List<Component>();
+        met.AddRange(Host.Components<CharBase>().FindAll(c => c != pc));
+        met.AddRange(Host.Components<ItemDrop>());
+        met.AddRange(Host.Components<Chest>());
+        met.AddRange(Host.Components<Mimic>());
+        met.AddRange(Host.Components<Door>());
+        met.AddRange(Host.Components<Grave>());
+        met.AddRange(Host.Components<SoulEffect>());
+        foreach (Component c in met)
+            if (c.gameObject.activeInHierarchy) Console.WriteLine("[look] " + c.name + " at " + At(c.transform));
+    }
+
+    static string At(Transform t) => (int)t.position.x + "," + (int)t.position.y;
 
     // Runs frames; after each, prints every shown text that changed since it was last printed.
     public static void Frames(int count)
@@ -118,6 +200,15 @@ public static class Example
     }
 
     static TextAsset Csv(string name) => new TextAsset(File.ReadAllText(Path.Combine(Application.dataPath, "CSV", name + ".csv")));
+
+    // The logo scene: the shared scenes' loader, and the move on to the title.
+    static void BuildLogo()
+    {
+        New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
+        NextSceneVer2 next = New("Logo").AddComponent<NextSceneVer2>();
+        next.nextScene = SceneCtrl.SceneType.NewTitle;
+        next.changeMethod = NextSceneVer2.ChangeMethod.NextSceneSingleLoad;
+    }
 
     // The title scene: DataBase, the camera, Info with its UI, the shared scenes' loader, the title
     // and its menu with the menu's entries (templates the menu instantiates).
@@ -170,6 +261,10 @@ public static class Example
         menu.text = Add<Text>("Text", roll.data.transform);
         menu.iconPos = (RectTransform)New("Icons", roll.data.transform).transform;
         menu.button = New("Button", roll.data.transform);
+        NewButton("Left", menu.button.transform, () => menu.ButtonIndexAdd(-1));
+        NewButton("Right", menu.button.transform, () => menu.ButtonIndexAdd(1));
+        NewButton("Select", menu.button.transform, menu.ButtonSelect);
+        menu.key.isNoPPP_L = menu.key.isNoPPP_R = false;
         menu.instantParent = New("Entries", canvas).transform;
         menu.snsTextID = 1200;
 
@@ -343,6 +438,14 @@ public static class Example
     }
 
     static T Add<T>(string name, Transform parent) where T : Component => New(name, parent).AddComponent<T>();
+
+    // An on-screen button whose touch calls the handler the scene wires to it.
+    static Button NewButton(string name, Transform parent, UnityEngine.Events.UnityAction call)
+    {
+        Button b = Add<Image>(name, parent).gameObject.AddComponent<Button>();
+        Host.AddPersistentListener(b.onClick, call);
+        return b;
+    }
 
     static Sprite[] Sprites(string name, int count)
     {

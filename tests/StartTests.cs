@@ -4,17 +4,25 @@ using Xunit;
 
 public class StartTests
 {
+    // A start on a new prefs file, through the logo to the title, with its menu opened by a key.
+    static Menu OpenTitleMenu(string prefs)
+    {
+        Host.Reset();
+        Example.Boot(prefs);
+        Example.Frames(60);
+        Example.Press("up");        // any key opens the title menu
+        return Host.Components<Menu>()[0];
+    }
+
+    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "start-test-" + System.Guid.NewGuid() + ".prefs");
+
     [Fact]
     public void TypedKeysMoveTheTitleMenuAndPrefsLastToTheNextStart()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "start-test-" + System.Guid.NewGuid() + ".prefs");
+        string prefs = NewPrefs();
         try
         {
-            Host.Reset();
-            Example.Boot(prefs);
-            Example.Frames(30);
-            Example.Press("up");        // any key opens the title menu
-            Menu menu = Host.Components<Menu>()[0];
+            Menu menu = OpenTitleMenu(prefs);
             int index = menu.index;
             string text = menu.text.text;
             Example.Press("right");
@@ -26,6 +34,47 @@ public class StartTests
             Host.Reset();
             Example.Boot(prefs);
             Assert.Equal(1, PlayerPrefs.GetInt("languageFlag"));   // written by the first start's Info
+        }
+        finally
+        {
+            Host.Reset();
+            File.Delete(prefs);
+        }
+    }
+
+    [Fact]
+    public void AHeldKeyRepeatsWhereTheGameRepeatsIt()
+    {
+        string prefs = NewPrefs();
+        try
+        {
+            Menu menu = OpenTitleMenu(prefs);
+            int index = menu.index;
+            Example.Command("right 60");    // held a second: the press, then repeats after 0.6 s
+            Assert.Equal(index + 3, menu.index);
+            Example.Command("left");
+            Assert.Equal(index + 2, menu.index);
+        }
+        finally
+        {
+            Host.Reset();
+            File.Delete(prefs);
+        }
+    }
+
+    [Fact]
+    public void ATapRaisesTheTouchedButtonOfTheTitleMenu()
+    {
+        string prefs = NewPrefs();
+        try
+        {
+            Menu menu = OpenTitleMenu(prefs);
+            int index = menu.index;
+            Example.Command("tap Right");
+            Assert.Equal(index + 1, menu.index);
+            Example.Command("tap Select");
+            Assert.False(menu.key.enabled);     // the chosen entry is open
+            Assert.True(menu.rolls[menu.index].GetComponent<Roll2>().data.activeSelf);
         }
         finally
         {

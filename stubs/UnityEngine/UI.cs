@@ -200,10 +200,16 @@ namespace UnityEngine.UI
         public void AddOptions(List<string> options) => this.options.AddRange(options);
     }
 
+    // onEndEdit is raised by the host when an edit ends (the scene wires it).
     public class InputField : UIBehaviour
     {
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+
         string value = "";
+        SubmitEvent endEdit = new SubmitEvent();
+
         public string text { get => value; set => this.value = value ?? ""; }
+        public SubmitEvent onEndEdit { get => endEdit; set => endEdit = value; }
     }
 
     public class Scrollbar : UIBehaviour { }
