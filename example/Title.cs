@@ -1,0 +1,170 @@
+// The title scene (Scenes/NewTitle): its menu and the menu's entries.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Example
+{
+    // The title scene: DataBase, the camera, Info with its UI, the shared scenes' loader, the title
+    // and its menu with the menu's entries (templates the menu instantiates).
+    static void BuildTitle()
+    {
+        NewDataBase();
+        GameObject cam = New("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+
+        NewInfo(cam, Info.Place.none);
+        New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
+
+        Transform canvas = New("Canvas").transform;
+        GameObject to = New("Title", canvas);
+        NewTitle title = to.AddComponent<NewTitle>();
+        title.key = to.AddComponent<Key2>();
+        NextSceneVer2 toPlay = to.AddComponent<NextSceneVer2>();
+        toPlay.isNextFlag = true;
+        toPlay.nextScene = SceneCtrl.SceneType.Play;
+        title.titleImages = New("TitleImages", canvas);
+        title.title = Add<Image>("Logo", title.titleImages.transform).rectTransform;
+        title.startPanel = New("StartPanel", canvas);
+
+        SpriteArray frames = Add<SpriteArray>("RollFrames", canvas);
+        frames.sprite = Sprites("roll", 4);
+        Roll2 roll = Roll(New("Menu", canvas, false), frames);
+        title.rollMenu = title.rollMenuTutorial = roll;
+        Menu menu = roll.gameObject.AddComponent<Menu>();
+        menu.roll = roll;
+        menu.key = roll.GetComponent<Key2>();
+        menu.isClose = false;
+        menu.text = Add<Text>("Text", roll.data.transform);
+        menu.iconPos = (RectTransform)New("Icons", roll.data.transform).transform;
+        menu.button = New("Button", roll.data.transform);
+        NewButton("Left", menu.button.transform, () => menu.ButtonIndexAdd(-1));
+        NewButton("Right", menu.button.transform, () => menu.ButtonIndexAdd(1));
+        NewButton("Select", menu.button.transform, menu.ButtonSelect);
+        menu.key.isNoPPP_L = menu.key.isNoPPP_R = false;
+        menu.instantParent = New("Entries", canvas).transform;
+        menu.snsTextID = 1200;
+
+        GameObject start = Host.NewPrefab("Start");
+        start.SetActive(false);
+        start.AddComponent<TitleTextID>().textID = 1600;
+        start.AddComponent<GameStart>().nextScene = toPlay;
+        menu.prefabs = new[] { start, Characters(menu, frames), Settings(frames), History(frames), About(frames), Profile(frames) };
+        menu.rolls = new GameObject[menu.prefabs.Length];
+
+        Roll2 sns = Entry("Share", 1606, frames);
+        MenuSNS ms = sns.gameObject.AddComponent<MenuSNS>();
+        ms.main = sns;
+        ms.tweetMain = Add<Text>("Text", sns.data.transform);
+        ms.tweetButton = Add<Text>("ButtonText", sns.data.transform);
+        menu.tweet = sns.gameObject;
+
+        Roll2 review = Entry("Review", 1607, frames);
+        MenuReview mr = review.gameObject.AddComponent<MenuReview>();
+        mr.main = review;
+        mr.tweetMain = Add<Text>("Text", review.data.transform);
+        mr.tweetButton = Add<Text>("ButtonText", review.data.transform);
+        menu.review = review.gameObject;
+    }
+
+    static GameObject Characters(Menu menu, SpriteArray frames)
+    {
+        Roll2 roll = Entry("Characters", 1601, frames);
+        Transform d = roll.data.transform;
+        MenuChar mc = roll.gameObject.AddComponent<MenuChar>();
+        NextSceneVer2 next = roll.gameObject.AddComponent<NextSceneVer2>();
+        next.isNextFlag = true;
+        next.nextScene = SceneCtrl.SceneType.Play;
+        mc.menu = menu;
+        mc.roll = roll;
+        mc.key = roll.GetComponent<Key2>();
+        mc.iconPos = (RectTransform)New("Icons", d).transform;
+        mc.charIcon = New("CharIcon", mc.iconPos);
+        mc.charIcon.AddComponent<Image>();
+        mc.charIcon.AddComponent<ImageAnime>().anime = new Sprite[2];
+        mc.objLock = New("Lock", d);
+        mc.objUnlock = New("Unlock", d);
+        mc.imageLock = Add<Image>("LockImage", d);
+        mc.imageFace = Add<Image>("Face", d);
+        mc.imageBody = Add<Image>("Body", d);
+        mc.textName = Add<Text>("Name", d);
+        mc.textPoint = Add<Text>("Point", d);
+        mc.textStatus = Add<Text>("Status", d);
+        mc.textUnlocked = Add<Text>("Unlocked", d);
+        mc.textComment = Add<Text>("Comment", d);
+        mc.tudukeruRoll = New("Continue", d, false);
+        mc.start = Roll(New("Choose", d, false), frames);
+        MenuChoose choose = mc.start.gameObject.AddComponent<MenuChoose>();
+        choose.key = mc.start.GetComponent<Key2>();
+        choose.arrow = New("Arrow", mc.start.data.transform);
+        choose.leftText = Add<Text>("Left", mc.start.data.transform);
+        choose.rightText = Add<Text>("Right", mc.start.data.transform);
+        return roll.gameObject;
+    }
+
+    // Each row of fields is a main button over a sub field of dropdowns or one of sliders; a unit
+    // holds its own label.
+    static GameObject Settings(SpriteArray frames)
+    {
+        Roll2 roll = Entry("Settings", 1602, frames);
+        MenuSetting_new ms = roll.gameObject.AddComponent<MenuSetting_new>();
+        ms.scroll = Add<ScrollRect>("Scroll", roll.data.transform);
+        ms.scroll.viewport = (RectTransform)New("Viewport", ms.scroll.transform).transform;
+        ms.scroll.verticalScrollbar = Add<Scrollbar>("Scrollbar", ms.scroll.transform);
+        ms.content = (RectTransform)New("Content", ms.scroll.viewport).transform;
+        ms.content.gameObject.AddComponent<VerticalLayoutGroup>();
+        ms.parent = ms.content;
+        ms.mainField = New("Field", ms.content);
+        Add<Text>("Text", Add<Button>("MainButton", ms.mainField.transform).transform);
+        Add<Dropdown>("Dropdown", Add<Text>("Unit", New("SubField", ms.mainField.transform).transform).transform);
+        Slider slider = Add<Slider>("Slider", Add<Text>("Unit", New("SubFieldSlider", ms.mainField.transform).transform).transform);
+        slider.maxValue = 4;
+        GameObject speaker = New("Speaker", slider.transform);
+        speaker.AddComponent<Image>();
+        speaker.AddComponent<ImageAnime>().anime = Sprites("speaker", 2);
+        ms.muteSprite = art.GetSprite("speaker_mute");
+        return roll.gameObject;
+    }
+
+    static GameObject History(SpriteArray frames)
+    {
+        Roll2 roll = Entry("History", 1603, frames);
+        MenuHistory mh = roll.gameObject.AddComponent<MenuHistory>();
+        mh.parent = New("List", roll.data.transform).transform;
+        mh.unit = New("Unit", mh.parent);
+        Add<Text>("Text", mh.unit.transform);
+        Add<Text>("Text_Dead", mh.unit.transform);
+        return roll.gameObject;
+    }
+
+    static GameObject About(SpriteArray frames)
+    {
+        Roll2 roll = Entry("Info", 1604, frames);
+        Transform d = roll.data.transform;
+        MenuInfo mi = roll.gameObject.AddComponent<MenuInfo>();
+        mi.verText = Add<Text>("Version", d);
+        mi.devText = Add<Text>("Developer", d);
+        mi.siteText = Add<Text>("Site", d);
+        mi.twitterText = Add<Text>("SNS", d);
+        mi.privacyText = Add<Text>("Privacy", d);
+        mi.copylightText = Add<Text>("Copyright", d);
+        return roll.gameObject;
+    }
+
+    static GameObject Profile(SpriteArray frames)
+    {
+        Roll2 roll = Entry("Profile", 1605, frames);
+        Transform d = roll.data.transform;
+        MenuProfile mp = roll.gameObject.AddComponent<MenuProfile>();
+        mp.input = Add<InputField>("Input", d);
+        mp.enterName = Add<Text>("Name", d);
+        mp.titleName = Add<Text>("NameTitle", d);
+        mp.titlePlayTime = Add<Text>("PlayTimeTitle", d);
+        mp.titlePlayTime2 = Add<Text>("PlayTime2Title", d);
+        mp.titleBestF = Add<Text>("BestTitle", d);
+        mp.playTime = Add<Text>("PlayTime", d);
+        mp.playTime2 = Add<Text>("PlayTime2", d);
+        mp.bestF = Add<Text>("Best", d);
+        return roll.gameObject;
+    }
+}
