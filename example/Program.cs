@@ -117,6 +117,7 @@ public static partial class Example
             case InputField f:
                 f.text = value;
                 f.onEndEdit.Invoke(f.text);
+                Console.WriteLine("[screen] " + PathOf(f.transform) + ": " + f.text);
                 break;
             default:
                 Console.WriteLine("no slider, dropdown, toggle or field named " + name);
@@ -125,7 +126,18 @@ public static partial class Example
         Frames(30);
     }
 
-    static bool Named(Component c, string name) => c.name == name || PathOf(c.transform).EndsWith("/" + name);
+    // A control is named by its object's name, the end of its path, or the label shown on it or
+    // beside it (its own or a child's text, else its parent's), written without spaces.
+    static bool Named(Component c, string name) => c.name == name || PathOf(c.transform).EndsWith("/" + name)
+        || Squash(Label(c)) == Squash(name);
+
+    static string Label(Component c)
+    {
+        Text t = c.GetComponentInChildren<Text>() ?? (c.transform.parent ? c.transform.parent.GetComponent<Text>() : null);
+        return t ? t.text : null;
+    }
+
+    static string Squash(string s) => s?.Replace(" ", "").ToLowerInvariant();
 
     // The headless screen: the run's values (a dash where there are none), then what the player can
     // meet in the play area.
@@ -216,7 +228,7 @@ public static partial class Example
         GameObject io = New("Info");
         Info info = io.AddComponent<Info>();
         info.place = place;
-        io.AddComponent<AdMob>();
+        AdMob ad = io.AddComponent<AdMob>();
         info.exptable = io.AddComponent<EXP>();
         info.exptable_enemy = io.AddComponent<EXP>();
         info.cameraCtrl = cam.AddComponent<CameraControl>();
@@ -232,6 +244,10 @@ public static partial class Example
         info.fadeImage = Add<Image>("Fade", ui);
         info.pointNum = Add<NumSprite>("Point", ui);
         info.pointNum.sprites = Sprites("num", 10);
+        info.adsWindow = New("AdsWindow", ui, false);
+        ad.nowloading = Add<Text>("Loading", info.adsWindow.transform);
+        ad.timeoutButton = NewButton("Close", info.adsWindow.transform, ad.OnTimeOut).gameObject;
+        ad.buttonText = Add<Text>("Text", ad.timeoutButton.transform);
         return info;
     }
 

@@ -4,8 +4,8 @@ using UnityEngine.UI;
 
 public static partial class Example
 {
-    // The title scene: DataBase, the camera, Info with its UI, the shared scenes' loader, the title
-    // and its menu with the menu's entries (templates the menu instantiates).
+    // The title scene: DataBase, the camera, Info with its UI and FillIn, the shared scenes' loader,
+    // the title and its menu with the menu's entries (templates the menu instantiates).
     static void BuildTitle()
     {
         NewDataBase();
@@ -14,6 +14,11 @@ public static partial class Example
         cam.AddComponent<Camera>();
 
         NewInfo(cam, Info.Place.none);
+        FillIn fill = New("FillIn").AddComponent<FillIn>();
+        fill.gameObject.AddComponent<SpriteRenderer>();
+        fill.cam = cam;
+        fill.backObj = Host.NewPrefab("Back");
+        fill.backObj.AddComponent<SpriteRenderer>();
         New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
 
         Transform canvas = New("Canvas").transform;
@@ -56,14 +61,14 @@ public static partial class Example
         MenuSNS ms = sns.gameObject.AddComponent<MenuSNS>();
         ms.main = sns;
         ms.tweetMain = Add<Text>("Text", sns.data.transform);
-        ms.tweetButton = Add<Text>("ButtonText", sns.data.transform);
+        ms.tweetButton = Add<Text>("Text", NewButton("Share", sns.data.transform, ms.OnTweet).transform);
         menu.tweet = sns.gameObject;
 
         Roll2 review = Entry("Review", 1607, frames);
         MenuReview mr = review.gameObject.AddComponent<MenuReview>();
         mr.main = review;
         mr.tweetMain = Add<Text>("Text", review.data.transform);
-        mr.tweetButton = Add<Text>("ButtonText", review.data.transform);
+        mr.tweetButton = Add<Text>("Text", NewButton("Review", review.data.transform, mr.OnReview).transform);
         menu.review = review.gameObject;
     }
 
@@ -92,14 +97,34 @@ public static partial class Example
         mc.textStatus = Add<Text>("Status", d);
         mc.textUnlocked = Add<Text>("Unlocked", d);
         mc.textComment = Add<Text>("Comment", d);
-        mc.tudukeruRoll = New("Continue", d, false);
-        mc.start = Roll(New("Choose", d, false), frames);
-        MenuChoose choose = mc.start.gameObject.AddComponent<MenuChoose>();
-        choose.key = mc.start.GetComponent<Key2>();
-        choose.arrow = New("Arrow", mc.start.data.transform);
-        choose.leftText = Add<Text>("Left", mc.start.data.transform);
-        choose.rightText = Add<Text>("Right", mc.start.data.transform);
+        mc.start = Choose("Choose", d, frames).GetComponent<Roll2>();
+
+        // The continue panel: it wakes with the entry's content and offers a saved run.
+        MenuCharJoint joint = New("Joint", d).AddComponent<MenuCharJoint>();
+        NextSceneVer2 goOn = joint.gameObject.AddComponent<NextSceneVer2>();
+        goOn.isNextFlag = true;
+        goOn.nextScene = SceneCtrl.SceneType.Play;
+        joint.key2 = mc.key;
+        joint.rollContinueBack = mc.tudukeruRoll = New("Continue", d, false);
+        joint.rollContinue = Roll(New("Ask", mc.tudukeruRoll.transform, false), frames);
+        joint.startText = Add<Text>("Text", joint.rollContinue.data.transform);
+        joint.startText2 = Add<Text>("Run", joint.rollContinue.data.transform);
+        joint.choose = Choose("Choose", mc.tudukeruRoll.transform, frames);
+        joint.rollChoose = joint.choose.GetComponent<Roll2>();
+        joint.mykey2 = joint.choose.key;
         return roll.gameObject;
+    }
+
+    // A choice of two (left and right) that rolls open.
+    static MenuChoose Choose(string name, Transform parent, SpriteArray frames)
+    {
+        Roll2 roll = Roll(New(name, parent, false), frames);
+        MenuChoose choose = roll.gameObject.AddComponent<MenuChoose>();
+        choose.key = roll.GetComponent<Key2>();
+        choose.arrow = New("Arrow", roll.data.transform);
+        choose.leftText = Add<Text>("Left", roll.data.transform);
+        choose.rightText = Add<Text>("Right", roll.data.transform);
+        return choose;
     }
 
     // Each row of fields is a main button over a sub field of dropdowns or one of sliders; a unit
@@ -144,9 +169,9 @@ public static partial class Example
         MenuInfo mi = roll.gameObject.AddComponent<MenuInfo>();
         mi.verText = Add<Text>("Version", d);
         mi.devText = Add<Text>("Developer", d);
-        mi.siteText = Add<Text>("Site", d);
-        mi.twitterText = Add<Text>("SNS", d);
-        mi.privacyText = Add<Text>("Privacy", d);
+        mi.siteText = Add<Text>("Text", NewButton("Site", d, mi.OnSite).transform);
+        mi.twitterText = Add<Text>("Text", NewButton("SNS", d, mi.OnTwitter).transform);
+        mi.privacyText = Add<Text>("Text", NewButton("Privacy", d, mi.OnPrivacy).transform);
         mi.copylightText = Add<Text>("Copyright", d);
         return roll.gameObject;
     }
@@ -157,6 +182,7 @@ public static partial class Example
         Transform d = roll.data.transform;
         MenuProfile mp = roll.gameObject.AddComponent<MenuProfile>();
         mp.input = Add<InputField>("Input", d);
+        Host.AddPersistentListener(mp.input.onEndEdit, mp.EnterName);
         mp.enterName = Add<Text>("Name", d);
         mp.titleName = Add<Text>("NameTitle", d);
         mp.titlePlayTime = Add<Text>("PlayTimeTitle", d);

@@ -203,7 +203,7 @@ public class MenuSetting : MonoBehaviour
 		PlayerPrefs.SetInt("musicVol",Sound.musicVol);
 		PlayerPrefs.SetInt("soundVol",Sound.soundVol);
 		PlayerPrefs.SetInt("cameraVol",Info.cameraVol);
-		PlayerPrefs.SetInt("nanidoVol",Info.difficultyVol);
+		PlayerPrefs.SetInt("difficultyVol",Info.difficultyVol);
 		print("音量保存　"+Sound.musicVol+" : "+Sound.soundVol);
 		musicAnime.animeSP = Sound.musicVol;
 		soundAnime.animeSP = Sound.soundVol;

@@ -21,7 +21,7 @@ public class Sound : MonoBehaviour
     public static AudioSource[] audioSource;
 
     /// <summary>
-    /// These are volume levels; SetVolume divides them by 7 and AutoVolume by 4.
+    /// These are volume levels from 0 to 4; SetVolume and AutoVolume divide them by 4.
     /// </summary>
     public static int musicVol = 2;
     public static int soundVol = 2;
@@ -95,14 +95,14 @@ public class Sound : MonoBehaviour
         }
         for (int i = 0; i < audioSource.Length; i++)
         {
-            // Slots 0 and 1 use the music level; e.g. musicVol 2 gives 2/7, about 0.29.
+            // Slots 0 and 1 use the music level; e.g. musicVol 2 gives 2/4, 0.5.
             if (i <= 1)
             {
-                audioSource[i].volume = musicVol / 7f;
+                audioSource[i].volume = musicVol / 4f;
             }
             else
             {
-                audioSource[i].volume = soundVol / 7f;
+                audioSource[i].volume = soundVol / 4f;
             }
         }
         print("SetVolume　" + musicVol + " : " + soundVol + " " + audioSource.Length);

@@ -37,7 +37,8 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => runtime.Add(call);
-        public void Invoke(T0 arg0) { foreach (Delegate d in Calls()) ((UnityAction<T0>)d)(arg0); }
+        // A persistent call may take no argument (a handler that reads its own fields).
+        public void Invoke(T0 arg0) { foreach (Delegate d in Calls()) if (d is UnityAction a) a(); else ((UnityAction<T0>)d)(arg0); }
     }
 
     [Serializable]

@@ -61,5 +61,6 @@ namespace UnityEngine
         // A call set in the scene editor: counted by GetPersistentEventCount and copied by Instantiate.
         public static void AddPersistentListener(UnityEvent e, UnityAction call) => e.persistent.Add(call);
         public static void AddPersistentListener<T0>(UnityEvent<T0> e, UnityAction<T0> call) => e.persistent.Add(call);
+        public static void AddPersistentListener<T0>(UnityEvent<T0> e, UnityAction call) => e.persistent.Add(call);
     }
 }
