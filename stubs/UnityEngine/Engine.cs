@@ -321,6 +321,7 @@ namespace UnityEngine
             RunPhase(m => m.Update);
             RunCoroutines();
             RunPhase(m => m.LateUpdate);
+            Camera.WillRender();
             ProcessDestroys();
             Input.EndFrame();
         }

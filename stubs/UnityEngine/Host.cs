@@ -35,9 +35,15 @@ namespace UnityEngine
         // while it runs belong to that scene, and their Awake/OnEnable run after it returns.
         public static void RegisterScene(string name, Action build) => SceneManager.builders[name] = build;
 
-        // Naming a file loads it if present; Quit writes it.
+        // Naming a file loads it if present; Quit writes it after the objects have gone as on an
+        // application's quit (OnDisable, OnDestroy).
         public static string PlayerPrefsFile { get => PlayerPrefs.File; set => PlayerPrefs.File = value; }
-        public static void Quit() => PlayerPrefs.Save();
+        public static void Quit()
+        {
+            foreach (GameObject o in Engine.objects.ToArray())
+                if ((object)o.transform.parent == null) Engine.DestroyNow(o);
+            PlayerPrefs.Save();
+        }
 
         // Application.dataPath.
         public static string DataPath { get; set; } = Directory.GetCurrentDirectory();

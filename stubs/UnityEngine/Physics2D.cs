@@ -1,5 +1,6 @@
 // Stand-in for the engine's 2D physics: axis-aligned colliders, simple rigid bodies, line/shape
-// queries, and trigger/collision messages. Plain rules, not a physics solver.
+// queries, trigger/collision messages and the layer collision matrix. Plain rules, not a physics
+// solver.
 using System;
 using System.Collections.Generic;
 
@@ -185,6 +186,17 @@ namespace UnityEngine
         static Dictionary<(Collider2D, Collider2D), bool> pairs = new Dictionary<(Collider2D, Collider2D), bool>();
 
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+
+        // The layer collision matrix: for each layer, the layers it does not touch.
+        static readonly int[] ignored = new int[32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { ignored[layer1] |= 1 << layer2; ignored[layer2] |= 1 << layer1; }
+            else { ignored[layer1] &= ~(1 << layer2); ignored[layer2] &= ~(1 << layer1); }
+        }
+
+        static bool Touch(Collider2D a, Collider2D b) => (ignored[a.gameObject.layer] & (1 << b.gameObject.layer)) == 0;
 
 
         // ---- queries (triggers included, colliders holding the start point included) ----
@@ -413,7 +425,7 @@ namespace UnityEngine
         }
 
         static bool Solid(Entry own, Entry other, Rigidbody2D rb) =>
-            !other.c.isTrigger && (object)other.body != rb;
+            !other.c.isTrigger && (object)other.body != rb && Touch(own.c, other.c);
 
         // Shortens a move along one axis so the body's solid colliders stop at the first solid
         // collider in the way; true if one was in the way.
@@ -481,7 +493,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < live.Count; j++)
                 {
                     Entry b = live[j];
-                    if ((object)a.body == b.body || (object)a.c.gameObject == b.c.gameObject) continue;
+                    if ((object)a.body == b.body || (object)a.c.gameObject == b.c.gameObject || !Touch(a.c, b.c)) continue;
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!trigger && !IsDynamic(a.body) && !IsDynamic(b.body)) continue;
                     if (Overlap(a.s, b.s, trigger ? 0 : Skin))

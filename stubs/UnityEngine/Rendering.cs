@@ -1,5 +1,6 @@
 // Stand-in for the engine's rendering side: renderers, sprites, cameras, canvases and particle
-// systems hold their state; nothing is drawn. Cameras map viewport and screen points to the world.
+// systems hold their state; nothing is drawn. Cameras map viewport and screen points to the world,
+// and the objects in the main camera's view hear that they will be rendered.
 using System;
 using System.Collections.Generic;
 
@@ -65,6 +66,24 @@ namespace UnityEngine
 
         // Nothing renders camera by camera here, so the current camera is the main one.
         public static Camera current => main;
+
+        // What rendering tells scripts, once a frame: OnWillRenderObject to each active object
+        // with an enabled renderer whose bounds reach into the main camera's view.
+        internal static void WillRender()
+        {
+            Camera cam = main;
+            if (!cam) return;
+            Vector3 min = cam.ViewportToWorldPoint(Vector3.zero), max = cam.ViewportToWorldPoint(Vector3.one);
+            foreach (GameObject o in Engine.objects.ToArray())
+            {
+                if (!o.activeInHierarchy) continue;
+                Renderer r = o.GetComponent<Renderer>();
+                if (!r || !r.enabled) continue;
+                Vector3 c = r.bounds.center, h = r.bounds.size / 2;
+                if (c.x + h.x >= min.x && c.x - h.x <= max.x && c.y + h.y >= min.y && c.y - h.y <= max.y)
+                    o.SendMessageInternal("OnWillRenderObject", null);
+            }
+        }
 
         // Orthographic, looking along +z: viewport (0,0)-(1,1) spans 2*orthographicSize high and
         // that times the aspect of the camera's part of the screen wide; z is the distance ahead.
