@@ -51,8 +51,13 @@ public static partial class Example
         prefsFile = Path.GetFullPath(prefsFile);
         Console.WriteLine("[host] PlayerPrefs " + prefsFile + (File.Exists(prefsFile) ? " (found)" : " (new)"));
         Host.PlayerPrefsFile = prefsFile;
+        // The project's settings: gravity in the game's pixel units, and layer Default (where a
+        // dying character goes to leave physics) colliding with nothing.
+        Physics2D.gravity = new Vector2(0, -600);
+        for (int l = 0; l < 32; l++) Physics2D.IgnoreLayerCollision(0, l);
         Host.RegisterScene(FirstScene, BuildLogo);
         Host.RegisterScene("Scenes/NewTitle", BuildTitle);
+        Host.RegisterScene("Scenes/Play", BuildPlay);
         Host.RegisterScene("Scenes/Others/SceneCtrl", () => New("SceneCtrl").AddComponent<SceneCtrl>());
         Host.RegisterScene("Scenes/Others/Sound", BuildSound);
         Host.RegisterScene("Scenes/Fade/BlackFade", BuildBlackFade);
@@ -139,11 +144,26 @@ public static partial class Example
             + " hp " + (pc ? pc.GetHPText() + "/" + (int)pc.GetHpMax() : "-") + " lv " + Val(pc, pc ? pc.LV : 0)
             + " exp " + Val(pc, pc ? (int)pc.totalEXP : 0) + " gold " + Val(pc, pc ? pc.myCoin : 0)
             + " fullness " + Val(pc, pc ? (int)pc.fullness : 0) + " at " + (pc ? At(pc.transform) : "-"));
+        FillIn fill = FillIn.main;
+        if (fill && info && info.place == Info.Place.tower)
+        {
+            // How many landed blocks and chests stand on the floor in each column.
+            var columns = new int[fill.intervalX];
+            foreach (string tag in new[] { "Block", "Chest" })
+                foreach (GameObject g in GameObject.FindGameObjectsWithTag(tag))
+                {
+                    int c = (int)Math.Floor((g.transform.position.x - fill.transform.position.x) / fill.interval + 0.5f);
+                    if (c >= 0 && c < columns.Length && g.transform.position.y >= fill.GetFloorPosY() + fill.interval) columns[c]++;
+                }
+            Console.WriteLine("[look] columns " + string.Join(" ", columns));
+        }
         var met = new List<Component>();
+        met.AddRange(Host.Components<Block>());
         met.AddRange(Host.Components<CharBase>().FindAll(c => c != pc));
         met.AddRange(Host.Components<ItemDrop>());
         met.AddRange(Host.Components<Chest>());
         met.AddRange(Host.Components<Mimic>());
+        met.AddRange(Host.Components<RatioDamage>());
         met.AddRange(Host.Components<Door>());
         met.AddRange(Host.Components<Grave>());
         met.AddRange(Host.Components<SoulEffect>());
@@ -217,11 +237,12 @@ public static partial class Example
         Info info = io.AddComponent<Info>();
         info.place = place;
         io.AddComponent<AdMob>();
-        info.exptable = io.AddComponent<EXP>();
-        info.exptable_enemy = io.AddComponent<EXP>();
+        info.exptable = NewEXP(io);
+        info.exptable_enemy = NewEXP(io);
         info.cameraCtrl = cam.AddComponent<CameraControl>();
         Transform ui = New("Canvas", io.transform).transform;
         info.superCool = Add<Toggle>("SuperCoolToggle", ui);
+        info.superCool.isOn = true;     // a new toggle's default: super-cool time on
         info.japanese = Add<Toggle>("Japanese", ui);
         info.SuperCoolImage = New("SuperCool", ui);
         info.speedImage = Add<Image>("Speed", ui);
@@ -233,6 +254,17 @@ public static partial class Example
         info.pointNum = Add<NumSprite>("Point", ui);
         info.pointNum.sprites = Sprites("num", 10);
         return info;
+    }
+
+    // Experience by level and level by floor, each a straight rise over its range.
+    static EXP NewEXP(GameObject go)
+    {
+        EXP exp = go.AddComponent<EXP>();
+        exp.curveLVAndEXP.AddKey(new Keyframe(0, 0, 1, 1));
+        exp.curveLVAndEXP.AddKey(new Keyframe(1, 1, 1, 1));
+        exp.curveFloorAndLV.AddKey(new Keyframe(0, 0, 1, 1));
+        exp.curveFloorAndLV.AddKey(new Keyframe(1, 1, 1, 1));
+        return exp;
     }
 
     // A menu entry template: hidden until its menu opens it, with the id of its title text.

@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The tower (Scenes/Play) as the start builds it, reached from the title's Start.
+public class PlayTests
+{
+    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid() + ".prefs");
+
+    static void Until(Func<bool> done, int frames)
+    {
+        for (int i = 0; i < frames && !done(); i++) Example.Frames(1);
+    }
+
+    // A start on the prefs file, through the title's menu and its Start to the tower; it returns
+    // once the floor is shown, with the player away from where a door may have appeared.
+    static Player StartRun(string prefs)
+    {
+        Host.Reset();
+        Frame.waitState = Frame.WaitState.normal;   // as a new start has it, whatever tests ran before
+        Frame.frameState = Frame.FrameState.normal;
+        Example.Boot(prefs);
+        Example.Frames(60);
+        Example.Press("up");    // opens the title menu
+        Example.Press("up");    // Start
+        Until(() => Info.main && Info.main.pc, 600);
+        Example.Frames(150);
+        Example.Command("right 60");
+        return Info.main.pc;
+    }
+
+    // The player leaves the blocks' way until the floor's rows have filled and it has risen.
+    static void RiseOneFloor(Player pc)
+    {
+        pc.gameObject.SetActive(false);
+        Until(() => Info.main.GetF() == 1, 60 * 200);
+        Example.Frames(180);
+    }
+
+    static void Run(Action<string> test)
+    {
+        string prefs = NewPrefs();
+        try { test(prefs); }
+        finally
+        {
+            Host.Reset();
+            File.Delete(prefs);
+        }
+    }
+
+    [Fact]
+    public void AHeldKeyMovesThePlayerAndUpJumps() => Run(prefs =>
+    {
+        Player pc = StartRun(prefs);
+        Vector3 at = pc.transform.position;
+        Example.Command("right 30");
+        Assert.True(pc.transform.position.x > at.x + 20);
+        Example.Press("up");
+        Assert.True(pc.transform.position.y > at.y + 64);
+        Example.Frames(120);
+        Assert.Equal(at.y, pc.transform.position.y, 1);
+    });
+
+    [Fact]
+    public void AnAttackReachesATarget() => Run(prefs =>
+    {
+        Player pc = StartRun(prefs);
+        GameObject enemy = UnityEngine.Object.Instantiate(Info.main.fall.block[(int)Block.Type.enemy].GetComponent<Block>().change,
+            pc.transform.position + Vector3.right * 24, Quaternion.identity);
+        Block.SetTempID(1, Block.Type.enemy, enemy, "");
+        Example.Frames(2);
+        float hp = enemy.GetComponent<Enemy>().hp;
+        Example.Command("down");
+        Assert.True(enemy.GetComponent<Enemy>().hp < hp);
+    });
+
+    [Fact]
+    public void ADoorLeadsToItsScene() => Run(prefs =>
+    {
+        StartRun(prefs);
+        Info.main.door.NewDoor(DataBase.baseFloorTime2, 1);    // a door to the shop where the player was
+        Example.Command("left 30");
+        Example.Press("up");
+        Until(() => SceneManager.GetSceneAt(0).name != "Play", 300);
+        Assert.Equal("Shop", SceneManager.GetSceneAt(0).name);
+    });
+
+    [Fact]
+    public void TheFloorRisesAsRowsFillAndTheBestFloorIsSaved() => Run(prefs =>
+    {
+        Player pc = StartRun(prefs);
+        float camera = Camera.main.transform.position.y;
+        RiseOneFloor(pc);
+        Assert.Equal(1, FillIn.Floor);
+        Assert.Equal(camera + 4 * 32, Camera.main.transform.position.y, 0);
+        Assert.Equal(2, PlayerPrefs.GetInt("best"));
+    });
+
+    [Fact]
+    public void AQuitRunContinuesOnItsFloor() => Run(prefs =>
+    {
+        Player pc = StartRun(prefs);
+        pc.GetCoin(50);
+        pc.hp = 20;
+        RiseOneFloor(pc);
+        Host.Quit();
+
+        pc = StartRun(prefs);
+        Assert.Equal(1, Info.main.GetF());
+        Assert.Equal(50, pc.myCoin);
+        Assert.Equal(20, (int)pc.hp);
+        Assert.True(pc.JumpGroundCheck());
+        Assert.Equal(FillIn.main.GetFloorPosY() + 32, pc.transform.position.y, 1);
+    });
+}
