@@ -248,6 +248,7 @@ public class FallBlock : MonoBehaviour
             if (isPandoraOnly)
             {
                 tempBlock = DropRate.Choose2(new[] { pandoraOnly });
+                idSubstitute = DataBase.GetFloor(FillIn.Floor, DataBase.dataPandora);
                 Debug.LogWarning("パンドラのみ落下");
                 isPandoraOnly = false;
             }

@@ -697,7 +697,7 @@ public class Player : CharBase {
 			Info.main.IsStopSub=true;
 			yield return	new WaitForSecondsRealtime(DataBase.baseLVUPTime);
 			Info.main.IsStopSub=false;
-			if(!pushL && !pushR && !pushJ2){
+			if(!pushL && !pushR && !pushJ2 && !pushAttack){
 				Frame.SetFrameState(Frame.FrameState.cool,false);
 			}
 		}
@@ -921,7 +921,7 @@ public class Player : CharBase {
         debugSPRateTweenCnt = 1.0f;
         debugSPRateCnt = 0.0f;
         debugSPRate = false;
-        if (!pushL && !pushR && !pushJ2){
+        if (!pushL && !pushR && !pushJ2 && !pushAttack){
 			Frame.SetFrameState(Frame.FrameState.cool,false);
 		}
     }

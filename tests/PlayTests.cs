@@ -114,4 +114,44 @@ public class PlayTests
         Assert.True(pc.JumpGroundCheck());
         Assert.Equal(FillIn.main.GetFloorPosY() + 32, pc.transform.position.y, 1);
     });
+
+    // Mends: super-cool time (difficulty 0) goes on while attack is held.
+    [Fact]
+    public void ReleasingJumpWhileAttackIsHeldKeepsTheWorldMoving() => Run(prefs =>
+    {
+        StartRun(prefs);
+        Info.difficultyVol = 0;
+        Info.main.PushDownD();
+        Example.Press("up");
+        Assert.Equal(1f, Time.timeScale);
+        Info.main.PushUpD();
+        Example.Frames(2);
+        Assert.Equal(0f, Time.timeScale);
+    });
+
+    [Fact]
+    public void ALevelUpWhileAttackIsHeldKeepsTheWorldMoving() => Run(prefs =>
+    {
+        Player pc = StartRun(prefs);
+        Info.difficultyVol = 0;
+        Info.main.PushDownD();
+        pc.AddEXP(1000);
+        Example.Frames(150);
+        Assert.Equal(1f, Time.timeScale);
+        Info.main.PushUpD();
+    });
+
+    [Fact]
+    public void ThePandoraBoxDueOnTheFirstFloorFalls() => Run(prefs =>
+    {
+        Info.pandoraRate = 0;   // none by the stage's rate: only the one due
+        try
+        {
+            Player pc = StartRun(prefs);
+            pc.gameObject.SetActive(false);
+            Until(() => Host.Components<Block>().Exists(b => b.type == Block.Type.pandora), 60 * 60);
+            Assert.Contains(Host.Components<Block>(), b => b.type == Block.Type.pandora);
+        }
+        finally { Info.pandoraRate = 1; }
+    });
 }
