@@ -80,8 +80,8 @@ public class PlayTests
     public void ADoorLeadsToItsScene() => Run(prefs =>
     {
         StartRun(prefs);
-        Info.main.door.NewDoor(DataBase.baseFloorTime2, 1);    // a door to the shop where the player was
-        Example.Command("left 30");
+        Info.main.door.NewDoor(DataBase.baseFloorTime2, 1);    // a shop door in the player's part of the floor
+        Example.Command("left 30");                             // a step back onto it
         Example.Press("up");
         Until(() => SceneManager.GetSceneAt(0).name != "Play", 300);
         Assert.Equal("Shop", SceneManager.GetSceneAt(0).name);
