@@ -14,11 +14,7 @@ public static partial class Example
         cam.AddComponent<Camera>();
 
         NewInfo(cam, Info.Place.none);
-        FillIn fill = New("FillIn").AddComponent<FillIn>();
-        fill.gameObject.AddComponent<SpriteRenderer>();
-        fill.cam = cam;
-        fill.backObj = Host.NewPrefab("Back");
-        fill.backObj.AddComponent<SpriteRenderer>();
+        NewFillIn(cam.transform, null);
         New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
 
         Transform canvas = New("Canvas").transform;

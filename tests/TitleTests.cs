@@ -144,7 +144,7 @@ public class TitleTests : IDisposable
         Open<MenuProfile>("Profile");
         Log("set Input a名前はとても長い名前");     // 1 + 2 x 10 bytes
         PlayerPrefs.SetInt("best", 7);
-        PlayerPrefs.SetFloat("totalTime", 3720);
+        Info.main.totalTime = 3720;         // kept as the title closes
         Restart();
         MenuProfile profile = Open<MenuProfile>("Profile");
         Assert.Equal("a名前はとても長", profile.enterName.text);   // 15 bytes: one more character passes 16

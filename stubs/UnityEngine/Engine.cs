@@ -156,24 +156,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
-            if (o is GameObject go)
-            {
-                var all = new List<GameObject>();
-                Collect(go, all);
-                foreach (GameObject g in all)
-                    foreach (Component c in g.components.ToArray())
-                        if (c is MonoBehaviour mb) Sleep(mb, true);
-                foreach (GameObject g in all)
-                    foreach (Component c in g.components.ToArray())
-                        if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, Msg(mb).OnDestroy, null);
-                go.transform.parentT?.children.Remove(go.transform);
-                go.transform.parentT = null;
-                foreach (GameObject g in all)
-                {
-                    g.destroyed = true;
-                    foreach (Component c in g.components) c.destroyed = true;
-                }
-            }
+            if (o is GameObject go) DestroyAll(new[] { go });
             else if (o is Transform) Debug.LogError("Destroying the transform component is not allowed; destroy the GameObject.");
             else if (o is Component c)
             {
@@ -186,6 +169,30 @@ namespace UnityEngine
                 c.go.components.Remove(c);
             }
             else o.destroyed = true;
+        }
+
+        // Objects that go together (one object, a scene's roots, all on quit): every script among
+        // them hears OnDisable, then OnDestroy, before any of them is gone.
+        internal static void DestroyAll(IEnumerable<GameObject> roots)
+        {
+            var all = new List<GameObject>();
+            foreach (GameObject go in roots) if (!go.destroyed) Collect(go, all);
+            foreach (GameObject g in all)
+                foreach (Component c in g.components.ToArray())
+                    if (c is MonoBehaviour mb) Sleep(mb, true);
+            foreach (GameObject g in all)
+                foreach (Component c in g.components.ToArray())
+                    if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, Msg(mb).OnDestroy, null);
+            foreach (GameObject go in roots)
+            {
+                go.transform.parentT?.children.Remove(go.transform);
+                go.transform.parentT = null;
+            }
+            foreach (GameObject g in all)
+            {
+                g.destroyed = true;
+                foreach (Component c in g.components) c.destroyed = true;
+            }
         }
 
         static void Collect(GameObject go, List<GameObject> all)
@@ -321,6 +328,7 @@ namespace UnityEngine
             RunPhase(m => m.Update);
             RunCoroutines();
             RunPhase(m => m.LateUpdate);
+            Camera.WillRender();
             ProcessDestroys();
             Input.EndFrame();
         }

@@ -35,9 +35,14 @@ namespace UnityEngine
         // while it runs belong to that scene, and their Awake/OnEnable run after it returns.
         public static void RegisterScene(string name, Action build) => SceneManager.builders[name] = build;
 
-        // Naming a file loads it if present; Quit writes it.
+        // Naming a file loads it if present; Quit writes it after the objects have gone as on an
+        // application's quit (OnDisable, OnDestroy).
         public static string PlayerPrefsFile { get => PlayerPrefs.File; set => PlayerPrefs.File = value; }
-        public static void Quit() => PlayerPrefs.Save();
+        public static void Quit()
+        {
+            Engine.DestroyAll(Engine.objects.FindAll(o => (object)o.transform.parent == null));
+            PlayerPrefs.Save();
+        }
 
         // Application.dataPath.
         public static string DataPath { get; set; } = Directory.GetCurrentDirectory();

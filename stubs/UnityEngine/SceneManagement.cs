@@ -93,7 +93,7 @@ namespace UnityEngine.SceneManagement
                         if (old == s || !old.built) continue;
                         old.unloaded = true;
                         loaded.Remove(old);
-                        foreach (GameObject root in new Scene { data = old }.GetRootGameObjects()) Engine.DestroyNow(root);
+                        Engine.DestroyAll(new Scene { data = old }.GetRootGameObjects());
                     }
                     loaded.Remove(s);
                     loaded.Insert(0, s);
