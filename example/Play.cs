@@ -66,7 +66,33 @@ public static partial class Example
         info.message = message;
         info.nextScene = info.gameObject.AddComponent<NextSceneVer2>();
         info.nextScene.isNextFlag = true;
+        info.itemDrop = NewItemDrop();
+        info.itemDropUp = Host.NewPrefab("ItemDropUp").AddComponent<ItemDropUp>();
+        info.itemDropUp.gameObject.AddComponent<SpriteRenderer>();
         return info;
+    }
+
+    // An item lying in the play area: it falls and stands on the blocks on a small foot, and a
+    // player touching its larger trigger picks it up.
+    static ItemDrop NewItemDrop()
+    {
+        GameObject go = Host.NewPrefab("ItemDrop");
+        go.layer = Layer("Body");
+        go.AddComponent<SpriteRenderer>();
+        go.AddComponent<SpriteAnimation>();
+        go.AddComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
+        BoxCollider2D touch = go.AddComponent<BoxCollider2D>();
+        touch.isTrigger = true;
+        touch.size = new Vector2(24, 24);
+        touch.offset = new Vector2(0, 12);
+        GameObject foot = New("Foot", go.transform);
+        foot.layer = Layer("DropItem");
+        BoxCollider2D box = foot.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(8, 8);
+        box.offset = new Vector2(0, 4);
+        ItemDrop drop = go.AddComponent<ItemDrop>();
+        drop.hitEffect = NewEffect();
+        return drop;
     }
 
     static NumSprite Digits(string name, Transform parent)

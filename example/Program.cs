@@ -51,10 +51,12 @@ public static partial class Example
         prefsFile = Path.GetFullPath(prefsFile);
         Console.WriteLine("[host] PlayerPrefs " + prefsFile + (File.Exists(prefsFile) ? " (found)" : " (new)"));
         Host.PlayerPrefsFile = prefsFile;
-        // The project's settings: gravity in the game's pixel units, and layer Default (where a
-        // dying character goes to leave physics) colliding with nothing.
+        // The project's settings: gravity in the game's pixel units, layer Default (where a
+        // dying character goes to leave physics) colliding with nothing, and a drop's foot
+        // (DropItem) standing on the blocks without stopping characters.
         Physics2D.gravity = new Vector2(0, -600);
         for (int l = 0; l < 32; l++) Physics2D.IgnoreLayerCollision(0, l);
+        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("DropItem"), LayerMask.NameToLayer("Body"));
         Host.RegisterScene(FirstScene, BuildLogo);
         Host.RegisterScene("Scenes/NewTitle", BuildTitle);
         Host.RegisterScene("Scenes/Play", BuildPlay);
