@@ -4,19 +4,20 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The tower (Scenes/Play) as the start builds it, reached from the title's Start.
+// The tower (Scenes/Play) as the start builds it, reached from the title's Start. Its helpers
+// (Run, StartRun, Until, RiseOneFloor) serve the other tests of a run.
 public class PlayTests
 {
-    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid() + ".prefs");
+    internal static string NewPrefs() => Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid() + ".prefs");
 
-    static void Until(Func<bool> done, int frames)
+    internal static void Until(Func<bool> done, int frames)
     {
         for (int i = 0; i < frames && !done(); i++) Example.Frames(1);
     }
 
     // A start on the prefs file, through the title's menu and its Start to the tower; it returns
     // once the floor is shown, with the player away from where a door may have appeared.
-    static Player StartRun(string prefs)
+    internal static Player StartRun(string prefs)
     {
         Host.Reset();
         Example.Boot(prefs);
@@ -30,14 +31,14 @@ public class PlayTests
     }
 
     // The player leaves the blocks' way until the floor's rows have filled and it has risen.
-    static void RiseOneFloor(Player pc)
+    internal static void RiseOneFloor(Player pc)
     {
         pc.gameObject.SetActive(false);
         Until(() => Info.main.GetF() == 1, 60 * 200);
         Example.Frames(180);
     }
 
-    static void Run(Action<string> test)
+    internal static void Run(Action<string> test)
     {
         string prefs = NewPrefs();
         try { test(prefs); }
