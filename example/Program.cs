@@ -247,7 +247,7 @@ public static partial class Example
     // Info with the UI it reads, for a scene of this place; its camera is the scene's main camera.
     static Info NewInfo(GameObject cam, Info.Place place)
     {
-        GameObject io = New("Info");
+        GameObject io = New("Info", NewButtonUI());
         Info info = io.AddComponent<Info>();
         info.place = place;
         AdMob ad = io.AddComponent<AdMob>();
