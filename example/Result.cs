@@ -20,7 +20,7 @@ public static partial class Example
     // the retry question and the grave's. While it holds the input (Info.ctrDont) touch drives
     // it: a tap on the panel (tap Result) goes on, a tap on a choice (tap OK, Cancel, Watchad,
     // Skip) takes it.
-    static void NewResult(Info info, GameObject effect)
+    static void NewResult(Info info)
     {
         Transform ui = info.transform.Find("Canvas");
         SpriteArray frames = Add<SpriteArray>("RollFrames", ui);
@@ -59,15 +59,14 @@ public static partial class Example
         mr.message2main = Add<Text>("Message", mr.roll2.data.transform);
         mr.message2sub = Add<Text>("Note", mr.roll2.data.transform);
         mr.adsicon = New("AdIcon", mr.roll2.data.transform);
-
-        info.worldCanvas = New("WorldCanvas").transform;
-        info.grave = NewGrave(effect, info.fall.block[(int)Block.Type.enemy].GetComponent<Block>().change.GetComponent<Enemy>().soul);
     }
 
-    // A grave of an earlier run: it rises where it stands, shows its name, tells its message to
-    // the player touching it, and raises a soul for an offering.
-    static GameObject NewGrave(GameObject effect, GameObject soul)
+    // A grave of an earlier run (Info.grave, placed in Info.worldCanvas): it rises where it
+    // stands, shows its name, tells its message to the player touching it, and raises a soul (the
+    // enemies' one) for an offering.
+    static void NewGrave(Info info, GameObject effect)
     {
+        info.worldCanvas = New("WorldCanvas").transform;
         GameObject go = Host.NewPrefab("Grave");
         go.tag = "Grave";
         go.layer = Layer("Ignore Raycast");     // out of the casts for blocks and columns
@@ -82,7 +81,7 @@ public static partial class Example
         g.mes = go.AddComponent<InfoMessage>();
         g.mes.isHaka = true;
         g.dust = effect;
-        g.soul = soul;
-        return go;
+        g.soul = info.fall.block[(int)Block.Type.enemy].GetComponent<Block>().change.GetComponent<Enemy>().soul;
+        info.grave = go;
     }
 }

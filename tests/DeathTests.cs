@@ -34,7 +34,7 @@ public class DeathTests
         string cause = DataBase.GetDataText((int)Message.MessageType.Kill);
         Assert.Equal(cause, result.death.text);
         Assert.Equal("50", result.gold.text);
-        Assert.StartsWith("1F", result.floor.text);
+        Assert.StartsWith("1F ", result.floor.text);    // the text after the floor keeps its space
         Assert.True(Info.main.imageGameOver.enabled);
 
         Example.Command("tap Result");
