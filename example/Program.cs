@@ -60,6 +60,7 @@ public static partial class Example
         Host.RegisterScene(FirstScene, BuildLogo);
         Host.RegisterScene("Scenes/NewTitle", BuildTitle);
         Host.RegisterScene("Scenes/Play", BuildPlay);
+        Host.RegisterScene("Scenes/Title", BuildTutorial);
         Host.RegisterScene("Scenes/Others/SceneCtrl", () => New("SceneCtrl").AddComponent<SceneCtrl>());
         Host.RegisterScene("Scenes/Others/Sound", BuildSound);
         Host.RegisterScene("Scenes/Fade/BlackFade", BuildBlackFade);

@@ -30,8 +30,49 @@ public static partial class Example
 
         SpriteArray frames = Add<SpriteArray>("RollFrames", canvas);
         frames.sprite = Sprites("roll", 4);
-        Roll2 roll = Roll(New("Menu", canvas, false), frames);
-        title.rollMenu = title.rollMenuTutorial = roll;
+        // A new player's first key opens rollMenuTutorial, whose Start goes to the prologue and the
+        // tutorial (Scenes/Title); once they are seen it opens rollMenu, whose Start goes to the tower.
+        Menu first = NewMenu("MenuTutorial", canvas, frames), menu = NewMenu("Menu", canvas, frames);
+        title.rollMenu = menu.roll;
+        title.rollMenuTutorial = first.roll;
+        NextSceneVer2 toPrologue = New("Prologue", canvas).AddComponent<NextSceneVer2>();
+        toPrologue.isNextFlag = true;
+        toPrologue.nextScene = SceneCtrl.SceneType.Title;
+        menu.prefabs = new[] { StartEntry(toPlay), Characters(menu, frames), Settings(frames), History(frames), About(frames), Profile(frames) };
+        first.prefabs = (GameObject[])menu.prefabs.Clone();
+        first.prefabs[0] = StartEntry(toPrologue);
+        first.prefabs[1] = Characters(first, frames);
+        menu.rolls = new GameObject[menu.prefabs.Length];
+        first.rolls = new GameObject[menu.prefabs.Length];
+
+        // What the auto-start after the tutorial slides into place.
+        title.back2 = Add<Image>("Back2", title.titleImages.transform).rectTransform;
+        title.back = Add<Image>("Back", title.titleImages.transform).rectTransform;
+        title.moon = Add<Image>("Moon", title.titleImages.transform).rectTransform;
+        title.tower = Add<Image>("Tower", title.titleImages.transform).rectTransform;
+        title.front = Add<Image>("Front", title.titleImages.transform).rectTransform;
+        title.front2 = Add<Image>("Front2", title.titleImages.transform).rectTransform;
+        Rise(title);
+
+        Roll2 sns = Entry("Share", 1606, frames);
+        MenuSNS ms = sns.gameObject.AddComponent<MenuSNS>();
+        ms.main = sns;
+        ms.tweetMain = Add<Text>("Text", sns.data.transform);
+        ms.tweetButton = Add<Text>("Text", NewButton("Share", sns.data.transform, ms.OnTweet).transform);
+        menu.tweet = first.tweet = sns.gameObject;
+
+        Roll2 review = Entry("Review", 1607, frames);
+        MenuReview mr = review.gameObject.AddComponent<MenuReview>();
+        mr.main = review;
+        mr.tweetMain = Add<Text>("Text", review.data.transform);
+        mr.tweetButton = Add<Text>("Text", NewButton("Review", review.data.transform, mr.OnReview).transform);
+        menu.review = first.review = review.gameObject;
+    }
+
+    // A title menu: it rolls open over its entries, which it instantiates under its own parent.
+    static Menu NewMenu(string name, Transform canvas, SpriteArray frames)
+    {
+        Roll2 roll = Roll(New(name, canvas, false), frames);
         Menu menu = roll.gameObject.AddComponent<Menu>();
         menu.roll = roll;
         menu.key = roll.GetComponent<Key2>();
@@ -45,27 +86,17 @@ public static partial class Example
         menu.key.isNoPPP_L = menu.key.isNoPPP_R = false;
         menu.instantParent = New("Entries", canvas).transform;
         menu.snsTextID = 1200;
+        return menu;
+    }
 
+    // The menu's Start: it goes through the door to the scene given.
+    static GameObject StartEntry(NextSceneVer2 next)
+    {
         GameObject start = Host.NewPrefab("Start");
         start.SetActive(false);
         start.AddComponent<TitleTextID>().textID = 1600;
-        start.AddComponent<GameStart>().nextScene = toPlay;
-        menu.prefabs = new[] { start, Characters(menu, frames), Settings(frames), History(frames), About(frames), Profile(frames) };
-        menu.rolls = new GameObject[menu.prefabs.Length];
-
-        Roll2 sns = Entry("Share", 1606, frames);
-        MenuSNS ms = sns.gameObject.AddComponent<MenuSNS>();
-        ms.main = sns;
-        ms.tweetMain = Add<Text>("Text", sns.data.transform);
-        ms.tweetButton = Add<Text>("Text", NewButton("Share", sns.data.transform, ms.OnTweet).transform);
-        menu.tweet = sns.gameObject;
-
-        Roll2 review = Entry("Review", 1607, frames);
-        MenuReview mr = review.gameObject.AddComponent<MenuReview>();
-        mr.main = review;
-        mr.tweetMain = Add<Text>("Text", review.data.transform);
-        mr.tweetButton = Add<Text>("Text", NewButton("Review", review.data.transform, mr.OnReview).transform);
-        menu.review = review.gameObject;
+        start.AddComponent<GameStart>().nextScene = next;
+        return start;
     }
 
     static GameObject Characters(Menu menu, SpriteArray frames)

@@ -21,6 +21,7 @@ public class PlayTests
     {
         Host.Reset();
         Example.Boot(prefs);
+        PlayerPrefs.SetInt("isLoadTutorial", 1);    // the tutorial seen: Start goes to the tower
         Example.Frames(60);
         Example.Press("up");    // opens the title menu
         Example.Press("up");    // Start
