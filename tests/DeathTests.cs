@@ -43,7 +43,7 @@ public class DeathTests
         PlayTests.Until(() => SceneManager.GetSceneAt(0).name == "NewTitle", 600);
         Example.Frames(60);
         Example.Press("up");
-        Menu menu = Host.Components<Menu>()[0];
+        Menu menu = Host.Components<Menu>().Find(m => m.isActiveAndEnabled);
         while (menu.rolls[menu.index].GetComponent<MenuHistory>() == null) Example.Press("right");
         Example.Press("up");
         Assert.Contains(Host.Components<Text>(), t => t.isActiveAndEnabled && t.name == "Text_Dead" && t.text == cause);
