@@ -28,6 +28,7 @@ public static partial class Example
         // FillIn sets at that floor's height; the floor's first filled row takes its place.
         GameObject ground = Solid(New("Ground", cam.transform.parent), "Untagged", "Block", Columns);
         ground.transform.position = new Vector3(Columns * Cell / 2, 0, 0);
+        NewWalls(cam.transform.parent);
     }
 
     // The main camera under a pivot that FillIn lifts floor by floor (FillIn.cam); it stands over
@@ -168,6 +169,7 @@ public static partial class Example
         Player p = go.AddComponent<Player>();
         p.tempWeapon = NewWeapon(NewBullet(effect));
         p.walkEffect = p.jumpUpEffect = p.jumpDownEffect = p.lvEffect = p.lvUPEffect = effect;
+        p.damageNum = NewDamageNum();
         return p;
     }
 
@@ -288,6 +290,7 @@ public static partial class Example
         soul.AddComponent<CircleCollider2D>().isTrigger = true;
         soul.AddComponent<SoulEffect>().hitEffect = effect;
         e.soul = soul;
+        Arm(e);
         return e;
     }
 

@@ -52,11 +52,15 @@ public static partial class Example
         Console.WriteLine("[host] PlayerPrefs " + prefsFile + (File.Exists(prefsFile) ? " (found)" : " (new)"));
         Host.PlayerPrefsFile = prefsFile;
         // The project's settings: gravity in the game's pixel units, layer Default (where a
-        // dying character goes to leave physics) colliding with nothing, and a drop's foot
-        // (DropItem) standing on the blocks without stopping characters.
+        // dying character goes to leave physics) colliding with nothing, a drop's foot (DropItem)
+        // standing on the blocks without stopping characters or other drops, and the tower's
+        // walls (Water, a layer the game leaves free) stopping only a drop's foot.
         Physics2D.gravity = new Vector2(0, -600);
+        int drop = LayerMask.NameToLayer("DropItem");
         for (int l = 0; l < 32; l++) Physics2D.IgnoreLayerCollision(0, l);
-        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("DropItem"), LayerMask.NameToLayer("Body"));
+        for (int l = 0; l < 32; l++) Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Water"), l, l != drop);
+        Physics2D.IgnoreLayerCollision(drop, LayerMask.NameToLayer("Body"));
+        Physics2D.IgnoreLayerCollision(drop, drop);
         Host.RegisterScene(FirstScene, BuildLogo);
         Host.RegisterScene("Scenes/NewTitle", BuildTitle);
         Host.RegisterScene("Scenes/Play", BuildPlay);
@@ -181,8 +185,21 @@ public static partial class Example
         met.AddRange(Host.Components<Door>());
         met.AddRange(Host.Components<Grave>());
         met.AddRange(Host.Components<SoulEffect>());
+        met.AddRange(Host.Components<DamageNum>());
         foreach (Component c in met)
-            if (c.gameObject.activeInHierarchy) Console.WriteLine("[look] " + c.name + " at " + At(c.transform));
+            if (c.gameObject.activeInHierarchy) Console.WriteLine("[look] " + (c is DamageNum ? "damage " + Shown(c) : c.name) + " at " + At(c.transform));
+    }
+
+    // The digits a damage number shows: its rows' sprites are named by digit.
+    static string Shown(Component c)
+    {
+        string s = "";
+        foreach (Transform t in c.transform)
+        {
+            SpriteRenderer r = t.GetComponent<SpriteRenderer>();
+            if (r.enabled && r.sprite) s += r.sprite.name[r.sprite.name.Length - 1];
+        }
+        return s;
     }
 
     static string At(Transform t) => (int)t.position.x + "," + (int)t.position.y;
@@ -274,14 +291,15 @@ public static partial class Example
         return info;
     }
 
-    // Experience by level and level by floor, each a straight rise over its range.
+    // Experience by level and by floor, each the square of its part of the range: the first levels
+    // come after a few kills, and a floor's enemies keep the level they had on a straight rise.
     static EXP NewEXP(GameObject go)
     {
         EXP exp = go.AddComponent<EXP>();
-        exp.curveLVAndEXP.AddKey(new Keyframe(0, 0, 1, 1));
-        exp.curveLVAndEXP.AddKey(new Keyframe(1, 1, 1, 1));
-        exp.curveFloorAndLV.AddKey(new Keyframe(0, 0, 1, 1));
-        exp.curveFloorAndLV.AddKey(new Keyframe(1, 1, 1, 1));
+        exp.curveLVAndEXP.AddKey(new Keyframe(0, 0, 0, 0));
+        exp.curveLVAndEXP.AddKey(new Keyframe(1, 1, 2, 2));
+        exp.curveFloorAndLV.AddKey(new Keyframe(0, 0, 0, 0));
+        exp.curveFloorAndLV.AddKey(new Keyframe(1, 1, 2, 2));
         return exp;
     }
 
