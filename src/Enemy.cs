@@ -384,7 +384,7 @@ public class Enemy : CharBase
 
         for (int i = 0; i < acts.Count; i++)
         {
-            if (per <= acts[i].acthp && actplaynum != i)
+            if (per <= acts[i].acthp && actplaynum < i)
             {
                 actplaynum = i;
                 InitAction();
@@ -732,6 +732,7 @@ public class Enemy : CharBase
                 {
                     GameObject ghost = Instantiate(this.gameObject);
                     ghost.transform.position = this.gameObject.transform.position;
+                    yield return null;
                     ghost.GetComponent<Enemy>().CopySet();
                 }
                 break;
@@ -1066,12 +1067,10 @@ public class Enemy : CharBase
 
 
 
-    private bool reserveFlag;//攻撃・移動の予備動作中はtrue
-    private bool actionFlag2;//大きいアクション行動中はtrue
 
     IEnumerator PreliminaryAction()
     {
-        if (rb2d.gravityScale == 0 || rb2d.gravityScale == -4 || rb2d.gravityScale == 0.4)
+        if (rb2d.gravityScale == 0 || rb2d.gravityScale == -4 || rb2d.gravityScale == 0.4f)
         {
             rb2d.velocity = new Vector2(0, 0);
         }
@@ -1082,7 +1081,7 @@ public class Enemy : CharBase
 
         reserveFlag = true;
         float duration = reserveEffect.GetComponent<ParticleSystem>().main.duration + reserveEffect.GetComponent<ParticleSystem>().main.startLifetimeMultiplier;
-        GameObject reserveEffectCash = Instantiate(reserveEffect, transform, false);
+        reserveEffectCash = Instantiate(reserveEffect, transform, false);
         Destroy(reserveEffectCash, duration);
         yield return new WaitForSeconds(duration);
     }

@@ -4,7 +4,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Enemies and combat in the tower as the start builds it: enemies from their blocks, attacks,
-// deaths and drops, souls and levels, traps.
+// deaths and drops, souls and levels, traps; and the mends of Enemy.
 public class CombatTests
 {
     // A run on its first floor with no more blocks falling.
@@ -34,6 +34,14 @@ public class CombatTests
         DataBase.dataEnemy[id].action = actions.Split(',');
         try { test(); }
         finally { DataBase.dataEnemy[id].action = was; }
+    }
+
+    // The wind-up effect an enemy plays (its child with a particle system).
+    static bool WindingUp(Enemy e)
+    {
+        foreach (Transform t in e.transform)
+            if (t.GetComponent<ParticleSystem>()) return true;
+        return false;
     }
 
     [Fact]
@@ -129,5 +137,69 @@ public class CombatTests
         Example.Frames(5);
         Assert.Equal(Message.MessageType.Trap, pc.deathType);
         Frame.SetFrameState(Frame.FrameState.gameover, false);     // as the run's end does (Player.GameOver)
+    });
+
+    // Mends (Enemy.cs): an enemy's wind-up is its own CharBase's (its sprite shows it), its effect
+    // ends with a hit, and a flier stops in the air for it.
+    [Fact]
+    public void AWindUpShowsAndAHitEndsItsEffect() => PlayTests.Run(prefs =>
+    {
+        Player pc = Quiet(prefs);
+        Acting(1, "100-23", () =>
+        {
+            Enemy e = Land(pc, 1, 64);
+            PlayTests.Until(() => WindingUp(e), 120);
+            Example.Frames(5);
+            Assert.Contains(e.GetComponent<SpriteRenderer>().sprite, e.animeReserve);
+            e.Damage(pc.gameObject, 1);
+            Example.Frames(2);
+            Assert.False(WindingUp(e));
+        });
+    });
+
+    [Fact]
+    public void AFlierStopsInTheAirToWindUp() => PlayTests.Run(prefs =>
+    {
+        Player pc = Quiet(prefs);
+        Acting(3, "100-23", () =>      // the bat
+        {
+            Enemy e = Land(pc, 3, 64, 160);
+            PlayTests.Until(() => WindingUp(e), 120);
+            Assert.True(e.GetComponent<Rigidbody2D>().velocity.y > -20);
+        });
+    });
+
+    // Mend (Enemy.LifeAction): hits within a phase do not restart its routine (a wait, then a
+    // self-destruct).
+    [Fact]
+    public void HitsInALaterPhaseDoNotRestartItsRoutine() => PlayTests.Run(prefs =>
+    {
+        Player pc = Quiet(prefs);
+        Acting(1, "100-10,50-10>16", () =>
+        {
+            Enemy e = Land(pc, 1, 64);
+            e.Damage(pc.gameObject, e.hp * 0.6f);
+            for (int i = 0; i < 6 && e; i++)
+            {
+                Example.Frames(30);
+                if (e) e.Damage(pc.gameObject, 0.01f);
+            }
+            Assert.True(e == null);
+        });
+    });
+
+    // Mend (Enemy split): a split copy keeps half its HP.
+    [Fact]
+    public void ASplitCopyHasHalfTheHP() => PlayTests.Run(prefs =>
+    {
+        Player pc = Quiet(prefs);
+        Acting(7, "100-3", () =>
+        {
+            Enemy e = Land(pc, 7, 64);
+            PlayTests.Until(() => Host.Components<Enemy>().Count > 1, 120);
+            Example.Frames(2);
+            Enemy copy = Host.Components<Enemy>().Find(c => c != e);
+            Assert.Equal(e.GetHpMax() / 2, copy.hp, 1);
+        });
     });
 }
