@@ -324,9 +324,7 @@ public class Bullet : MonoBehaviour
             return;
         }
 
-        // Tests bound rather than boundCnt, so a bullet with a positive bound never expires here
-        // and is removed only by the life timer or a collision.
-        if (lifeCnt < 0 && bound <= 0)
+        if (lifeCnt < 0 && boundCnt <= 0)
         {
             if (explosionFlag == true)
             {

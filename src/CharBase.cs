@@ -545,7 +545,7 @@ public class CharBase : MonoBehaviour {
                     b.SetParent(myParent);
                     b.transform.SetParent(null, true); // 親は行ったその場でいい
                     b.SetData(powerMin,powerMax,knockRate,attackBonus);
-                    b.lifeAdd  = b.lifeAdd * (spValue / 100f);      // 射程を%で変更する(第二引き数に100以上の値を指定可能)
+                    b.lifeAdd  = lifeAdd / 100f;      // 射程を%で変更する(第二引き数に100以上の値を指定可能)
                     b.velocityAdd = velocityAdd[i];
                     b.through = through;
                     b.bound = bound;

@@ -4,7 +4,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Enemies and combat in the tower as the start builds it: enemies from their blocks, attacks,
-// deaths and drops, souls and levels, traps; and the mends of Enemy.
+// deaths and drops, souls and levels, traps; and the mends of Enemy, CharBase and Bullet.
 public class CombatTests
 {
     // A run on its first floor with no more blocks falling.
@@ -42,6 +42,22 @@ public class CombatTests
         foreach (Transform t in e.transform)
             if (t.GetComponent<ParticleSystem>()) return true;
         return false;
+    }
+
+    // The player's wooden bow with a special (Special.csv id) of the given level, which fires on
+    // every shot while the test runs.
+    static void Bow(int special, int lv, System.Action test)
+    {
+        DataBase.DataSpecial sp = DataBase.dataSpecial[special];
+        int min = sp.percentMin, max = sp.percentMax;
+        sp.percentMin = sp.percentMax = 100;
+        try
+        {
+            ItemList.main.GetNewItem(13, special: special, speciallv: lv);
+            ItemList.main.SetE(Array.IndexOf(ItemList.itemNum, 13));
+            test();
+        }
+        finally { sp.percentMin = min; sp.percentMax = max; }
     }
 
     [Fact]
@@ -200,6 +216,34 @@ public class CombatTests
             Example.Frames(2);
             Enemy copy = Host.Components<Enemy>().Find(c => c != e);
             Assert.Equal(e.GetHpMax() / 2, copy.hp, 1);
+        });
+    });
+
+    // Mend (CharBase.BulletSpecial2): the reach special lengthens a shot's range.
+    [Fact]
+    public void TheReachSpecialLengthensAShotsRange() => PlayTests.Run(prefs =>
+    {
+        Quiet(prefs);
+        Bow(3, 5, () =>    // reach +100%
+        {
+            Example.Press("down");
+            Example.Frames(60);     // past the arrow's own range
+            Assert.NotEmpty(Host.Components<Bullet>());
+        });
+    });
+
+    // Mend (Bullet.Update): a shot that has used its bounces expires by range.
+    [Fact]
+    public void ABouncedShotExpiresByRange() => PlayTests.Run(prefs =>
+    {
+        Player pc = Quiet(prefs);
+        Object.Instantiate(Info.main.fall.block[(int)Block.Type.stone].GetComponent<Block>().change,
+            pc.transform.position + Vector3.right * 48, Quaternion.identity);
+        Bow(15, 0, () =>   // one bounce
+        {
+            Example.Press("down");
+            Example.Frames(60);
+            Assert.Empty(Host.Components<Bullet>());
         });
     });
 }
