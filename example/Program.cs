@@ -4,8 +4,9 @@
  * DataBase, names the PlayerPrefs file, runs frames, passes typed commands (one a line on standard
  * input: held keys to the game's own input handlers as the on-screen buttons do, waits, taps on
  * buttons, values for sliders, dropdowns, toggles and fields, and a look at the game's state) and
- * prints each text that changed on screen. It ends on "quit" or the end of input.
- *     dotnet run --project example [prefs file]
+ * prints each text that changed on screen. It ends on "quit" or the end of input. With --debug the
+ * tables' debug flag is set once they are loaded: every menu ends with the debug entry.
+ *     dotnet run --project example [--debug] [prefs file]
  */
 using System;
 using System.Collections.Generic;
@@ -34,8 +35,9 @@ public static partial class Example
 
     public static int Main(string[] args)
     {
-        Boot(args.Length > 0 ? args[0] : "game.prefs");
+        Boot(Array.Find(args, a => a != "--debug") ?? "game.prefs");
         Frames(60);
+        if (Array.IndexOf(args, "--debug") >= 0) DataBase.baseDebugMenu = 1;
         string line;
         while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
             if (line.Trim() != "") Command(line.Trim());
@@ -60,6 +62,9 @@ public static partial class Example
         Host.RegisterScene(FirstScene, BuildLogo);
         Host.RegisterScene("Scenes/NewTitle", BuildTitle);
         Host.RegisterScene("Scenes/Play", BuildPlay);
+        Host.RegisterScene("Scenes/Boss", BuildBoss);
+        Host.RegisterScene("Scenes/Fall", BuildFall);
+        Host.RegisterScene("Scenes/Fall_MOVIE", BuildFallMovie);
         Host.RegisterScene("Scenes/Others/SceneCtrl", () => New("SceneCtrl").AddComponent<SceneCtrl>());
         Host.RegisterScene("Scenes/Others/Sound", BuildSound);
         Host.RegisterScene("Scenes/Fade/BlackFade", BuildBlackFade);
@@ -110,17 +115,19 @@ public static partial class Example
     }
 
     // A value given to the active slider, dropdown, toggle or input field named NAME, as a touch
-    // gives it; an input field's end of edit follows its new text.
+    // gives it; an input field's end of edit follows its new text; a list (ScrollRect) scrolls
+    // to show that row first.
     public static void Set(string name, string value)
     {
         UIBehaviour ui = Host.Components<UIBehaviour>().Find(c => c.isActiveAndEnabled && Named(c, name)
-            && (c is Slider || c is Dropdown || c is Toggle || c is InputField));
+            && (c is Slider || c is Dropdown || c is Toggle || c is InputField || c is ScrollRect));
         float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float v);
         switch (ui)
         {
             case Slider s: s.value = v; break;
             case Dropdown d: d.value = (int)v; break;
             case Toggle t: t.isOn = v != 0; break;
+            case ScrollRect r: r.content.anchoredPosition3D = Vector3.left * v * r.content.GetComponent<InfiniteScroll>().itemScale; break;
             case InputField f:
                 f.text = value;
                 f.onEndEdit.Invoke(f.text);
@@ -271,6 +278,7 @@ public static partial class Example
         ad.nowloading = Add<Text>("Loading", info.adsWindow.transform);
         ad.timeoutButton = NewButton("Close", info.adsWindow.transform, ad.OnTimeOut).gameObject;
         ad.buttonText = Add<Text>("Text", ad.timeoutButton.transform);
+        info.roolDebug = NewDebugEntry();
         return info;
     }
 

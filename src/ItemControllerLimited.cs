@@ -100,13 +100,13 @@ public class ItemControllerLimited : UIBehaviour, IInfiniteScrollSetup
     {
         if (type == IconType.player)
         {
-            // playerID is stored as the list index plus one, while dbgcharID receives the actual
-            // id from listid.
+            // playerID is stored as the list index plus one, and dbgcharID keeps the index, as
+            // Info.LoadPlayerID sets it.
             Info.main.playerID = selectID+1;
             Info.main.SavePlayerID();
             if (Info.main.pc)
             {
-                Info.dbgcharID = listid[selectID];
+                Info.dbgcharID = selectID;
                 Info.main.PlayerChange();
             }
         }

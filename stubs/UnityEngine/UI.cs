@@ -147,9 +147,16 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get => click; set => click = value; }
     }
 
+    // A change of isOn raises onValueChanged (the host wires handlers to it).
     public class Toggle : UIBehaviour
     {
-        public bool isOn { get; set; }
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+        bool on;
+        ToggleEvent changed = new ToggleEvent();
+
+        public ToggleEvent onValueChanged { get => changed; set => changed = value; }
+        public bool isOn { get => on; set { if (on == value) return; on = value; changed.Invoke(value); } }
     }
 
     // Values run from 0 to maxValue; a change of value raises onValueChanged.
@@ -220,6 +227,7 @@ namespace UnityEngine.UI
 
         public MovementType movementType { get; set; } = MovementType.Elastic;
         public RectTransform viewport { get; set; }
+        public RectTransform content { get; set; }
         public Scrollbar verticalScrollbar { get; set; }
         public float horizontalNormalizedPosition { get; set; }
     }
