@@ -69,6 +69,7 @@ public static partial class Example
         info.itemDrop = NewItemDrop();
         info.itemDropUp = Host.NewPrefab("ItemDropUp").AddComponent<ItemDropUp>();
         info.itemDropUp.gameObject.AddComponent<SpriteRenderer>();
+        info.gameMenu2 = NewGameMenu(info);
         return info;
     }
 
@@ -260,6 +261,7 @@ public static partial class Example
         mimic.AddComponent<Mimic>().tempEnemy = enemy;
 
         var landed = new[] { stone, enemy.gameObject, chest, pandora, trap, mimic };
+        NewTakara(landed, effect);
         fb.block = new GameObject[landed.Length];
         for (int i = 0; i < landed.Length; i++)
         {

@@ -60,6 +60,8 @@ public static partial class Example
         Host.RegisterScene(FirstScene, BuildLogo);
         Host.RegisterScene("Scenes/NewTitle", BuildTitle);
         Host.RegisterScene("Scenes/Play", BuildPlay);
+        Host.RegisterScene("Scenes/INN", BuildInn);
+        Host.RegisterScene("Scenes/Shop", BuildShop);
         Host.RegisterScene("Scenes/Others/SceneCtrl", () => New("SceneCtrl").AddComponent<SceneCtrl>());
         Host.RegisterScene("Scenes/Others/Sound", BuildSound);
         Host.RegisterScene("Scenes/Fade/BlackFade", BuildBlackFade);
@@ -158,6 +160,14 @@ public static partial class Example
             + " hp " + (pc ? pc.GetHPText() + "/" + (int)pc.GetHpMax() : "-") + " lv " + Val(pc, pc ? pc.LV : 0)
             + " exp " + Val(pc, pc ? (int)pc.totalEXP : 0) + " gold " + Val(pc, pc ? pc.myCoin : 0)
             + " fullness " + Val(pc, pc ? (int)pc.fullness : 0) + " at " + (pc ? At(pc.transform) : "-"));
+        if (ItemList.main)
+        {
+            // The bag's slots by number, the equipped one marked.
+            var held = new List<string>();
+            for (int i = 0; i < ItemList.itemBool.Length; i++)
+                if (ItemList.itemBool[i]) held.Add(i + " " + DataBase.dataItem[ItemList.itemNum[i]].name.GetText() + (ItemList.e == i ? " (equipped)" : ""));
+            Console.WriteLine("[look] bag " + string.Join(", ", held));
+        }
         FillIn fill = FillIn.main;
         if (fill && info && info.place == Info.Place.tower)
         {

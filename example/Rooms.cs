@@ -1,0 +1,79 @@
+// The rooms off the tower (Scenes/INN and Scenes/Shop): the run's player, screen and pause menu on
+// a floor of their own, the room's name rolled open as it starts, and a door back to the tower.
+// The inn holds a night's rest (the INN item, taken by touching it); the shop holds what its
+// scripts read (ShopAttach).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Example
+{
+    static void BuildInn()
+    {
+        Info info = NewRoom(Info.Place.inn);
+        ItemDrop rest = Object.Instantiate(info.itemDrop, new Vector3(Cell, Cell, 0), Quaternion.identity);
+        rest.name = "Rest";
+        rest.tempID = 29;
+    }
+
+    static void BuildShop()
+    {
+        Info info = NewRoom(Info.Place.shop);
+        SpriteArray frames = info.transform.Find("Canvas/RollFrames").GetComponent<SpriteArray>();
+        ShopAttach shop = New("ShopAttach", info.transform.Find("Canvas")).AddComponent<ShopAttach>();
+        shop.itemRoll = NewItemData("Item", shop.transform, frames);
+        shop.apllyRoll = Choose("Choose", shop.transform, frames);
+        shop.cam = info.cameraCtrl;
+    }
+
+    // A room: what a scene of the run holds (its FallBlock only for the floor Info keeps: nothing
+    // falls here), the ground, the name's roll and the door to the tower at the right.
+    static Info NewRoom(Info.Place place)
+    {
+        GameObject effect = NewEffect();
+        GameObject cam = NewCamera();
+        Info info = NewRunInfo(cam, place, NewPlayer(effect));
+        New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
+        NewCharAttach(cam.transform.parent, effect);
+        NewItemList();
+        info.fall = New("FallBlock").AddComponent<FallBlock>();
+        info.fall.enabled = false;
+        NewFillIn(cam.transform.parent, info.fall);
+        Solid(New("Ground"), "Untagged", "Block", Columns).transform.position = new Vector3(Columns * Cell / 2, 0, 0);
+
+        Transform ui = info.transform.Find("Canvas");
+        info.rollPos = New("RollPos", ui);
+        GameObject name = Host.NewPrefab("RoomName");
+        Roll(name, ui.Find("RollFrames").GetComponent<SpriteArray>());
+        MenuRoomName mr = name.AddComponent<MenuRoomName>();
+        mr.inn = RoomName("Inn", "宿屋");
+        mr.shop = RoomName("Shop", "お店");
+        info.rollNamePlace = name;
+
+        GameObject door = New("DoorTower");
+        door.tag = "Door";
+        door.layer = Layer("Ignore Raycast");
+        door.transform.position = new Vector3((Columns - 3) * Cell, Cell, 0);
+        door.AddComponent<SpriteRenderer>();
+        BoxCollider2D box = door.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(Cell, Cell * 2);
+        box.offset = new Vector2(0, Cell);
+        Door d = door.AddComponent<Door>();
+        d.nextScene = door.AddComponent<NextSceneVer2>();
+        d.nextScene.isNextFlag = true;
+        d.nextScene.nextScene = SceneCtrl.SceneType.Play;
+        return info;
+    }
+
+    // A room's name as MenuRoomName shows it: a text in the game's two languages.
+    static TextLocalize RoomName(string english, string japanese)
+    {
+        GameObject go = Host.NewPrefab(english);
+        go.AddComponent<Text>();
+        TextLocalize t = go.AddComponent<TextLocalize>();
+        t.text.mainText = english;
+        t.text.settingLanguage[0].text = japanese;
+        t.settingLanguage = new[] { new TextLocalize.SettingLanguage { text = japanese } };
+        return t;
+    }
+}
