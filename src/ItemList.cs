@@ -292,12 +292,14 @@ public class ItemList : MonoBehaviour
 	//OK
 	public void SetDrop(int i)
 	{
-		// Unequips only when the dropped slot is the worn one; the slot's id and stats stay in the
-		// arrays, but itemBool marks it empty.
+		// Unequips only when the dropped slot is the worn one, ending its special's bonus; the
+		// slot's id and stats stay in the arrays, but itemBool marks it empty.
 		if (ItemList.itemBool[i] && ItemList.e == i)
 		{
 			Info.main.pc.weaponTempID = 0;
 			ItemList.e = -1;
+			this.addexp = this.addgold = this.addmove = this.addjump = this.addmaxhp = 0;
+			Info.main.pc.StatusUpdate();
 		}
 		ItemList.itemBool[i] = false;
 	}

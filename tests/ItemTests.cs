@@ -106,4 +106,18 @@ public class ItemTests
         PlayTests.Until(() => SceneManager.GetSceneAt(0).name == "Play", 300);
         Assert.Equal("Play", SceneManager.GetSceneAt(0).name);
     });
+
+    // Mend: dropping the equipped weapon ends its special's bonus.
+    [Fact]
+    public void DroppingTheEquippedWeaponEndsItsBonus() => PlayTests.Run(prefs =>
+    {
+        Player pc = PlayTests.StartRun(prefs);
+        float hpMax = pc.GetHpMax();
+        ItemList.main.GetNewItem(11, false, null, true, 20, 5);    // a sword with max HP +25%
+        Example.Command("menu");
+        Keys("up", "right", "up", "up");                            // equip
+        Assert.True(pc.GetHpMax() > hpMax);
+        Keys("up", "right", "up");                                  // drop
+        Assert.Equal(hpMax, pc.GetHpMax());
+    });
 }
