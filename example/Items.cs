@@ -26,7 +26,7 @@ public static partial class Example
         NewButton("Right", menu.button.transform, () => menu.ButtonIndexAdd(1));
         NewButton("Select", menu.button.transform, menu.ButtonSelect);
         menu.instantParent = New("Entries", ui).transform;
-        menu.rollReverse = Roll(New("MenuBack", ui, false), frames);
+        menu.rollReverse = Roll(New("Reverse", ui, false), frames);   // shown with the menu while no entry is open
         menu.bag = NewBag(ui, menu, frames);
         menu.prefabs = new[] { null, Status(frames), Settings(frames), BackToTitle(frames) };
         menu.rolls = new[] { menu.bag.gameObject, null, null, null };
@@ -145,7 +145,7 @@ public static partial class Example
             // The box that opens a circle is not changed by it.
             if (!chest.pandoraFlag) go.AddComponent<PandoraOption>().changeEffect = effect;
             GameObject trigger = New("Trigger", go.transform);
-            trigger.layer = go.layer;
+            trigger.layer = Layer("Ignore Raycast");     // out of the casts for blocks and columns
             BoxCollider2D box = trigger.AddComponent<BoxCollider2D>();
             box.isTrigger = true;
             box.size = new Vector2(Cell + 8, Cell + 8);
