@@ -34,8 +34,8 @@ public static partial class Example
     }
 
     // What a scene of a run holds beside Info, where no blocks fall (an idle FallBlock keeps the
-    // floor's count): the shared scenes' loader, the play area's bounds, the item list, FillIn, the
-    // result and the pause menu.
+    // floor's count): the shared scenes' loader, the play area's bounds, the item list, FillIn and
+    // the result.
     static void NewRunParts(Info info, GameObject cam, GameObject effect)
     {
         New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
@@ -45,21 +45,6 @@ public static partial class Example
         info.fall.enabled = false;
         NewFillIn(cam.transform.parent, info.fall);
         NewResult(info);
-        NewPauseMenu(info);
-    }
-
-    // The roll that names the place on arrival (Info.rollNamePlace, made at rollPos): here the
-    // boss's "???".
-    static void NewRollName(Info info)
-    {
-        Transform ui = info.transform.Find("Canvas");
-        info.rollPos = New("RollPos", ui);
-        SpriteArray frames = Add<SpriteArray>("NameFrames", ui);
-        frames.sprite = Sprites("roll", 4);
-        GameObject go = Host.NewPrefab("PlaceName");
-        Roll(go, frames);
-        go.AddComponent<MenuRoomName>().text = Add<Text>("Name", go.transform).gameObject;
-        info.rollNamePlace = go;
     }
 
     static void BuildFall() => NewFall(false);
@@ -130,24 +115,6 @@ public static partial class Example
         box.offset = new Vector2(0, Cell / 2);
         go.AddComponent<FallBody>().effect = effect;
         return go;
-    }
-
-    // The run's pause menu (Info.gameMenu2) at its least: only the entries Menu adds itself (the
-    // debug entry when the tables' debug flag is 1).
-    static void NewPauseMenu(Info info)
-    {
-        Transform ui = info.transform.Find("Canvas");
-        SpriteArray frames = Add<SpriteArray>("PauseFrames", ui);
-        frames.sprite = Sprites("roll", 4);
-        Roll2 roll = Roll(New("PauseMenu", ui, false), frames);
-        Menu menu = roll.gameObject.AddComponent<Menu>();
-        menu.roll = roll;
-        menu.key = roll.GetComponent<Key2>();
-        menu.text = Add<Text>("Text", roll.data.transform);
-        menu.iconPos = (RectTransform)New("Icons", roll.data.transform).transform;
-        menu.button = New("Button", roll.data.transform);
-        menu.instantParent = New("Entries", ui).transform;
-        info.gameMenu2 = menu;
     }
 
     // The debug entry (Info.roolDebug): toggles (set NAME 0|1), the floor to go to (tap

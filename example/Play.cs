@@ -26,7 +26,6 @@ public static partial class Example
         info.door = NewDoorAppear(effect);
         NewResult(info);
         NewGrave(info, effect);
-        NewPauseMenu(info);
         // The ground row under the floor the run is on: it rides with the camera's pivot, which
         // FillIn sets at that floor's height; the floor's first filled row takes its place.
         GameObject ground = Solid(New("Ground", cam.transform.parent), "Untagged", "Block", Columns);
@@ -73,6 +72,7 @@ public static partial class Example
         info.itemDrop = NewItemDrop();
         info.itemDropUp = Host.NewPrefab("ItemDropUp").AddComponent<ItemDropUp>();
         info.itemDropUp.gameObject.AddComponent<SpriteRenderer>();
+        info.gameMenu2 = NewGameMenu(info);
         return info;
     }
 
@@ -265,6 +265,7 @@ public static partial class Example
         mimic.AddComponent<Mimic>().tempEnemy = enemy;
 
         var landed = new[] { stone, enemy.gameObject, chest, pandora, trap, mimic };
+        NewTakara(landed, effect);
         fb.block = new GameObject[landed.Length];
         for (int i = 0; i < landed.Length; i++)
         {

@@ -13,12 +13,14 @@ public class BossTests
     static bool Shown(string text) => Host.Components<Text>().Exists(t => t.isActiveAndEnabled && t.text == text);
 
     // A run started with the tables' debug flag set (as --debug sets it), its pause menu opened
-    // on the debug entry.
+    // on the debug entry, the last.
     static void OpenDebug(string prefs)
     {
         PlayTests.StartRun(prefs);
         DataBase.baseDebugMenu = 1;
         Example.Command("menu");
+        Menu menu = Info.main.gameMenu2;
+        while (menu.index < menu.rolls.Length - 1) Example.Press("right");
         Example.Command("up");
     }
 

@@ -1,0 +1,81 @@
+// The rooms off the tower (Scenes/INN and Scenes/Shop): the run's player, screen and pause menu on
+// a floor of their own, the room's name rolled open as it starts, and a door back to the tower.
+// The inn holds a night's rest (the INN item, taken by touching it); the shop holds what its
+// scripts read (ShopAttach).
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Example
+{
+    static void BuildInn()
+    {
+        Info info = NewRoom(Info.Place.inn);
+        ItemDrop rest = Object.Instantiate(info.itemDrop, new Vector3(Cell, Cell, 0), Quaternion.identity);
+        rest.name = "Rest";
+        rest.tempID = 29;
+    }
+
+    static void BuildShop()
+    {
+        Info info = NewRoom(Info.Place.shop);
+        SpriteArray frames = info.transform.Find("Canvas/RollFrames").GetComponent<SpriteArray>();
+        ShopAttach shop = New("ShopAttach", info.transform.Find("Canvas")).AddComponent<ShopAttach>();
+        shop.itemRoll = NewItemData("Item", shop.transform, frames);
+        shop.apllyRoll = Choose("Choose", shop.transform, frames);
+        shop.cam = info.cameraCtrl;
+    }
+
+    // A room: what a scene of the run holds where nothing falls, the ground, the name's roll and the
+    // door to the tower at the right.
+    static Info NewRoom(Info.Place place)
+    {
+        GameObject effect = NewEffect();
+        GameObject cam = NewCamera();
+        Info info = NewRunInfo(cam, place, NewPlayer(effect));
+        NewRunParts(info, cam, effect);
+        Solid(New("Ground"), "Untagged", "Block", Columns).transform.position = new Vector3(Columns * Cell / 2, 0, 0);
+        NewRollName(info);
+
+        GameObject door = New("DoorTower");
+        door.tag = "Door";
+        door.layer = Layer("Ignore Raycast");
+        door.transform.position = new Vector3((Columns - 3) * Cell, Cell, 0);
+        door.AddComponent<SpriteRenderer>();
+        BoxCollider2D box = door.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(Cell, Cell * 2);
+        box.offset = new Vector2(0, Cell);
+        Door d = door.AddComponent<Door>();
+        d.nextScene = door.AddComponent<NextSceneVer2>();
+        d.nextScene.isNextFlag = true;
+        d.nextScene.nextScene = SceneCtrl.SceneType.Play;
+        return info;
+    }
+
+    // The roll that names the place on arrival (Info.rollNamePlace, made at rollPos): the inn's and
+    // the shop's names, and the text the boss floor shows.
+    static void NewRollName(Info info)
+    {
+        Transform ui = info.transform.Find("Canvas");
+        info.rollPos = New("RollPos", ui);
+        GameObject go = Host.NewPrefab("PlaceName");
+        Roll(go, ui.Find("RollFrames").GetComponent<SpriteArray>());
+        MenuRoomName mr = go.AddComponent<MenuRoomName>();
+        mr.inn = RoomName("Inn", "宿屋");
+        mr.shop = RoomName("Shop", "お店");
+        mr.text = Add<Text>("Name", go.transform).gameObject;
+        info.rollNamePlace = go;
+    }
+
+    // A room's name as MenuRoomName shows it: a text in the game's two languages.
+    static TextLocalize RoomName(string english, string japanese)
+    {
+        GameObject go = Host.NewPrefab(english);
+        go.AddComponent<Text>();
+        TextLocalize t = go.AddComponent<TextLocalize>();
+        t.text.mainText = english;
+        t.text.settingLanguage[0].text = japanese;
+        t.settingLanguage = new[] { new TextLocalize.SettingLanguage { text = japanese } };
+        return t;
+    }
+}
