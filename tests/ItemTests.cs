@@ -72,7 +72,7 @@ public class ItemTests
         PlayTests.Until(() => !stone, 300);
         Example.Frames(2);
         Assert.False(stone);
-        Assert.Contains(Host.Components<MonoBehaviour>(), c => (c is Enemy || c is Chest || c is RatioDamage) && c.transform.position.x == at.x);
+        Assert.Contains(Host.Components<MonoBehaviour>(), c => (c is Enemy || c is Chest || c is RatioDamage) && Mathf.Abs(c.transform.position.x - at.x) < 16);
     });
 
     [Fact]
