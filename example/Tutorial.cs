@@ -26,7 +26,8 @@ public static partial class Example
         info.fall = New("FallBlock").AddComponent<FallBlock>();
         info.fall.enabled = false;      // nothing falls here; FillIn's first floor still tells it
         NewFillIn(pivot, info.fall);
-        GameObject ground = Solid(New("Ground"), "Untagged", "Block", TutorialColumns);
+        // The ground runs on past the play area's bounds, where a hit may throw the enemy.
+        GameObject ground = Solid(New("Ground"), "Untagged", "Block", TutorialColumns + 8);
         ground.transform.position = new Vector3(TutorialColumns * Cell / 2, 0, 0);
 
         Transform canvas = New("Canvas").transform;
