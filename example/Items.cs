@@ -14,18 +14,7 @@ public static partial class Example
         Transform ui = info.transform.Find("Canvas");
         SpriteArray frames = Add<SpriteArray>("RollFrames", ui);
         frames.sprite = Sprites("roll", 4);
-        Roll2 roll = Roll(New("GameMenu", ui, false), frames);
-        Menu menu = roll.gameObject.AddComponent<Menu>();
-        menu.roll = roll;
-        menu.key = roll.GetComponent<Key2>();
-        menu.key.isNoPPP_L = menu.key.isNoPPP_R = false;
-        menu.text = Add<Text>("Text", roll.data.transform);
-        menu.iconPos = (RectTransform)New("Icons", roll.data.transform).transform;
-        menu.button = New("Button", roll.data.transform);
-        NewButton("Left", menu.button.transform, () => menu.ButtonIndexAdd(-1));
-        NewButton("Right", menu.button.transform, () => menu.ButtonIndexAdd(1));
-        NewButton("Select", menu.button.transform, menu.ButtonSelect);
-        menu.instantParent = New("Entries", ui).transform;
+        Menu menu = NewMenu("GameMenu", ui, frames);
         menu.rollReverse = Roll(New("Reverse", ui, false), frames);   // shown with the menu while no entry is open
         menu.bag = NewBag(ui, menu, frames);
         menu.prefabs = new[] { null, Status(frames), Settings(frames), BackToTitle(frames) };

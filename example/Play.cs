@@ -310,22 +310,28 @@ public static partial class Example
         da.doors = new GameObject[to.Length];
         for (int i = 0; i < to.Length; i++)
         {
-            GameObject go = Host.NewPrefab("Door" + to[i]);
-            go.tag = "Door";
-            go.layer = Layer("Ignore Raycast");     // out of the casts for blocks and columns
-            go.AddComponent<SpriteRenderer>();
-            BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-            box.isTrigger = true;
-            box.size = new Vector2(Cell, Cell * 2);
-            box.offset = new Vector2(0, Cell);
-            Door d = go.AddComponent<Door>();
-            d.icon = New("Icon", go.transform);
+            Door d = DoorTo(Host.NewPrefab("Door" + to[i]), to[i]);
+            d.icon = New("Icon", d.transform);
             d.effectObj = effect;
-            d.nextScene = go.AddComponent<NextSceneVer2>();
-            d.nextScene.isNextFlag = true;
-            d.nextScene.nextScene = to[i];
-            da.doors[i] = go;
+            da.doors[i] = d.gameObject;
         }
         return da;
+    }
+
+    // A door to a scene: touching it and pressing up goes through.
+    static Door DoorTo(GameObject go, SceneCtrl.SceneType to)
+    {
+        go.tag = "Door";
+        go.layer = Layer("Ignore Raycast");     // out of the casts for blocks and columns
+        go.AddComponent<SpriteRenderer>();
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(Cell, Cell * 2);
+        box.offset = new Vector2(0, Cell);
+        Door d = go.AddComponent<Door>();
+        d.nextScene = go.AddComponent<NextSceneVer2>();
+        d.nextScene.isNextFlag = true;
+        d.nextScene.nextScene = to;
+        return d;
     }
 }

@@ -322,6 +322,25 @@ public static partial class Example
         return exp;
     }
 
+    // A menu (the title's, the pause menu): it rolls open over its entries, which it instantiates
+    // under its own parent; left and right repeat while held, and its buttons move and select.
+    static Menu NewMenu(string name, Transform parent, SpriteArray frames)
+    {
+        Roll2 roll = Roll(New(name, parent, false), frames);
+        Menu menu = roll.gameObject.AddComponent<Menu>();
+        menu.roll = roll;
+        menu.key = roll.GetComponent<Key2>();
+        menu.key.isNoPPP_L = menu.key.isNoPPP_R = false;
+        menu.text = Add<Text>("Text", roll.data.transform);
+        menu.iconPos = (RectTransform)New("Icons", roll.data.transform).transform;
+        menu.button = New("Button", roll.data.transform);
+        NewButton("Left", menu.button.transform, () => menu.ButtonIndexAdd(-1));
+        NewButton("Right", menu.button.transform, () => menu.ButtonIndexAdd(1));
+        NewButton("Select", menu.button.transform, menu.ButtonSelect);
+        menu.instantParent = New("Entries", parent).transform;
+        return menu;
+    }
+
     // A menu entry template: hidden until its menu opens it, with the id of its title text.
     static Roll2 Entry(string name, int textID, SpriteArray frames)
     {

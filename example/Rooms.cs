@@ -36,19 +36,7 @@ public static partial class Example
         Solid(New("Ground"), "Untagged", "Block", Columns).transform.position = new Vector3(Columns * Cell / 2, 0, 0);
         NewRollName(info);
 
-        GameObject door = New("DoorTower");
-        door.tag = "Door";
-        door.layer = Layer("Ignore Raycast");
-        door.transform.position = new Vector3((Columns - 3) * Cell, Cell, 0);
-        door.AddComponent<SpriteRenderer>();
-        BoxCollider2D box = door.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(Cell, Cell * 2);
-        box.offset = new Vector2(0, Cell);
-        Door d = door.AddComponent<Door>();
-        d.nextScene = door.AddComponent<NextSceneVer2>();
-        d.nextScene.isNextFlag = true;
-        d.nextScene.nextScene = SceneCtrl.SceneType.Play;
+        DoorTo(New("DoorTower"), SceneCtrl.SceneType.Play).transform.position = new Vector3((Columns - 3) * Cell, Cell, 0);
         return info;
     }
 

@@ -33,6 +33,8 @@ public static partial class Example
         // A new player's first key opens rollMenuTutorial, whose Start goes to the prologue and the
         // tutorial (Scenes/Title); once they are seen it opens rollMenu, whose Start goes to the tower.
         Menu first = NewMenu("MenuTutorial", canvas, frames), menu = NewMenu("Menu", canvas, frames);
+        first.isClose = menu.isClose = false;       // the title's menu stays open
+        first.snsTextID = menu.snsTextID = 1200;
         title.rollMenu = menu.roll;
         title.rollMenuTutorial = first.roll;
         NextSceneVer2 toPrologue = New("Prologue", canvas).AddComponent<NextSceneVer2>();
@@ -67,26 +69,6 @@ public static partial class Example
         mr.tweetMain = Add<Text>("Text", review.data.transform);
         mr.tweetButton = Add<Text>("Text", NewButton("Review", review.data.transform, mr.OnReview).transform);
         menu.review = first.review = review.gameObject;
-    }
-
-    // A title menu: it rolls open over its entries, which it instantiates under its own parent.
-    static Menu NewMenu(string name, Transform canvas, SpriteArray frames)
-    {
-        Roll2 roll = Roll(New(name, canvas, false), frames);
-        Menu menu = roll.gameObject.AddComponent<Menu>();
-        menu.roll = roll;
-        menu.key = roll.GetComponent<Key2>();
-        menu.isClose = false;
-        menu.text = Add<Text>("Text", roll.data.transform);
-        menu.iconPos = (RectTransform)New("Icons", roll.data.transform).transform;
-        menu.button = New("Button", roll.data.transform);
-        NewButton("Left", menu.button.transform, () => menu.ButtonIndexAdd(-1));
-        NewButton("Right", menu.button.transform, () => menu.ButtonIndexAdd(1));
-        NewButton("Select", menu.button.transform, menu.ButtonSelect);
-        menu.key.isNoPPP_L = menu.key.isNoPPP_R = false;
-        menu.instantParent = New("Entries", canvas).transform;
-        menu.snsTextID = 1200;
-        return menu;
     }
 
     // The menu's Start: it goes through the door to the scene given.

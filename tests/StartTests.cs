@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -14,72 +13,43 @@ public class StartTests
         return Host.Components<Menu>()[0];
     }
 
-    static string NewPrefs() => Path.Combine(Path.GetTempPath(), "start-test-" + System.Guid.NewGuid() + ".prefs");
+    [Fact]
+    public void TypedKeysMoveTheTitleMenuAndPrefsLastToTheNextStart() => PlayTests.Run(prefs =>
+    {
+        Menu menu = OpenTitleMenu(prefs);
+        int index = menu.index;
+        string text = menu.text.text;
+        Example.Press("right");
+        Assert.Equal(index + 1, menu.index);
+        Assert.NotEqual(text, menu.text.text);
+        Assert.Equal(DataBase.GetDataText(menu.rolls[menu.index].GetComponent<TitleTextID>().textID), menu.text.text);
+        Host.Quit();
+
+        Host.Reset();
+        Example.Boot(prefs);
+        Assert.Equal(1, PlayerPrefs.GetInt("languageFlag"));   // written by the first start's Info
+    });
 
     [Fact]
-    public void TypedKeysMoveTheTitleMenuAndPrefsLastToTheNextStart()
+    public void AHeldKeyRepeatsWhereTheGameRepeatsIt() => PlayTests.Run(prefs =>
     {
-        string prefs = NewPrefs();
-        try
-        {
-            Menu menu = OpenTitleMenu(prefs);
-            int index = menu.index;
-            string text = menu.text.text;
-            Example.Press("right");
-            Assert.Equal(index + 1, menu.index);
-            Assert.NotEqual(text, menu.text.text);
-            Assert.Equal(DataBase.GetDataText(menu.rolls[menu.index].GetComponent<TitleTextID>().textID), menu.text.text);
-            Host.Quit();
-
-            Host.Reset();
-            Example.Boot(prefs);
-            Assert.Equal(1, PlayerPrefs.GetInt("languageFlag"));   // written by the first start's Info
-        }
-        finally
-        {
-            Host.Reset();
-            File.Delete(prefs);
-        }
-    }
+        Menu menu = OpenTitleMenu(prefs);
+        int index = menu.index;
+        Example.Command("right 60");    // held a second: the press, then repeats after 0.6 s
+        Assert.Equal(index + 3, menu.index);
+        Example.Command("left");
+        Assert.Equal(index + 2, menu.index);
+    });
 
     [Fact]
-    public void AHeldKeyRepeatsWhereTheGameRepeatsIt()
+    public void ATapRaisesTheTouchedButtonOfTheTitleMenu() => PlayTests.Run(prefs =>
     {
-        string prefs = NewPrefs();
-        try
-        {
-            Menu menu = OpenTitleMenu(prefs);
-            int index = menu.index;
-            Example.Command("right 60");    // held a second: the press, then repeats after 0.6 s
-            Assert.Equal(index + 3, menu.index);
-            Example.Command("left");
-            Assert.Equal(index + 2, menu.index);
-        }
-        finally
-        {
-            Host.Reset();
-            File.Delete(prefs);
-        }
-    }
-
-    [Fact]
-    public void ATapRaisesTheTouchedButtonOfTheTitleMenu()
-    {
-        string prefs = NewPrefs();
-        try
-        {
-            Menu menu = OpenTitleMenu(prefs);
-            int index = menu.index;
-            Example.Command("tap Right");
-            Assert.Equal(index + 1, menu.index);
-            Example.Command("tap Select");
-            Assert.False(menu.key.enabled);     // the chosen entry is open
-            Assert.True(menu.rolls[menu.index].GetComponent<Roll2>().data.activeSelf);
-        }
-        finally
-        {
-            Host.Reset();
-            File.Delete(prefs);
-        }
-    }
+        Menu menu = OpenTitleMenu(prefs);
+        int index = menu.index;
+        Example.Command("tap Right");
+        Assert.Equal(index + 1, menu.index);
+        Example.Command("tap Select");
+        Assert.False(menu.key.enabled);     // the chosen entry is open
+        Assert.True(menu.rolls[menu.index].GetComponent<Roll2>().data.activeSelf);
+    });
 }
