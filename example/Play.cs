@@ -22,6 +22,11 @@ public static partial class Example
         NewCharAttach(cam.transform.parent, effect);
         NewItemList();
         info.fall = NewFallBlock(cam.transform, effect);
+        // The trial's end (FallBlock.endFloor): the line FallBlock shows there, hidden until then.
+        Text end = Add<Text>("TrialEnd", info.transform.Find("Canvas"));
+        end.text = "The trial ends here. Thank you for playing!";
+        end.gameObject.SetActive(false);
+        info.fall.endText = end.gameObject;
         NewFillIn(cam.transform.parent, info.fall);
         info.door = NewDoorAppear(effect);
         NewResult(info);
@@ -250,7 +255,6 @@ public static partial class Example
         fb.gameObject.AddComponent<SpriteRenderer>();
         fb.fallpivot = cam;
         fb.sideMax = Columns;
-        fb.endFloor = -1;
 
         GameObject stone = Solid(Host.NewPrefab("Stone"), "Block", "Block", 1);
         Enemy enemy = NewEnemy(effect);

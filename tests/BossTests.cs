@@ -24,6 +24,39 @@ public class BossTests
         Example.Command("up");
     }
 
+    // A floor chosen from the pause menu: its blocks fall once its wait is over.
+    [Fact]
+    public void AFloorChosenFromThePauseMenuDropsBlocks() => PlayTests.Run(prefs =>
+    {
+        try
+        {
+            OpenDebug(prefs);
+            Example.Command("tap Floor+1");
+            Example.Command("tap FloorOK");
+            PlayTests.Until(() => Info.main && Info.main.GetF() == 1 && Host.Components<Block>().Count > 0, 60 * 30);
+            Assert.Equal(1, Info.main.GetF());
+            Assert.NotEmpty(Host.Components<Block>());
+        }
+        finally { DataBase.baseDebugMenu = 0; }
+    });
+
+    // The trial's end (FallBlock.endFloor, 5F): no block falls there and its line shows.
+    [Fact]
+    public void TheTrialEndsOnItsFloor() => PlayTests.Run(prefs =>
+    {
+        try
+        {
+            OpenDebug(prefs);
+            foreach (string tap in new[] { "Floor+1", "Floor+1", "Floor+1", "Floor+1", "FloorOK" }) Example.Command("tap " + tap);
+            PlayTests.Until(() => Info.main && Info.main.fall.endText.activeSelf, 60 * 30);
+            Assert.Equal(4, FillIn.Floor);
+            Assert.True(Shown("The trial ends here. Thank you for playing!"));
+            Example.Frames(600);
+            Assert.Empty(Host.Components<Block>());
+        }
+        finally { DataBase.baseDebugMenu = 0; }
+    });
+
     [Fact]
     public void TheDebugFloorLeadsToTheBossWhoseDeathDropsThePlayerIntoTheFall() => PlayTests.Run(prefs =>
     {
