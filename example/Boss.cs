@@ -117,9 +117,10 @@ public static partial class Example
         return go;
     }
 
-    // The debug entry (Info.roolDebug): toggles (set NAME 0|1), the floor to go to (tap
-    // Floor+1, Floor-1, Floor+10, Floor-10, then FloorOK), the character and item lists, data
-    // reset, the title and the fall movie (tap DataReset, Title, FallMovie); down closes it.
+    // The debug entry (Info.roolDebug): toggles (set NAME 0|1), level, gold and points (tap Lv+1,
+    // Gold+100, Point+100), the floor to go to (tap Floor+1, Floor-1, Floor+10, Floor-10, then
+    // FloorOK), the character and item lists, data reset, the title and the fall movie (tap
+    // DataReset, Title, FallMovie); down closes it.
     static GameObject NewDebugEntry()
     {
         SpriteArray frames = Host.NewPrefab("DebugFrames").AddComponent<SpriteArray>();
@@ -139,19 +140,17 @@ public static partial class Example
         md.togglePandoraNone = Add<Toggle>("PandoraNone", d);
         foreach (Toggle t in new[] { md.togglePandoraNormal, md.togglePandoraMany, md.togglePandoraNone })
             Host.AddPersistentListener(t.onValueChanged, md.ButtonToggle);
-        md.toggleInitTutorial = Add<Toggle>("TutorialAgain", d);
+        md.toggleInitTutorial = Add<Toggle>("TutorialSeen", d);
         md.textLv = Add<Text>("Lv", d);
         md.textGold = Add<Text>("Gold", d);
         md.textPoint = Add<Text>("Point", d);
         md.textFloorNow = Add<Text>("FloorNow", d);
         md.textFloorNew = Add<Text>("FloorNew", d);
+        NumberButton("Lv+1", d, md.ButtonLvAdd, 1);
+        NumberButton("Gold+100", d, md.ButtonGoldAdd, 100);
+        NumberButton("Point+100", d, md.ButtonPointAdd, 100);
         foreach (int step in new[] { 1, -1, 10, -10 })
-        {
-            IntCall call = Add<IntCall>("Step" + step, d);
-            call.arg = step;
-            Host.AddPersistentListener(call.call, md.ButtonFloorAdd);
-            NewButton("Floor" + (step > 0 ? "+" : "") + step, d, call.Invoke);
-        }
+            NumberButton("Floor" + (step > 0 ? "+" : "") + step, d, md.ButtonFloorAdd, step);
         NewButton("FloorOK", d, md.ButtonFloorOK);
         DebugList("Characters", d, ItemControllerLimited.IconType.player);
         DebugList("Items", d, ItemControllerLimited.IconType.item);
@@ -159,6 +158,15 @@ public static partial class Example
         NewButton("Title", d, md.GoTitle);
         NewButton("FallMovie", d, md.GoFallMovie);
         return roll.gameObject;
+    }
+
+    // A button whose persistent call passes a number to the handler.
+    static void NumberButton(string name, Transform parent, UnityAction<int> handler, int arg)
+    {
+        IntCall call = Add<IntCall>(name + "Call", parent);
+        call.arg = arg;
+        Host.AddPersistentListener(call.call, handler);
+        NewButton(name, parent, call.Invoke);
     }
 
     // A debug list (ItemControllerLimited) of the characters or the items: InfiniteScroll

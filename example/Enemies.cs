@@ -19,15 +19,16 @@ public static partial class Example
         e.soul.GetComponent<CircleCollider2D>().radius = 8;
     }
 
-    // The tower's walls beside the columns: they keep what a kill throws (coins, items) in the play
-    // area. They ride with the camera's pivot, on a layer that meets only a drop's foot.
-    static void NewWalls(Transform pivot)
+    // The walls beside the columns (the tower's, or the tutorial's floor): they keep what a kill
+    // throws (coins, items) in the play area. They ride with the camera's pivot, which stands over
+    // the middle of the columns, on a layer that meets only a drop's foot.
+    static void NewWalls(Transform pivot, int columns = Columns)
     {
         foreach (int side in new[] { -1, 1 })
         {
             GameObject wall = New(side < 0 ? "WallLeft" : "WallRight", pivot);
             wall.layer = Layer("Water");
-            wall.transform.localPosition = new Vector3(side * (Columns + 1) * Cell / 2, 0, 0);
+            wall.transform.localPosition = new Vector3(side * (columns + 1) * Cell / 2, 0, 0);
             BoxCollider2D box = wall.AddComponent<BoxCollider2D>();
             box.size = new Vector2(Cell, 32 * Cell);
             box.offset = new Vector2(0, 14 * Cell);

@@ -31,6 +31,7 @@ public static partial class Example
         info.door = NewDoorAppear(effect);
         NewResult(info);
         NewGrave(info, effect);
+        NewRollName(info);
         // The ground row under the floor the run is on: it rides with the camera's pivot, which
         // FillIn sets at that floor's height; the floor's first filled row takes its place.
         GameObject ground = Solid(New("Ground", cam.transform.parent), "Untagged", "Block", Columns);

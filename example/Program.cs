@@ -203,6 +203,7 @@ public static partial class Example
         met.AddRange(Host.Components<Door>());
         met.AddRange(Host.Components<Grave>());
         met.AddRange(Host.Components<SoulEffect>());
+        met.AddRange(Host.Components<FallBody>());
         met.AddRange(Host.Components<DamageNum>());
         foreach (Component c in met)
             if (c.gameObject.activeInHierarchy) Console.WriteLine("[look] " + (c is DamageNum ? "damage " + Shown(c) : c.name) + " at " + At(c.transform));

@@ -40,8 +40,8 @@ public static partial class Example
         return info;
     }
 
-    // The roll that names the place on arrival (Info.rollNamePlace, made at rollPos): the inn's and
-    // the shop's names, and the text the boss floor shows.
+    // The roll that names the place on arrival (Info.rollNamePlace, made at rollPos): the tower's
+    // floor, the inn's and the shop's names, and the text the boss floor shows.
     static void NewRollName(Info info)
     {
         Transform ui = info.transform.Find("Canvas");
@@ -51,6 +51,7 @@ public static partial class Example
         MenuRoomName mr = go.AddComponent<MenuRoomName>();
         mr.inn = RoomName("Inn", "宿屋");
         mr.shop = RoomName("Shop", "お店");
+        mr.floor = RoomName("Floor", "階");     // MenuRoomName writes the floor's number in it
         mr.text = Add<Text>("Name", go.transform).gameObject;
         info.rollNamePlace = go;
     }

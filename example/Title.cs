@@ -102,9 +102,9 @@ public static partial class Example
         mc.imageFace = Add<Image>("Face", d);
         mc.imageBody = Add<Image>("Body", d);
         mc.textName = Add<Text>("Name", d);
-        mc.textPoint = Add<Text>("Point", d);
+        mc.textPoint = Add<Text>("Point", mc.objLock.transform);
         mc.textStatus = Add<Text>("Status", d);
-        mc.textUnlocked = Add<Text>("Unlocked", d);
+        mc.textUnlocked = Add<Text>("Unlocked", mc.objUnlock.transform);
         mc.textComment = Add<Text>("Comment", d);
         mc.start = Choose("Choose", d, frames).GetComponent<Roll2>();
 

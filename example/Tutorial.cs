@@ -29,6 +29,7 @@ public static partial class Example
         // The ground runs on past the play area's bounds, where a hit may throw the enemy.
         GameObject ground = Solid(New("Ground"), "Untagged", "Block", TutorialColumns + 8);
         ground.transform.position = new Vector3(TutorialColumns * Cell / 2, 0, 0);
+        NewWalls(pivot, TutorialColumns);
 
         Transform canvas = New("Canvas").transform;
         SpriteArray frames = Add<SpriteArray>("RollFrames", canvas);
@@ -62,8 +63,12 @@ public static partial class Example
         title.textSuperCool = cool.text;
         GameObject difficulty = New("Difficulty", cool.text.transform.parent);
         difficulty.AddComponent<TutorialDifficulty>().drop = difficulty.AddComponent<Dropdown>();
-        Spot("Hunger", 14, frames, canvas).spot.isHungry = true;
-        Spot("Enemy", 16, frames, canvas).spot.isEnemy = true;
+        var hunger = Spot("Hunger", 14, frames, canvas);
+        hunger.spot.isHungry = true;
+        hunger.text.text = "Fullness falls as you go: eat before you starve.";
+        var foe = Spot("Enemy", 16, frames, canvas);
+        foe.spot.isEnemy = true;
+        foe.text.text = "An enemy: attack it with down.";
         // The first enemy of the table, still (Info.isTutorial3) until its spot is touched.
         Enemy enemy = Object.Instantiate(NewEnemy(effect));
         enemy.name = "Enemy";

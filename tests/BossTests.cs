@@ -24,6 +24,28 @@ public class BossTests
         Example.Command("up");
     }
 
+    // The level, gold and point buttons: the values shown, the points kept.
+    [Fact]
+    public void TheDebugButtonsRaiseTheLevelGoldAndPoints() => PlayTests.Run(prefs =>
+    {
+        try
+        {
+            OpenDebug(prefs);
+            Player pc = Info.main.pc;
+            int lv = (int)pc.LV, gold = pc.Gold, point = Info.main.pointData.point;
+            foreach (string tap in new[] { "Lv+1", "Gold+100", "Point+100" }) Example.Command("tap " + tap);
+            Assert.Equal(lv + 1, pc.LV);
+            Assert.Equal(gold + 100, pc.Gold);
+            Assert.True(Shown("" + (lv + 1)) && Shown("" + (gold + 100)) && Shown("" + (point + 100)));
+            Host.Quit();
+            Host.Reset();
+            Example.Boot(prefs);
+            Example.Frames(60);
+            Assert.Equal(point + 100, Info.main.pointData.point);
+        }
+        finally { DataBase.baseDebugMenu = 0; }
+    });
+
     // A floor chosen from the pause menu: its blocks fall once its wait is over.
     [Fact]
     public void AFloorChosenFromThePauseMenuDropsBlocks() => PlayTests.Run(prefs =>

@@ -96,6 +96,7 @@ public class PlayTests
         Assert.Equal(1, FillIn.Floor);
         Assert.Equal(camera + 4 * 32, Camera.main.transform.position.y, 0);
         Assert.Equal(2, PlayerPrefs.GetInt("best"));
+        Assert.Contains(Host.Components<UnityEngine.UI.Text>(), t => t.isActiveAndEnabled && t.text == "2F");   // the floor's name
     });
 
     [Fact]

@@ -99,6 +99,8 @@ public class TitleTests : IDisposable
         Assert.Equal(DataBase.dataPlayer[2].name.GetText(), chars.textName.text);
         Assert.NotEqual(first, chars.textName.text);
         Assert.Equal(DataBase.GetDataText(DataBase.dataPlayer[2].comment), chars.textComment.text);
+        Assert.True(chars.textPoint.isActiveAndEnabled);        // its cost, and not "Unlocked"
+        Assert.False(chars.textUnlocked.isActiveAndEnabled);
         Example.Press("up");        // refused
         Assert.False(chars.start.gameObject.activeSelf);
 
