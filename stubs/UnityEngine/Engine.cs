@@ -330,7 +330,6 @@ namespace UnityEngine
             RunPhase(m => m.LateUpdate);
             Camera.WillRender();
             ProcessDestroys();
-            Input.EndFrame();
         }
 
         // Everything goes at once, with no callbacks.

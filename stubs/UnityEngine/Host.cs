@@ -1,5 +1,5 @@
-// Stand-in engine's host API: what the engine's player does (stepping frames, passing input,
-// loading scenes, keeping PlayerPrefs on disk), for a host program and for tests.
+// Stand-in engine's host API: what the engine's player does (stepping frames, loading scenes,
+// keeping PlayerPrefs on disk), for a host program and for tests.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,24 +11,18 @@ namespace UnityEngine
     public static class Host
     {
         // Destroys every object at once (no callbacks), forgets loaded scenes (registered builders
-        // stay), and resets Time, Input and PlayerPrefs (memory and file name).
+        // stay), and resets Time and PlayerPrefs (memory and file name).
         public static void Reset()
         {
             Engine.Reset();
             SceneManager.Reset();
             Time.Reset();
-            Input.Reset();
             PlayerPrefs.Reset();
         }
 
         // One frame: pending scene loads, Start for new scripts, FixedUpdate and physics for each
-        // fixed step due, Update, coroutines, LateUpdate, end-of-frame destruction; then this
-        // frame's key and mouse downs/ups are cleared.
+        // fixed step due, Update, coroutines, LateUpdate, end-of-frame destruction.
         public static void Step(float unscaledDt = 1f / 60f) => Engine.Step(unscaledDt);
-
-        public static void SetKey(KeyCode key, bool down) => Input.SetKey(key, down);
-        public static void SetMouseButton(int button, bool down) => Input.SetMouseButton(button, down);
-        public static Vector3 MousePosition { get => Input.mousePosition; set => Input.mousePosition = value; }
 
         // build makes the scene's objects when SceneManager.LoadScene loads it; it is looked up by the
         // path given to LoadScene, then by the scene name (the path's last part). Objects created
