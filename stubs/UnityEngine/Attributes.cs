@@ -12,34 +12,29 @@ namespace UnityEngine
 
     public sealed class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-        public SpaceAttribute(float height) { this.height = height; }
+        public SpaceAttribute(float height) { }
     }
 
     public sealed class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+        public TooltipAttribute(string tooltip) { }
     }
 
     public sealed class MultilineAttribute : PropertyAttribute
     {
-        public readonly int lines;
-        public MultilineAttribute() : this(3) { }
-        public MultilineAttribute(int lines) { this.lines = lines; }
+        public MultilineAttribute() { }
+        public MultilineAttribute(int lines) { }
     }
 
     public sealed class TextAreaAttribute : PropertyAttribute
     {
-        public readonly int minLines, maxLines;
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
     // AddComponent adds the named component first when the object lacks it.

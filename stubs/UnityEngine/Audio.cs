@@ -22,10 +22,9 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
         public float pitch { get; set; } = 1f;
-        public bool loop { get; set; }
 
-        // Playing until the clip's length has passed (at this pitch), unless looping or paused.
-        public bool isPlaying => playing && !paused && (object)clip != null && (loop || Played() < clip.length);
+        // Playing until the clip's length has passed (at this pitch), unless paused.
+        public bool isPlaying => playing && !paused && (object)clip != null && Played() < clip.length;
 
         double Played() => playedBefore + (Time.unscaledNow - resumedAt) * Math.Abs(pitch);
 

@@ -41,15 +41,13 @@ namespace GoogleMobileAds.Api
     public class BannerView
     {
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        internal bool Visible;
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
 
-        // A loaded banner shows itself.
-        public void LoadAd(AdRequest request) { Visible = true; }
+        public void LoadAd(AdRequest request) { }
 
-        public void Show() { Visible = true; }
-        public void Hide() { Visible = false; }
+        public void Show() { }
+        public void Hide() { }
     }
 
     public class InterstitialAd
