@@ -39,13 +39,12 @@ namespace UnityEngine
     public enum RigidbodySleepMode2D { NeverSleep = 0, StartAwake = 1, StartAsleep = 2 }
     public enum CapsuleDirection2D { Vertical = 0, Horizontal = 1 }
 
-    // A collider's world shape: kind 0 box, 1 circle, 2 edge (segments); min/max bound all kinds.
+    // A collider's world shape: kind 0 box, 1 circle; min/max bound both kinds.
     internal struct Shape
     {
         internal int kind;
         internal Vector2 min, max, c;
         internal float r;
-        internal Vector2[] pts;
 
         internal static Shape Box(Vector2 center, Vector2 half) =>
             new Shape { kind = 0, c = center, min = center - half, max = center + half };
@@ -112,24 +111,10 @@ namespace UnityEngine
         internal override Shape Make(Vector2 c, Vector2 s) => Shape.Circle(c, radius * Math.Max(s.x, s.y));
     }
 
-    public class EdgeCollider2D : Collider2D
+    // Only its points (for ShowedgeCollider's gizmos); it takes no part in the physics.
+    public class EdgeCollider2D : Behaviour
     {
         public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
-
-        internal override Shape Make(Vector2 c, Vector2 s)
-        {
-            var pts = new Vector2[points.Length];
-            Vector3 sc = transform.lossyScale;    // signed, so a mirrored object mirrors its edge
-            Vector2 min = c, max = c;
-            for (int i = 0; i < pts.Length; i++)
-            {
-                Vector2 p = pts[i] = c + new Vector2(points[i].x * sc.x, points[i].y * sc.y);
-                if (i == 0) min = max = p;
-                min = new Vector2(Math.Min(min.x, p.x), Math.Min(min.y, p.y));
-                max = new Vector2(Math.Max(max.x, p.x), Math.Max(max.y, p.y));
-            }
-            return new Shape { kind = 2, pts = pts, c = (min + max) / 2, min = min, max = max };
-        }
     }
 
     public class Rigidbody2D : Component
@@ -304,8 +289,6 @@ namespace UnityEngine
 
         static bool Overlap(Shape a, Shape b, float skin)
         {
-            if (a.kind == 2) return EdgeTouches(a, b);
-            if (b.kind == 2) return EdgeTouches(b, a);
             if (a.kind == 1 && b.kind == 1)
             {
                 float rr = a.r + b.r + skin;
@@ -322,41 +305,18 @@ namespace UnityEngine
             return (circle.c - near).magnitude < circle.r + skin;
         }
 
-        static bool EdgeTouches(Shape edge, Shape other)
-        {
-            for (int i = 0; i + 1 < edge.pts.Length; i++)
-                if (SegmentHit(edge.pts[i], edge.pts[i + 1], other) >= 0) return true;
-            return false;
-        }
-
         // Where along p→q (0..1) the segment first meets the shape (0 if p is inside), or -1.
         static float SegmentHit(Vector2 p, Vector2 q, Shape s)
         {
             if (s.kind == 0) return SegBox(p, q, s.min, s.max);
-            Vector2 d = q - p;
-            if (s.kind == 1)
-            {
-                Vector2 f = p - s.c;
-                float cc = Vector2.Dot(f, f) - s.r * s.r;
-                if (cc <= 0) return 0;
-                float a = Vector2.Dot(d, d), b = 2 * Vector2.Dot(f, d), disc = b * b - 4 * a * cc;
-                if (a == 0 || disc < 0) return -1;
-                float t = (-b - (float)Math.Sqrt(disc)) / (2 * a);
-                return t >= 0 && t <= 1 ? t : -1;
-            }
-            float best = -1;
-            for (int i = 0; i + 1 < s.pts.Length; i++)
-            {
-                Vector2 e = s.pts[i + 1] - s.pts[i], w = s.pts[i] - p;
-                float den = Cross(d, e);
-                if (Math.Abs(den) < 1e-12f) continue;
-                float t = Cross(w, e) / den, u = Cross(w, d) / den;
-                if (t >= 0 && t <= 1 && u >= 0 && u <= 1 && (best < 0 || t < best)) best = t;
-            }
-            return best;
+            Vector2 d = q - p, f = p - s.c;
+            float cc = Vector2.Dot(f, f) - s.r * s.r;
+            if (cc <= 0) return 0;
+            float a = Vector2.Dot(d, d), b = 2 * Vector2.Dot(f, d), disc = b * b - 4 * a * cc;
+            if (a == 0 || disc < 0) return -1;
+            float t = (-b - (float)Math.Sqrt(disc)) / (2 * a);
+            return t >= 0 && t <= 1 ? t : -1;
         }
-
-        static float Cross(Vector2 a, Vector2 b) => a.x * b.y - a.y * b.x;
 
         static float SegBox(Vector2 p, Vector2 q, Vector2 min, Vector2 max)
         {
