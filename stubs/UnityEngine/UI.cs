@@ -1,5 +1,5 @@
-// Stand-in for the engine's UI components: they hold their state and raise their events; graphics
-// build a plain quad mesh (one per character for text) that mesh effects modify; nothing is drawn.
+// Stand-in for the engine's UI components: they hold their state and raise their events; mesh
+// effects run on an empty mesh; nothing is drawn.
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -25,36 +25,19 @@ namespace UnityEngine.UI
         public void Clear() => verts.Clear();
         public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(verts); }
         public void AddUIVertexTriangleStream(List<UIVertex> stream) => verts.AddRange(stream);
-
-        // Two triangles over the rectangle min..max.
-        internal void AddQuad(Vector2 min, Vector2 max, Color32 color)
-        {
-            UIVertex V(float x, float y) => new UIVertex { position = new Vector3(x, y, 0), color = color };
-            verts.AddRange(new[] { V(min.x, min.y), V(min.x, max.y), V(max.x, max.y), V(max.x, max.y), V(max.x, min.y), V(min.x, min.y) });
-        }
     }
 
     public abstract class Graphic : UIBehaviour
     {
-        [NonSerialized] internal List<UIVertex> mesh = new List<UIVertex>();   // the last built mesh
-
         public Color color { get; set; } = Color.white;
         public RectTransform rectTransform => transform as RectTransform;
 
-        // Rebuilds the mesh now: the graphic's own quads, then each enabled mesh effect on the object.
+        // Runs each enabled mesh effect on the object, now, on an empty mesh.
         public void SetVerticesDirty()
         {
             var vh = new VertexHelper();
-            OnPopulateMesh(vh);
             foreach (BaseMeshEffect e in GetComponents<BaseMeshEffect>())
                 if (e.enabled) e.ModifyMesh(vh);
-            vh.GetUIVertexStream(mesh);
-        }
-
-        internal virtual void OnPopulateMesh(VertexHelper vh)
-        {
-            Vector2 half = rectTransform.sizeDelta / 2;
-            vh.AddQuad(-half, half, color);
         }
     }
 
@@ -89,18 +72,6 @@ namespace UnityEngine.UI
 
         string Plain() => Regex.Replace(value, "<[^<>]*>", "");
         float Width(char c) => c < 0x1100 ? fontSize * 0.5f : fontSize;
-
-        // One quad per visible character, left to right from the rectangle's left edge.
-        internal override void OnPopulateMesh(VertexHelper vh)
-        {
-            float x = -rectTransform.sizeDelta.x / 2, h = fontSize / 2f;
-            foreach (char c in Plain())
-            {
-                if (c == '\n') continue;
-                if (!char.IsWhiteSpace(c)) vh.AddQuad(new Vector2(x, -h), new Vector2(x + Width(c), h), color);
-                x += Width(c);
-            }
-        }
     }
 
     public abstract class BaseMeshEffect : UIBehaviour
