@@ -291,7 +291,6 @@ public static partial class Example
         info.cameraCtrl = cam.AddComponent<CameraControl>();
         Transform ui = New("Canvas", io.transform).transform;
         info.superCool = Add<Toggle>("SuperCoolToggle", ui);
-        info.superCool.isOn = true;     // a new toggle's default: super-cool time on
         info.japanese = Add<Toggle>("Japanese", ui);
         info.SuperCoolImage = New("SuperCool", ui);
         info.speedImage = Add<Image>("Speed", ui);

@@ -118,12 +118,12 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get => click; set => click = value; }
     }
 
-    // A change of isOn raises onValueChanged (the host wires handlers to it).
+    // isOn starts true; a change of it raises onValueChanged (the host wires handlers to it).
     public class Toggle : UIBehaviour
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
-        bool on;
+        bool on = true;
         ToggleEvent changed = new ToggleEvent();
 
         public ToggleEvent onValueChanged { get => changed; set => changed = value; }
