@@ -33,16 +33,16 @@ public static partial class Example
         Object.Instantiate(boss.gameObject, new Vector3((Columns - 2) * Cell, Cell, 0), Quaternion.identity);
     }
 
-    // What a scene of a run holds beside Info, where no blocks fall (an idle FallBlock keeps the
-    // floor's count): the shared scenes' loader, the play area's bounds, the item list, FillIn and
-    // the result.
-    static void NewRunParts(Info info, GameObject cam, GameObject effect)
+    // What a scene of a run holds beside Info: the shared scenes' loader, the play area's bounds,
+    // the item list, the FallBlock given (else an idle one, where no blocks fall, that keeps the
+    // floor's count), FillIn and the result.
+    static void NewRunParts(Info info, GameObject cam, GameObject effect, FallBlock fall = null)
     {
         New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
         NewCharAttach(cam.transform.parent, effect);
         NewItemList();
-        info.fall = New("FallBlock").AddComponent<FallBlock>();
-        info.fall.enabled = false;
+        info.fall = fall ?? New("FallBlock").AddComponent<FallBlock>();
+        info.fall.enabled = fall != null;
         NewFillIn(cam.transform.parent, info.fall);
         NewResult(info);
     }
@@ -68,17 +68,15 @@ public static partial class Example
         fm.movieTest = movie;
         fm.change = go.AddComponent<BackButtonChange>();
         fm.change.target = info.transform.parent.Find("Canvas/ButtonUI/ButtonPause").GetComponent<ActionButton>();
-        fm.chest = FallPiece("FallChest", effect, 1);
+        fm.chest = FallPiece("FallChest", effect, Cell, Cell);
         FallBody chest = fm.chest.GetComponent<FallBody>();
         chest.chest = true;
         chest.chestOpen = art.GetSprite("chest_open");
         chest.chestItemNum = new[] { 21, 22, 4 };   // bread, potion, 50 gold
         chest.chestItemRate = new[] { 1f, 1f, 1f };
         // The finish spans the columns and stands tall enough to reach the player it stops under.
-        fm.finishObj = FallPiece("Finish", effect, Columns);
+        fm.finishObj = FallPiece("Finish", effect, Columns * Cell, Cell * 2);
         fm.finishObj.GetComponent<FallBody>().finish = true;
-        fm.finishObj.GetComponent<BoxCollider2D>().size = new Vector2(Columns * Cell, Cell * 2);
-        fm.finishObj.GetComponent<BoxCollider2D>().offset = new Vector2(0, Cell);
         fm.backObj = New("Back");
         fm.backObj.AddComponent<ShakeCamera>();
         fm.dustParticle2 = New("Dust").AddComponent<ParticleSystem>();
@@ -104,15 +102,10 @@ public static partial class Example
     }
 
     // A piece that rises through the fall (FallBody) and meets the player with its trigger.
-    static GameObject FallPiece(string name, GameObject effect, int cells)
+    static GameObject FallPiece(string name, GameObject effect, float width, float height)
     {
-        GameObject go = Host.NewPrefab(name);
-        go.layer = Layer("Ignore Raycast");
+        GameObject go = Trigger(Host.NewPrefab(name), width, height);
         go.AddComponent<SpriteRenderer>();
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(Cell, Cell);
-        box.offset = new Vector2(0, Cell / 2);
         go.AddComponent<FallBody>().effect = effect;
         return go;
     }
@@ -121,10 +114,8 @@ public static partial class Example
     // Gold+100, Point+100), the floor to go to (tap Floor+1, Floor-1, Floor+10, Floor-10, then
     // FloorOK), the character and item lists, data reset, the title and the fall movie (tap
     // DataReset, Title, FallMovie); down closes it.
-    static GameObject NewDebugEntry()
+    static GameObject NewDebugEntry(SpriteArray frames)
     {
-        SpriteArray frames = Host.NewPrefab("DebugFrames").AddComponent<SpriteArray>();
-        frames.sprite = Sprites("roll", 4);
         Roll2 roll = Entry("Debug", 1650, frames);
         roll.gameObject.AddComponent<MenuNull>();
         Transform d = roll.data.transform;
@@ -138,9 +129,11 @@ public static partial class Example
         md.togglePandoraNormal = Add<Toggle>("PandoraNormal", d);
         md.togglePandoraMany = Add<Toggle>("PandoraMany", d);
         md.togglePandoraNone = Add<Toggle>("PandoraNone", d);
+        md.togglePandoraMany.isOn = md.togglePandoraNone.isOn = false;     // the normal rate chosen
         foreach (Toggle t in new[] { md.togglePandoraNormal, md.togglePandoraMany, md.togglePandoraNone })
             Host.AddPersistentListener(t.onValueChanged, md.ButtonToggle);
         md.toggleInitTutorial = Add<Toggle>("TutorialSeen", d);
+        md.toggleInitTutorial.isOn = false;
         md.textLv = Add<Text>("Lv", d);
         md.textGold = Add<Text>("Gold", d);
         md.textPoint = Add<Text>("Point", d);

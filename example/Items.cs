@@ -12,8 +12,7 @@ public static partial class Example
     static Menu NewGameMenu(Info info)
     {
         Transform ui = info.transform.Find("Canvas");
-        SpriteArray frames = Add<SpriteArray>("RollFrames", ui);
-        frames.sprite = Sprites("roll", 4);
+        SpriteArray frames = RollFrames(ui);
         Menu menu = NewMenu("GameMenu", ui, frames);
         menu.rollReverse = Roll(New("Reverse", ui, false), frames);   // shown with the menu while no entry is open
         menu.bag = NewBag(ui, menu, frames);
@@ -133,13 +132,7 @@ public static partial class Example
             chest.change = change;
             // The box that opens a circle is not changed by it.
             if (!chest.pandoraFlag) go.AddComponent<PandoraOption>().changeEffect = effect;
-            GameObject trigger = New("Trigger", go.transform);
-            trigger.layer = Layer("Ignore Raycast");     // out of the casts for blocks and columns
-            BoxCollider2D box = trigger.AddComponent<BoxCollider2D>();
-            box.isTrigger = true;
-            box.size = new Vector2(Cell + 8, Cell + 8);
-            box.offset = new Vector2(0, Cell / 2);
-            trigger.AddComponent<ChestTrigger>();
+            Trigger(New("Trigger", go.transform), Cell + 8, Cell + 8).AddComponent<ChestTrigger>();
         }
         landed[(int)Block.Type.mimic].GetComponent<Mimic>().changeEffect = effect;
     }

@@ -18,18 +18,13 @@ public static partial class Example
         GameObject effect = NewEffect();
         GameObject cam = NewCamera();
         Info info = NewRunInfo(cam, Info.Place.tower, NewPlayer(effect));
-        New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
-        NewCharAttach(cam.transform.parent, effect);
-        NewItemList();
-        info.fall = NewFallBlock(cam.transform, effect);
+        NewRunParts(info, cam, effect, NewFallBlock(cam.transform, effect));
         // The trial's end (FallBlock.endFloor): the line FallBlock shows there, hidden until then.
         Text end = Add<Text>("TrialEnd", info.transform.Find("Canvas"));
         end.text = "The trial ends here. Thank you for playing!";
         end.gameObject.SetActive(false);
         info.fall.endText = end.gameObject;
-        NewFillIn(cam.transform.parent, info.fall);
         info.door = NewDoorAppear(effect);
-        NewResult(info);
         NewGrave(info, effect);
         NewRollName(info);
         // The ground row under the floor the run is on: it rides with the camera's pivot, which
@@ -73,6 +68,7 @@ public static partial class Example
         message.AddComponent<MessageLog>();
         message.AddComponent<RichtextAlphaAdapter>();
         info.message = message;
+        info.worldCanvas = New("WorldCanvas").transform;
         info.nextScene = info.gameObject.AddComponent<NextSceneVer2>();
         info.nextScene.isNextFlag = true;
         info.itemDrop = NewItemDrop();
@@ -326,13 +322,8 @@ public static partial class Example
     // A door to a scene: touching it and pressing up goes through.
     static Door DoorTo(GameObject go, SceneCtrl.SceneType to)
     {
-        go.tag = "Door";
-        go.layer = Layer("Ignore Raycast");     // out of the casts for blocks and columns
+        Trigger(go, Cell, Cell * 2).tag = "Door";
         go.AddComponent<SpriteRenderer>();
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(Cell, Cell * 2);
-        box.offset = new Vector2(0, Cell);
         Door d = go.AddComponent<Door>();
         d.nextScene = go.AddComponent<NextSceneVer2>();
         d.nextScene.isNextFlag = true;

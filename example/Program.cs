@@ -306,7 +306,7 @@ public static partial class Example
         ad.nowloading = Add<Text>("Loading", info.adsWindow.transform);
         ad.timeoutButton = NewButton("Close", info.adsWindow.transform, ad.OnTimeOut).gameObject;
         ad.buttonText = Add<Text>("Text", ad.timeoutButton.transform);
-        info.roolDebug = NewDebugEntry();
+        info.roolDebug = NewDebugEntry(RollFrames(ui));
         return info;
     }
 
@@ -348,6 +348,27 @@ public static partial class Example
         go.SetActive(false);
         go.AddComponent<TitleTextID>().textID = textID;
         return Roll(go, frames);
+    }
+
+    // The frames a canvas's rolls open with, made once a canvas.
+    static SpriteArray RollFrames(Transform canvas)
+    {
+        Transform made = canvas.Find("RollFrames");
+        if (made) return made.GetComponent<SpriteArray>();
+        SpriteArray frames = Add<SpriteArray>("RollFrames", canvas);
+        frames.sprite = Sprites("roll", 4);
+        return frames;
+    }
+
+    // A trigger standing on the object's position, out of the casts for blocks and columns.
+    static GameObject Trigger(GameObject go, float width, float height)
+    {
+        go.layer = Layer("Ignore Raycast");
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(width, height);
+        box.offset = new Vector2(0, height / 2);
+        return go;
     }
 
     // A panel that rolls open (Roll2): its image, its keys, and the content shown once it is open.

@@ -23,8 +23,7 @@ public static partial class Example
     static void NewResult(Info info)
     {
         Transform ui = info.transform.Find("Canvas");
-        SpriteArray frames = Add<SpriteArray>("RollFrames", ui);
-        frames.sprite = Sprites("roll", 4);
+        SpriteArray frames = RollFrames(ui);
         Roll2 roll = Roll(New("Result", ui, false), frames);
         info.rollResult = roll.gameObject;
         Result result = roll.gameObject.AddComponent<Result>();
@@ -66,15 +65,9 @@ public static partial class Example
     // enemies' one) for an offering.
     static void NewGrave(Info info, GameObject effect)
     {
-        info.worldCanvas = New("WorldCanvas").transform;
-        GameObject go = Host.NewPrefab("Grave");
+        GameObject go = Trigger(Host.NewPrefab("Grave"), Cell, Cell);
         go.tag = "Grave";
-        go.layer = Layer("Ignore Raycast");     // out of the casts for blocks and columns
         go.AddComponent<SpriteRenderer>();
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(Cell, Cell);
-        box.offset = new Vector2(0, Cell / 2);
         Grave g = go.AddComponent<Grave>();
         g.username = Add<Text>("Name", go.transform);
         g.sprite = Sprites("grave", 8);

@@ -18,7 +18,7 @@ public static partial class Example
     static void BuildShop()
     {
         Info info = NewRoom(Info.Place.shop);
-        SpriteArray frames = info.transform.Find("Canvas/RollFrames").GetComponent<SpriteArray>();
+        SpriteArray frames = RollFrames(info.transform.Find("Canvas"));
         ShopAttach shop = New("ShopAttach", info.transform.Find("Canvas")).AddComponent<ShopAttach>();
         shop.itemRoll = NewItemData("Item", shop.transform, frames);
         shop.apllyRoll = Choose("Choose", shop.transform, frames);
@@ -47,7 +47,7 @@ public static partial class Example
         Transform ui = info.transform.Find("Canvas");
         info.rollPos = New("RollPos", ui);
         GameObject go = Host.NewPrefab("PlaceName");
-        Roll(go, ui.Find("RollFrames").GetComponent<SpriteArray>());
+        Roll(go, RollFrames(ui));
         MenuRoomName mr = go.AddComponent<MenuRoomName>();
         mr.inn = RoomName("Inn", "宿屋");
         mr.shop = RoomName("Shop", "お店");

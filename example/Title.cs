@@ -28,8 +28,7 @@ public static partial class Example
         title.title = Add<Image>("Logo", title.titleImages.transform).rectTransform;
         title.startPanel = New("StartPanel", canvas);
 
-        SpriteArray frames = Add<SpriteArray>("RollFrames", canvas);
-        frames.sprite = Sprites("roll", 4);
+        SpriteArray frames = RollFrames(canvas);
         // A new player's first key opens rollMenuTutorial, whose Start goes to the prologue and the
         // tutorial (Scenes/Title); once they are seen it opens rollMenu, whose Start goes to the tower.
         Menu first = NewMenu("MenuTutorial", canvas, frames), menu = NewMenu("Menu", canvas, frames);

@@ -19,21 +19,15 @@ public static partial class Example
         pc.transform.position = new Vector3(Cell, Cell, 0);
         pc.gameObject.AddComponent<OneAnime>().breakAnime = Sprites("break", 4);
         Info info = NewRunInfo(cam, Info.Place.none, pc);
-        New("SceneCtrlLoad").AddComponent<SceneCtrlLoad>();
-        NewCharAttach(pivot, effect);     // its right bound at the floor's end
-        GameObject.Find("RectRight").transform.position = new Vector3(TutorialColumns * Cell - 8, 0, 0);
-        NewItemList();
-        info.fall = New("FallBlock").AddComponent<FallBlock>();
-        info.fall.enabled = false;      // nothing falls here; FillIn's first floor still tells it
-        NewFillIn(pivot, info.fall);
+        NewRunParts(info, cam, effect);
+        GameObject.Find("RectRight").transform.position = new Vector3(TutorialColumns * Cell - 8, 0, 0);     // the floor's end
         // The ground runs on past the play area's bounds, where a hit may throw the enemy.
         GameObject ground = Solid(New("Ground"), "Untagged", "Block", TutorialColumns + 8);
         ground.transform.position = new Vector3(TutorialColumns * Cell / 2, 0, 0);
         NewWalls(pivot, TutorialColumns);
 
         Transform canvas = New("Canvas").transform;
-        SpriteArray frames = Add<SpriteArray>("RollFrames", canvas);
-        frames.sprite = Sprites("roll", 4);
+        SpriteArray frames = RollFrames(canvas);
         Title title = Touch(New("Title"), 19).AddComponent<Title>();
         Rise(title);
         title.cam = pivot.gameObject;
@@ -90,13 +84,8 @@ public static partial class Example
     // A trigger standing on the floor at a column's centre, where the player's body touches it.
     static GameObject Touch(GameObject go, int column)
     {
-        go.layer = Layer("Ignore Raycast");
         go.transform.position = new Vector3(column * Cell + Cell / 2, Cell, 0);
-        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-        box.isTrigger = true;
-        box.size = new Vector2(Cell, Cell * 2);
-        box.offset = new Vector2(0, Cell);
-        return go;
+        return Trigger(go, Cell, Cell * 2);
     }
 
     // The curve the scene gives a script's private serialized field "curve": a straight rise from

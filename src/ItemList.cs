@@ -298,7 +298,11 @@ public class ItemList : MonoBehaviour
 		{
 			Info.main.pc.weaponTempID = 0;
 			ItemList.e = -1;
-			this.addexp = this.addgold = this.addmove = this.addjump = this.addmaxhp = 0;
+			this.addexp = 0;
+			this.addgold = 0;
+			this.addmove = 0;
+			this.addjump = 0;
+			this.addmaxhp = 0;
 			Info.main.pc.StatusUpdate();
 		}
 		ItemList.itemBool[i] = false;
