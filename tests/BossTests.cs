@@ -117,9 +117,7 @@ public class BossTests
         // A run saved as it fell: the title's continue leads back to the fall.
         PlayerPrefs.SetInt("playerID", 2);
         PlayerPrefs.SetInt("isFallFlag", 1);
-        Example.Boot(prefs);
-        Example.Frames(60);
-        Example.Press("up");
+        PlayTests.OpenTitle(prefs);
         Example.Press("right");     // Characters
         Example.Press("up");
         Example.Command("up");      // continue

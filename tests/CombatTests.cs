@@ -20,9 +20,7 @@ public class CombatTests
     // The enemy of an Enemy.csv id as its block lands it, at a distance from the player.
     static Enemy Land(Player pc, int id, float dx, float dy = 0)
     {
-        GameObject go = Object.Instantiate(Info.main.fall.block[(int)Block.Type.enemy].GetComponent<Block>().change,
-            pc.transform.position + new Vector3(dx, dy, 0), Quaternion.identity);
-        Block.SetTempID(id, Block.Type.enemy, go, "");
+        GameObject go = PlayTests.Land(Block.Type.enemy, id, pc.transform.position + new Vector3(dx, dy, 0));
         Example.Frames(2);
         return go.GetComponent<Enemy>();
     }
@@ -143,8 +141,7 @@ public class CombatTests
     public void ATrapHurtsByItsRatioAndItsKillIsATrapDeath() => PlayTests.Run(prefs =>
     {
         Player pc = Quiet(prefs);
-        GameObject trap = Object.Instantiate(Info.main.fall.block[(int)Block.Type.trap].GetComponent<Block>().change,
-            new Vector3(pc.transform.position.x, 32, 0), Quaternion.identity);    // under the player's feet
+        GameObject trap = PlayTests.Land(Block.Type.trap, 0, new Vector3(pc.transform.position.x, 32, 0));    // under the player's feet
         Example.Frames(5);
         Assert.Equal(pc.GetHpMax() * 0.9f, pc.hp, 1);
         Example.Frames(120);
@@ -237,8 +234,7 @@ public class CombatTests
     public void ABouncedShotExpiresByRange() => PlayTests.Run(prefs =>
     {
         Player pc = Quiet(prefs);
-        Object.Instantiate(Info.main.fall.block[(int)Block.Type.stone].GetComponent<Block>().change,
-            pc.transform.position + Vector3.right * 48, Quaternion.identity);
+        PlayTests.Land(Block.Type.stone, 0, pc.transform.position + Vector3.right * 48);
         Bow(15, 0, () =>   // one bounce
         {
             Example.Press("down");

@@ -16,14 +16,6 @@ public class ItemTests
         }
     }
 
-    // A landed object of the tower's kind, where it is put.
-    static GameObject Land(Block.Type type, int id, Vector3 at)
-    {
-        GameObject go = Object.Instantiate(Info.main.fall.block[(int)type].GetComponent<Block>().change, at, Quaternion.identity);
-        Block.SetTempID(id, type, go, "");
-        return go;
-    }
-
     [Fact]
     public void TheBagEquipsUsesAndDropsAndTheStatusShowsTheCharacter() => PlayTests.Run(prefs =>
     {
@@ -53,7 +45,7 @@ public class ItemTests
     public void AChestGivesAnItemWhenTouched() => PlayTests.Run(prefs =>
     {
         Player pc = PlayTests.StartRun(prefs);
-        Land(Block.Type.chest, 1, pc.transform.position + Vector3.right * 48);   // a chest of weapons
+        PlayTests.Land(Block.Type.chest, 1, pc.transform.position + Vector3.right * 48);   // a chest of weapons
         Example.Command("right 60");
         Assert.True(ItemList.itemBool[1]);
         Assert.Equal(2, DataBase.dataItem[ItemList.itemNum[1]].type);
@@ -66,8 +58,8 @@ public class ItemTests
         Info.main.fall.StopFall();
         foreach (PandoraOption o in Host.Components<PandoraOption>()) Object.Destroy(o.gameObject);
         Vector3 at = pc.transform.position + Vector3.left * 96;
-        GameObject stone = Land(Block.Type.stone, 0, at);
-        Land(Block.Type.pandora, 1, pc.transform.position + Vector3.right * 48);
+        GameObject stone = PlayTests.Land(Block.Type.stone, 0, at);
+        PlayTests.Land(Block.Type.pandora, 1, pc.transform.position + Vector3.right * 48);
         Example.Command("right 60");
         PlayTests.Until(() => !stone, 300);
         Example.Frames(2);
@@ -79,7 +71,7 @@ public class ItemTests
     public void AMimicTurnsIntoAnEnemyWhenTouched() => PlayTests.Run(prefs =>
     {
         Player pc = PlayTests.StartRun(prefs);
-        GameObject mimic = Land(Block.Type.mimic, 1, pc.transform.position + Vector3.right * 48);
+        GameObject mimic = PlayTests.Land(Block.Type.mimic, 1, pc.transform.position + Vector3.right * 48);
         Example.Command("right 60");
         PlayTests.Until(() => !mimic, 120);
         Example.Frames(2);

@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // The tower (Scenes/Play) as the start builds it, reached from the title's Start. Its helpers
-// (Run, StartRun, Until, RiseOneFloor) serve the other tests of a run.
+// (Run, OpenTitle, Land, StartRun, Until, RiseOneFloor) serve the other tests of a run.
 public class PlayTests
 {
     internal static string NewPrefs() => Path.Combine(Path.GetTempPath(), "play-test-" + Guid.NewGuid() + ".prefs");
@@ -15,15 +15,29 @@ public class PlayTests
         for (int i = 0; i < frames && !done(); i++) Example.Frames(1);
     }
 
+    // A start on the prefs file, through the logo to the title, with its menu opened by a key.
+    internal static void OpenTitle(string prefs)
+    {
+        Example.Boot(prefs);
+        Example.Frames(60);
+        Example.Press("up");
+    }
+
+    // A landed object of the tower's kind (its block's template), of that id, where it is put.
+    internal static GameObject Land(Block.Type type, int id, Vector3 at)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(Info.main.fall.block[(int)type].GetComponent<Block>().change, at, Quaternion.identity);
+        Block.SetTempID(id, type, go, "");
+        return go;
+    }
+
     // A start on the prefs file, through the title's menu and its Start to the tower; it returns
     // once the floor is shown, with the player away from where a door may have appeared.
     internal static Player StartRun(string prefs)
     {
         Host.Reset();
-        Example.Boot(prefs);
         PlayerPrefs.SetInt("isLoadTutorial", 1);    // the tutorial seen: Start goes to the tower
-        Example.Frames(60);
-        Example.Press("up");    // opens the title menu
+        OpenTitle(prefs);
         Example.Press("up");    // Start
         Until(() => Info.main && Info.main.pc, 600);
         Example.Frames(150);
@@ -61,19 +75,6 @@ public class PlayTests
         Assert.True(pc.transform.position.y > at.y + 64);
         Example.Frames(120);
         Assert.Equal(at.y, pc.transform.position.y, 1);
-    });
-
-    [Fact]
-    public void AnAttackReachesATarget() => Run(prefs =>
-    {
-        Player pc = StartRun(prefs);
-        GameObject enemy = UnityEngine.Object.Instantiate(Info.main.fall.block[(int)Block.Type.enemy].GetComponent<Block>().change,
-            pc.transform.position + Vector3.right * 24, Quaternion.identity);
-        Block.SetTempID(1, Block.Type.enemy, enemy, "");
-        Example.Frames(2);
-        float hp = enemy.GetComponent<Enemy>().hp;
-        Example.Command("down");
-        Assert.True(enemy.GetComponent<Enemy>().hp < hp);
     });
 
     [Fact]

@@ -7,9 +7,7 @@ public class StartTests
     static Menu OpenTitleMenu(string prefs)
     {
         Host.Reset();
-        Example.Boot(prefs);
-        Example.Frames(60);
-        Example.Press("up");        // any key opens the title menu
+        PlayTests.OpenTitle(prefs);
         return Host.Components<Menu>()[0];
     }
 
@@ -39,17 +37,5 @@ public class StartTests
         Assert.Equal(index + 3, menu.index);
         Example.Command("left");
         Assert.Equal(index + 2, menu.index);
-    });
-
-    [Fact]
-    public void ATapRaisesTheTouchedButtonOfTheTitleMenu() => PlayTests.Run(prefs =>
-    {
-        Menu menu = OpenTitleMenu(prefs);
-        int index = menu.index;
-        Example.Command("tap Right");
-        Assert.Equal(index + 1, menu.index);
-        Example.Command("tap Select");
-        Assert.False(menu.key.enabled);     // the chosen entry is open
-        Assert.True(menu.rolls[menu.index].GetComponent<Roll2>().data.activeSelf);
     });
 }

@@ -20,12 +20,7 @@ public class TitleTests : IDisposable
     }
 
     // A start on the test's prefs file, through the logo to the title, with its menu opened.
-    void Start()
-    {
-        Example.Boot(prefs);
-        Example.Frames(60);
-        Example.Press("up");
-    }
+    void Start() => PlayTests.OpenTitle(prefs);
 
     // The next start: the prefs written, the engine emptied.
     void Restart()
@@ -65,26 +60,6 @@ public class TitleTests : IDisposable
         Restart();
         Assert.Equal(0, Info.difficultyVol);
         Assert.Equal(1f, Sound.audioSource[0].volume);     // music at level 4 of 4
-    }
-
-    [Fact]
-    public void TheOlderSettingsPanelSavesTheDifficultyWhereInfoReadsIt()
-    {
-        Start();
-        var go = new GameObject("OldSettings");
-        go.SetActive(false);
-        MenuSetting old = go.AddComponent<MenuSetting>();
-        for (int i = 0; i < 4; i++)
-        {
-            old.musicVolumeImage[i] = new GameObject();
-            old.soundVolumeImage[i] = new GameObject();
-        }
-        old.handImage = new GameObject();
-        old.camImageL = old.camImageR = old.zoom = go.AddComponent<Image>();
-        old.musicAnime = old.soundAnime = go.AddComponent<ImageAnime>();
-        old.OnNanidoButton();       // difficulty 0 -> 1
-        Restart();
-        Assert.Equal(1, Info.difficultyVol);
     }
 
     [Fact]

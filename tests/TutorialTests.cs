@@ -20,9 +20,7 @@ public class TutorialTests
     static Player StartTutorial(string prefs)
     {
         Host.Reset();
-        Example.Boot(prefs);
-        Example.Frames(60);
-        Example.Press("up");    // opens the title menu
+        PlayTests.OpenTitle(prefs);
         Example.Press("up");    // Start
         PlayTests.Until(() => GameObject.Find("Controls"), 1200);
         Assert.Equal("Title", SceneManager.GetSceneAt(0).name);
@@ -72,9 +70,7 @@ public class TutorialTests
         Host.Quit();
 
         Host.Reset();
-        Example.Boot(prefs);
-        Example.Frames(60);
-        Example.Press("up");
+        PlayTests.OpenTitle(prefs);
         Example.Press("up");    // Start
         PlayTests.Until(() => SceneManager.GetSceneAt(0).name != "NewTitle", 600);
         Assert.Equal("Play", SceneManager.GetSceneAt(0).name);

@@ -11,13 +11,14 @@ namespace UnityEngine
     public static class Host
     {
         // Destroys every object at once (no callbacks), forgets loaded scenes (registered builders
-        // stay), and resets Time and PlayerPrefs (memory and file name).
+        // stay), and resets Time, PlayerPrefs (memory and file name) and Random.
         public static void Reset()
         {
             Engine.Reset();
             SceneManager.Reset();
             Time.Reset();
             PlayerPrefs.Reset();
+            Random.Reset();
         }
 
         // One frame: pending scene loads, Start for new scripts, FixedUpdate and physics for each

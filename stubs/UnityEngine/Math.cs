@@ -220,7 +220,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static readonly System.Random rng = new System.Random();
+        static System.Random rng = new System.Random();
+        // The host's reset starts the rolls over from one seed, so a run after it repeats exactly.
+        internal static void Reset() => rng = new System.Random(1);
         // Both ends may be returned.
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
         // The upper end is excluded; equal ends give min.
