@@ -12,102 +12,87 @@ public class BossTests
 
     static bool Shown(string text) => Host.Components<Text>().Exists(t => t.isActiveAndEnabled && t.text == text);
 
-    // A run started with the tables' debug flag set (as --debug sets it), its pause menu opened
-    // on the debug entry, the last.
-    static void OpenDebug(string prefs)
-    {
-        PlayTests.StartRun(prefs);
-        DataBase.baseDebugMenu = 1;
-        Example.Command("menu");
-        Menu menu = Info.main.gameMenu2;
-        while (menu.index < menu.rolls.Length - 1) Example.Press("right");
-        Example.Command("up");
-    }
-
-    // The level, gold and point buttons: the values shown, the points kept.
-    [Fact]
-    public void TheDebugButtonsRaiseTheLevelGoldAndPoints() => PlayTests.Run(prefs =>
+    // A test in a run started with the tables' debug flag set (as --debug sets it), its pause
+    // menu opened on the debug entry, the last; the flag and invincibility are cleared after it.
+    static void InDebug(System.Action<string> test) => PlayTests.Run(prefs =>
     {
         try
         {
-            OpenDebug(prefs);
-            Player pc = Info.main.pc;
-            int lv = (int)pc.LV, gold = pc.Gold, point = Info.main.pointData.point;
-            foreach (string tap in new[] { "Lv+1", "Gold+100", "Point+100" }) Example.Command("tap " + tap);
-            Assert.Equal(lv + 1, pc.LV);
-            Assert.Equal(gold + 100, pc.Gold);
-            Assert.True(Shown("" + (lv + 1)) && Shown("" + (gold + 100)) && Shown("" + (point + 100)));
-            Host.Quit();
-            Host.Reset();
-            Example.Boot(prefs);
-            Example.Frames(60);
-            Assert.Equal(point + 100, Info.main.pointData.point);
-        }
-        finally { DataBase.baseDebugMenu = 0; }
-    });
-
-    // A floor chosen from the pause menu: its blocks fall once its wait is over.
-    [Fact]
-    public void AFloorChosenFromThePauseMenuDropsBlocks() => PlayTests.Run(prefs =>
-    {
-        try
-        {
-            OpenDebug(prefs);
-            Example.Command("tap Floor+1");
-            Example.Command("tap FloorOK");
-            PlayTests.Until(() => Info.main && Info.main.GetF() == 1 && Host.Components<Block>().Count > 0, 60 * 30);
-            Assert.Equal(1, Info.main.GetF());
-            Assert.NotEmpty(Host.Components<Block>());
-        }
-        finally { DataBase.baseDebugMenu = 0; }
-    });
-
-    // The trial's end (FallBlock.endFloor, 5F): no block falls there and its line shows.
-    [Fact]
-    public void TheTrialEndsOnItsFloor() => PlayTests.Run(prefs =>
-    {
-        try
-        {
-            OpenDebug(prefs);
-            foreach (string tap in new[] { "Floor+1", "Floor+1", "Floor+1", "Floor+1", "FloorOK" }) Example.Command("tap " + tap);
-            PlayTests.Until(() => Info.main && Info.main.fall.endText.activeSelf, 60 * 30);
-            Assert.Equal(4, FillIn.Floor);
-            Assert.True(Shown("The trial ends here. Thank you for playing!"));
-            Example.Frames(600);
-            Assert.Empty(Host.Components<Block>());
-        }
-        finally { DataBase.baseDebugMenu = 0; }
-    });
-
-    [Fact]
-    public void TheDebugFloorLeadsToTheBossWhoseDeathDropsThePlayerIntoTheFall() => PlayTests.Run(prefs =>
-    {
-        try
-        {
-            OpenDebug(prefs);
-            Example.Command("set Invincible 1");
-            foreach (string tap in new[] { "Floor+10", "Floor+10", "Floor+10", "FloorOK" }) Example.Command("tap " + tap);
-            PlayTests.Until(() => Scene() == "Play" && Info.main && Info.main.GetF() == 29, 600);
-            Info.main.pc.gameObject.SetActive(false);    // time runs on to BossGo (as in RiseOneFloor)
-            PlayTests.Until(() => Scene() == "Boss" && Info.main.pc, 60 * 30);
-            Example.Frames(120);
-            Assert.True(Shown("???"));      // the place's name roll
-
-            Enemy boss = Host.Components<Enemy>().Single(e => e.isBoss);
-            Assert.Equal(DataBase.dataEnemy[90].name.GetText(), boss.charName.GetText());
-            boss.Damage(Info.main.pc.gameObject, 1e6f);
-            PlayTests.Until(() => Info.main.isFall, 600);
-            Vector3 cam = Camera.main.transform.position;
-            Example.Frames(2);
-            Assert.NotEqual(cam, Camera.main.transform.position);   // shaking
-            PlayTests.Until(() => Scene() == "Fall", 60 * 20);
-            Assert.Equal(1, PlayerPrefs.GetInt("isFallFlag"));
+            PlayTests.StartRun(prefs);
+            DataBase.baseDebugMenu = 1;
+            Example.Command("menu");
+            Menu menu = Info.main.gameMenu2;
+            while (menu.index < menu.rolls.Length - 1) Example.Press("right");
+            Example.Command("up");
+            test(prefs);
         }
         finally
         {
             DataBase.baseDebugMenu = 0;
             Info.muteki = false;
         }
+    });
+
+    // The level, gold and point buttons: the values shown, the points kept.
+    [Fact]
+    public void TheDebugButtonsRaiseTheLevelGoldAndPoints() => InDebug(prefs =>
+    {
+        Player pc = Info.main.pc;
+        int lv = (int)pc.LV, gold = pc.Gold, point = Info.main.pointData.point;
+        foreach (string tap in new[] { "Lv+1", "Gold+100", "Point+100" }) Example.Command("tap " + tap);
+        Assert.Equal(lv + 1, pc.LV);
+        Assert.Equal(gold + 100, pc.Gold);
+        Assert.True(Shown("" + (lv + 1)) && Shown("" + (gold + 100)) && Shown("" + (point + 100)));
+        Host.Quit();
+        Host.Reset();
+        Example.Boot(prefs);
+        Example.Frames(60);
+        Assert.Equal(point + 100, Info.main.pointData.point);
+    });
+
+    // A floor chosen from the pause menu: its blocks fall once its wait is over.
+    [Fact]
+    public void AFloorChosenFromThePauseMenuDropsBlocks() => InDebug(prefs =>
+    {
+        Example.Command("tap Floor+1");
+        Example.Command("tap FloorOK");
+        PlayTests.Until(() => Info.main && Info.main.GetF() == 1 && Host.Components<Block>().Count > 0, 60 * 30);
+        Assert.Equal(1, Info.main.GetF());
+        Assert.NotEmpty(Host.Components<Block>());
+    });
+
+    // The trial's end (FallBlock.endFloor, 5F): no block falls there and its line shows.
+    [Fact]
+    public void TheTrialEndsOnItsFloor() => InDebug(prefs =>
+    {
+        foreach (string tap in new[] { "Floor+1", "Floor+1", "Floor+1", "Floor+1", "FloorOK" }) Example.Command("tap " + tap);
+        PlayTests.Until(() => Info.main && Info.main.fall.endText.activeSelf, 60 * 30);
+        Assert.Equal(4, FillIn.Floor);
+        Assert.True(Shown("The trial ends here. Thank you for playing!"));
+        Example.Frames(600);
+        Assert.Empty(Host.Components<Block>());
+    });
+
+    [Fact]
+    public void TheDebugFloorLeadsToTheBossWhoseDeathDropsThePlayerIntoTheFall() => InDebug(prefs =>
+    {
+        Example.Command("set Invincible 1");
+        foreach (string tap in new[] { "Floor+10", "Floor+10", "Floor+10", "FloorOK" }) Example.Command("tap " + tap);
+        PlayTests.Until(() => Scene() == "Play" && Info.main && Info.main.GetF() == 29, 600);
+        Info.main.pc.gameObject.SetActive(false);    // time runs on to BossGo (as in RiseOneFloor)
+        PlayTests.Until(() => Scene() == "Boss" && Info.main.pc, 60 * 30);
+        Example.Frames(120);
+        Assert.True(Shown("???"));      // the place's name roll
+
+        Enemy boss = Host.Components<Enemy>().Single(e => e.isBoss);
+        Assert.Equal(DataBase.dataEnemy[90].name.GetText(), boss.charName.GetText());
+        boss.Damage(Info.main.pc.gameObject, 1e6f);
+        PlayTests.Until(() => Info.main.isFall, 600);
+        Vector3 cam = Camera.main.transform.position;
+        Example.Frames(2);
+        Assert.NotEqual(cam, Camera.main.transform.position);   // shaking
+        PlayTests.Until(() => Scene() == "Fall", 60 * 20);
+        Assert.Equal(1, PlayerPrefs.GetInt("isFallFlag"));
     });
 
     [Fact]
@@ -150,37 +135,27 @@ public class BossTests
     });
 
     [Fact]
-    public void ADebugListRowChosenWithOKGivesThatItemOrCharacter() => PlayTests.Run(prefs =>
+    public void ADebugListRowChosenWithOKGivesThatItemOrCharacter() => InDebug(prefs =>
     {
-        try
-        {
-            OpenDebug(prefs);
-            Example.Command("set Items 12");    // the item list scrolled to its 12th row
-            Example.Command("tap 022");
-            Example.Command("tap ItemsOK");
-            Assert.Contains(22, ItemList.itemNum);
-            Example.Command("tap 003");
-            Example.Command("tap CharactersOK");
-            Assert.Equal(3, Info.main.playerID);
-            Assert.Equal(3, Info.main.pc.tempID);
-        }
-        finally { DataBase.baseDebugMenu = 0; }
+        Example.Command("set Items 12");    // the item list scrolled to its 12th row
+        Example.Command("tap 022");
+        Example.Command("tap ItemsOK");
+        Assert.Contains(22, ItemList.itemNum);
+        Example.Command("tap 003");
+        Example.Command("tap CharactersOK");
+        Assert.Equal(3, Info.main.playerID);
+        Assert.Equal(3, Info.main.pc.tempID);
     });
 
     // Mend: Info.dbgcharID keeps the chosen row, so the list reopened selects it again.
     [Fact]
-    public void TheCharacterListReopenedKeepsTheChosenCharacter() => PlayTests.Run(prefs =>
+    public void TheCharacterListReopenedKeepsTheChosenCharacter() => InDebug(prefs =>
     {
-        try
-        {
-            OpenDebug(prefs);
-            Example.Command("tap 003");
-            Example.Command("tap CharactersOK");
-            Example.Command("down");    // the entry closes
-            Example.Command("up");      // and opens again
-            Example.Command("tap CharactersOK");
-            Assert.Equal(3, Info.main.playerID);
-        }
-        finally { DataBase.baseDebugMenu = 0; }
+        Example.Command("tap 003");
+        Example.Command("tap CharactersOK");
+        Example.Command("down");    // the entry closes
+        Example.Command("up");      // and opens again
+        Example.Command("tap CharactersOK");
+        Assert.Equal(3, Info.main.playerID);
     });
 }
