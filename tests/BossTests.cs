@@ -42,7 +42,8 @@ public class BossTests
         foreach (string tap in new[] { "Lv+1", "Gold+100", "Point+100" }) Example.Command("tap " + tap);
         Assert.Equal(lv + 1, pc.LV);
         Assert.Equal(gold + 100, pc.Gold);
-        Assert.True(Shown("" + (lv + 1)) && Shown("" + (gold + 100)) && Shown("" + (point + 100)));
+        MenuDebug md = Host.Components<MenuDebug>()[0];
+        Assert.Equal(new[] { "" + (lv + 1), "" + (gold + 100), "" + (point + 100) }, new[] { md.textLv.text, md.textGold.text, md.textPoint.text });
         Host.Quit();
         Host.Reset();
         Example.Boot(prefs);
