@@ -64,7 +64,7 @@ public class BulletBlockHit : MonoBehaviour
                 return;
             }
         }
-        if (transform.parent.GetComponent<Bullet>().SetExplosion())
+        if (transform.parent.GetComponent<Bullet>() && transform.parent.GetComponent<Bullet>().SetExplosion())
         {
         }
 

@@ -62,7 +62,7 @@ public class CameraClamp : MonoBehaviour
         float a = (cameraMaxPos.x - cameraMinPos.x) / 2;
         pos.x = (int)(left.position.x + a);
 
-        if (cameraMaxPos.x - cameraMinPos.x >= right.position.x - left.position.x)
+        if (right != null && cameraMaxPos.x - cameraMinPos.x >= right.position.x - left.position.x)
         {
           pos.x = (int)(right.position.x + left.position.x) / 2;
         }
@@ -75,7 +75,7 @@ public class CameraClamp : MonoBehaviour
       {
         float a = (cameraMaxPos.x - cameraMinPos.x) / 2;
         pos.x = (int)(right.position.x - a);
-        if (cameraMaxPos.x - cameraMinPos.x >= right.position.x - left.position.x)
+        if (left != null && cameraMaxPos.x - cameraMinPos.x >= right.position.x - left.position.x)
         {
           pos.x = (int)(right.position.x + left.position.x) / 2;
         }

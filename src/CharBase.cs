@@ -318,6 +318,19 @@ public class CharBase : MonoBehaviour {
         float delay = 0;
         if (!noNockBack) delay = 0.5f; // ブレイブによるノックバック攻撃の時にデバフターンがズレないように1ターン待つ
 
+        if (attackerList != null) { //同時に2Hitは、しないようにする
+            foreach (var temp in attackerList) {
+                if (temp == target) {
+                    return;
+                }
+            }
+        }
+
+        attackerList.Add(target);
+        attackerListCnt.Add(0.4f);
+
+        if (body2Cnt > 0 && isMuteki) return;
+
         if (Random.Range(0, 100) < spPercent) {
             switch (DataBase.dataSpecial[itemSPID].effectType) {
                 case 1: // 威力形
@@ -368,19 +381,6 @@ public class CharBase : MonoBehaviour {
                     break;
             }
         }
-
-        if (attackerList != null) { //同時に2Hitは、しないようにする
-            foreach (var temp in attackerList) {
-                if (temp == target) {
-                    return;
-                }
-            }
-        }
-
-        attackerList.Add(target);
-        attackerListCnt.Add(0.4f);
-
-        if (body2Cnt > 0 && isMuteki) return;
 
         if (damageNum != null)
         {
@@ -555,6 +555,12 @@ public class CharBase : MonoBehaviour {
                 }
             }
         }
+    }
+
+    // Cleared after each frame's scripts and set again when the character is drawn, so the
+    // sounds play only for a character drawn in the last frame.
+    void LateUpdate() {
+        _isRendered = false;
     }
 
     void OnWillRenderObject() {

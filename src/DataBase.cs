@@ -553,7 +553,7 @@ public class DataBase : MonoBehaviour
             pandoraRatio = CsvReader.Float(aa[9]);
             trapRatio = CsvReader.Float(aa[10]);
             mimicRatio = CsvReader.Float(aa[11]);
-            doorPercente = CsvReader.Int(aa[12]);
+            doorPercente = CsvReader.Float(aa[12]);
             innRatio = CsvReader.Float(aa[13]);
             shopRatio = CsvReader.Float(aa[14]);
             bossRatio = CsvReader.Float(aa[15]);

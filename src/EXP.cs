@@ -105,7 +105,7 @@ public class EXP : MonoBehaviour
 
     /// <summary>
     /// Returns the zero-based i whose threshold table[i] has been reached while table[i+1] has not.
-    /// Experience at or above expMax returns lvMax - 1.
+    /// Experience at or above expMax or the last threshold returns lvMax - 1.
     /// </summary>
     public int GetLV(float exp)
     {
@@ -114,7 +114,7 @@ public class EXP : MonoBehaviour
             return (int)lvMax - 1;
         }
 
-        int lv = 0;
+        int lv = (int)lvMax - 1;
 
         for (int i = 0; i < lvMax - 1; i++)
         {

@@ -31,7 +31,7 @@ public class LineUp : MonoBehaviour
             GameObject g = Instantiate(obj);
             g.name = "block" + i;
             g.transform.localPosition = transform.localPosition + new Vector3(i * interval, 0, 0);
-            g.transform.parent = transform.parent;
+            g.transform.SetParent(transform.parent, false);
             Info.main.fallobj.Add(g);
         }
         // Destroying the spawner means the row is built only once.

@@ -23,7 +23,7 @@ public class ShowedgeCollider : MonoBehaviour
     void OnDrawGizmos()
     {
         Gizmos.color = Color.blue;
-        for (int i = 0; i < points.Length - 1; i++)
+        for (int i = 0; points != null && i < points.Length - 1; i++)
         {
             Gizmos.DrawLine(
                 new Vector3(points[i].x + _t.x, points[i].y + _t.y),
