@@ -46,6 +46,7 @@ public class Dim : MonoBehaviour
 	public void SetDim(float p1)
 	{
 		this.f = true;
+		this.cnt = 0f;
 		this.max = p1;
 		this.blackImage.enabled = true;
 	}

@@ -82,6 +82,13 @@ public class ImageScroll : MonoBehaviour
     void Update()
     {
         int i = 0;
+        // The fade steps once a frame, the same for every copy.
+        bool fade = al < maxcolor;
+        if (fade) {
+            al += Time.unscaledDeltaTime * 0.1f;
+            if (al > maxcolor)
+                al = maxcolor;
+        }
         foreach (GameObject g in obj)
         {
             if (g.GetComponent<Image>()) {
@@ -117,10 +124,7 @@ public class ImageScroll : MonoBehaviour
             }
             
 
-            if (al < maxcolor) {
-                al += Time.unscaledDeltaTime * 0.1f;
-                if (al > maxcolor)
-                    al = maxcolor;
+            if (fade && g.GetComponent<Image>()) {
                 g.GetComponent<Image>().color = new Color(1f,1f,1f, al);
             }
             i++;

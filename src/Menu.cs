@@ -86,7 +86,7 @@ public class Menu : MonoBehaviour
             list.AddRange(rolls);
             list.Insert(insertID, Instantiate(review, instantParent));
             rolls = list.ToArray();
-            if (insertID<index)
+            if (insertID<=index)
             {
                 index++;
             }

@@ -123,7 +123,7 @@ public class MenuChar : MonoBehaviour
             }
         }
         //とりあえず生成
-        charIcons = new GameObject[ids.Count];
+        charIcons = new GameObject[7];
 
         //七つ生成する
         for (int i = 0; i < 7; i++)

@@ -62,5 +62,6 @@ public class MenuSNS : MonoBehaviour
 		currentActivity.Call("startActivity",new object[] { intentObject });
 		intentObject.Dispose();
 		currentActivity.Dispose();
+		ajc.Dispose();
 	}
 }

@@ -390,6 +390,8 @@ public class MenuSetting_new : MonoBehaviour
 
 	public void OnLanguage(Dropdown change)
 	{
+		// StringUpdate sets the value back after clearing the options, which raises this again
+		if(languagevol==change.value) return;
 		languagevol = change.value;
 		ValueUpdate();
 		if(languagevol==0) {

@@ -116,7 +116,7 @@ public class NextSceneVer2 : MonoBehaviour
 			return;
 		}
 
-		time2 += Time.realtimeSinceStartup - startTime;
+		time2 = Time.realtimeSinceStartup - startTime;
 		if(time2 <= noReactionTime)
 		{
 			return;
@@ -136,6 +136,7 @@ public class NextSceneVer2 : MonoBehaviour
 			else
 			{
 				SetNextFlag();
+				canvasFadeOut = false;
 				SceneCtrl.dontFrame = false;
 				canvasGroup.alpha = -1;			//来なくていいイベントを排除
 			}
@@ -176,8 +177,9 @@ public class NextSceneVer2 : MonoBehaviour
 			SetScene();
 
 			// Clearing nextFlag means an object with isNextFlag set needs another SetNextFlag
-			// before it can move on again.
+			// before it can move on again; an object that stays waits waitingTime once more.
 			nextFlag = false;
+			time = 0f;
 			print("nextFlag=false " + this.name);
 		}
 

@@ -96,6 +96,7 @@ public class Result : MonoBehaviour
         title.SetRoll(true);
 
 		GetComponent<Key2>().enabled = true;
+		cnt = 2;
 
         chartypeHeader.text =""+ DataBase.dataText[520].text.GetText() + ":";
         difficultyHeader.text = "" + DataBase.dataText[521].text.GetText() + ":";

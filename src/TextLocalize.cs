@@ -74,7 +74,7 @@ public class TextLocalize : MonoBehaviour
 		// OnEnable runs after Awake, so the Text value set in Awake is replaced here by the
 		// StringLocalize result; only the Twitter txt keeps the Awake value.
 		Text component = base.gameObject.GetComponent<Text>();
-		component.text = this.text.GetText();
+		if (component) component.text = this.text.GetText();
 	}
 
 	//Start OK
@@ -82,6 +82,6 @@ public class TextLocalize : MonoBehaviour
 	private void Start()
 	{
 		Text component = base.gameObject.GetComponent<Text>();
-		component.text = this.text.GetText();
+		if (component) component.text = this.text.GetText();
 	}
 }

@@ -330,7 +330,9 @@ public class UIBag : MonoBehaviour
 			print("modoru");
 			Back();
 		}
+		int old = index;
 		if (GetComponent<Key2>().MoveIndex(ref index, indexMax)) {
+			indexOld = old;
 			IndexUpdate(true);
 		}
 		if (rollChoose.GetComponent<Key2>().GetKeyU() == true) {

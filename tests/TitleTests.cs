@@ -56,10 +56,12 @@ public class TitleTests : IDisposable
     {
         Start();
         Open<MenuSetting_new>("Settings");
-        Log("tap Game", "set Difficulty 0", "tap Sound", "set Music 4");
+        Log("tap Game", "set Difficulty 0", "tap Sound", "set Music 4", "tap Language", "set Language 1");
         Restart();
         Assert.Equal(0, Info.difficultyVol);
         Assert.Equal(1f, Sound.audioSource[0].volume);     // music at level 4 of 4
+        Assert.Equal(1, Info.languageType);
+        Open<MenuSetting_new>("Settings");                  // opened with the second language saved
     }
 
     [Fact]

@@ -295,11 +295,10 @@ namespace NCMB
                         grave.Add(new GraveData { name = name, cause = cause, floor = floor, id = obj.ObjectId });
                         Debug.Log("GET DATA floor=" + floor+ " name=" + name + " cause=" + cause + " id=" + obj.ObjectId);
                     }
-                    // Result and Error are assigned only in the success branch, and the returned
-                    // wait ends once either is non-null.
-                    Result = objList;
-                    Error = error;
                 }
+                // The returned wait ends once either is non-null.
+                Result = objList;
+                Error = error;
             });
             return new WaitWhile(() => (Result == null && Error == null));
         }
@@ -385,9 +384,10 @@ namespace NCMB
                     {
                         Debug.Log("完了");
                         string str = string.Empty;
+                        int n = 0;
                         foreach (string s in text)
                         {
-                            str = str + (string.Empty + i) + "," + s + "\n";
+                            str = str + (string.Empty + n++) + "," + s + "\n";
                         }
                         NKTextMan tx = new NKTextMan();
                         if (tx.saveText("/CSV/GraveID.csv", str)) ;
@@ -449,11 +449,11 @@ namespace NCMB
             });
 
             //ranking
-            int pScore = 10;
+            int pScore = score;
             int currentRank = 0;
 
             NCMBQuery<NCMBObject> query2 = new NCMBQuery<NCMBObject>("HighScore");
-            query2.WhereGreaterThan("Score", pScore);     // 例えば score が 10より大きいものを検索
+            query2.WhereGreaterThan("Score", pScore);     // 自分の score より大きいものを検索
             // Rank is the count of records with a higher Score plus one; on error, currentRank
             // stays 0.
             query2.CountAsync((count, error) =>

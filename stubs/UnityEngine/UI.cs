@@ -151,7 +151,8 @@ namespace UnityEngine.UI
         }
     }
 
-    // value indexes the option list (kept in range); a change of value raises onValueChanged.
+    // value indexes the option list (kept in range); a change of value raises onValueChanged, and
+    // clearing the options sets it back to 0 unannounced.
     public class Dropdown : UIBehaviour
     {
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -174,7 +175,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public void ClearOptions() => options.Clear();
+        public void ClearOptions() { options.Clear(); val = 0; }
         public void AddOptions(List<string> options) => this.options.AddRange(options);
     }
 
