@@ -38,7 +38,7 @@ public class Info : MonoBehaviour
     /// </summary>
     int colorFlag;
 
-    public void SetMessageColorFlag(int p1) => colorFlag = p1;
+    public void SetMessageColorFlag(int flag) => colorFlag = flag;
 
     [HideInInspector]
     public bool rectMoveFlag = true;
@@ -710,7 +710,7 @@ public class Info : MonoBehaviour
 
     public void SetGotobj(string txt) => gotobj = txt;
     public void SetVolume(float volume) => this.volume = volume;
-    public void SetExp(int num, int add) { expNum = num; getexpNum = add; }
+    public void SetExp(int totalExp, int gained) { expNum = totalExp; getexpNum = gained; }
     public void SetEnemyName(string name) => killenemy = name;
     public void SetWait(float time)
     {
@@ -928,17 +928,17 @@ public class Info : MonoBehaviour
         ButtonKeyInit();
     }
 
-    public void DoorTouch(bool f, NextSceneVer2 obj)
+    public void DoorTouch(bool touch, NextSceneVer2 sceneDoor)
     {
-        if (obj)
+        if (sceneDoor)
         {
-            nextSceneDoor = obj;
+            nextSceneDoor = sceneDoor;
         }
-        doorTouch = f;
+        doorTouch = touch;
     }
-    public void InfoTouch(bool f)
+    public void InfoTouch(bool touch)
     {
-        infoTouch = f;
+        infoTouch = touch;
     }
 
     /// <summary>
@@ -1282,11 +1282,11 @@ public class Info : MonoBehaviour
     /// <summary>
     /// フロアのポイント回収処理
     /// </summary>
-    /// <param name="p1"></param>
-    public void GetPoint(int p1)
+    /// <param name="point"></param>
+    public void GetPoint(int point)
     {
-        keepPoint = p1;
-        main.pointData.point += p1;
+        keepPoint = point;
+        main.pointData.point += point;
         if (main.pointData.point <= 0)
         {
             main.pointData.point = 0;
@@ -1304,14 +1304,14 @@ public class Info : MonoBehaviour
     /// <summary>
     /// プレイヤーHPゲージ
     /// </summary>
-    /// <param name="p1"></param>
+    /// <param name="hp"></param>
     /// <param name="max"></param>
-    public void TakeHP(int p1, int max)
+    public void TakeHP(int hp, int max)
     {
         lifemax.maxValue = max;
         lifemax.value = max;
         life.maxValue = max;
-        life.value = p1;
+        life.value = hp;
         int c = (int)((float)life.value / (float)lifemax.value * 100f);
         lifeColor.color = lifeColorA;
         if(c<70)
@@ -1327,12 +1327,12 @@ public class Info : MonoBehaviour
     /// <summary>
     /// プレイヤー経験値ゲージ
     /// </summary>
-    /// <param name="p1"></param>
+    /// <param name="levelExp"></param>
     /// <param name="max"></param>
-    public void TakeEXP(int p1, int max)
+    public void TakeEXP(int levelExp, int max)
     {
         exp.maxValue = max;
-        exp.value = p1;
+        exp.value = levelExp;
     }
     public void SetUpState(float hp, float str)
     {
@@ -1813,23 +1813,23 @@ public class Info : MonoBehaviour
     #endregion
     #region Shuffleさん
 
-    public static List<GameObject> Fisher_Yates_CardDeck_Shuffle(List<GameObject> aList, int seed)
+    public static List<GameObject> Fisher_Yates_CardDeck_Shuffle(List<GameObject> list, int seed)
     {
 
         System.Random rng = new System.Random(seed);
 
         GameObject tmp;
-        int numCards = aList.Count;
+        int numCards = list.Count;
 
         for (int n = 0; n < numCards; n++)
         {
             int r = n + (int)(rng.NextDouble() * (numCards - n));
-            tmp = aList[r];
-            aList[r] = aList[n];
-            aList[n] = tmp;
+            tmp = list[r];
+            list[r] = list[n];
+            list[n] = tmp;
         }
 
-        return aList;
+        return list;
 
     }
 
@@ -1894,9 +1894,9 @@ public class Info : MonoBehaviour
     /// <summary>
     /// リトライでシーンを呼び出す
     /// </summary>
-    /// <param name="c"></param>
+    /// <param name="onDone"></param>
     /// <returns></returns>
-    public IEnumerator SetRetry3(System.Action c)
+    public IEnumerator SetRetry3(System.Action onDone)
     {
         Debug.LogWarning("???");
         print("サーバーに登録開始");
@@ -1916,19 +1916,19 @@ public class Info : MonoBehaviour
         main.DoorEnter(false);
         isLoadOne = true;
         isRetry = true;
-        c.Invoke();
+        onDone.Invoke();
         GraveOnline.oneLoad = false;
     }
 
     /// <summary>
     /// 時間を置いて実行
     /// </summary>
-    /// <param name="c"></param>
+    /// <param name="action"></param>
     /// <returns></returns>
-    static IEnumerator TestWait(System.Action c)
+    static IEnumerator TestWait(System.Action action)
     {
         yield return new WaitForSecondsRealtime(10.0f);
-        c.Invoke();
+        action.Invoke();
     }
 
     public void OnHinshi()
@@ -2068,11 +2068,11 @@ public class Info : MonoBehaviour
     /// <summary>
     /// ステータスに応じたテキストの置き換え
     /// </summary>
-    /// <param name="p1"></param>
-    public string ReplaceText(string p1)
+    /// <param name="source"></param>
+    public string ReplaceText(string source)
     {
         FastString text = new FastString(32);
-        text.Append(p1);
+        text.Append(source);
         text = text.Replace("[floor]", "" + (floorNum + 1));
         text = text.Replace("[exp]", "" + expNum);
         text = text.Replace("[getpoint]", "" + keepPoint);
@@ -2128,16 +2128,16 @@ public class Info : MonoBehaviour
     /// <summary>
     /// 新規メッセージ
     /// </summary>
-    /// <param name="p1"></param>
-    public void SetMessage(string p1, bool important = false, float life = 1.5f, bool doubleFlag = false)
+    /// <param name="source"></param>
+    public void SetMessage(string source, bool important = false, float life = 1.5f, bool doubleFlag = false)
     {
-        if (p1 == string.Empty)
+        if (source == string.Empty)
         {
             return;
         }
 
         string text;
-        text = ReplaceText(p1);
+        text = ReplaceText(source);
         if (colorFlag == 1)
         {
             text = "<color=#ffff00>" + text + "</color>";
@@ -2221,11 +2221,11 @@ public class Info : MonoBehaviour
         messageCnt = messageLife[0];
     }
 
-    public void SetMessageSel(Message.MessageType p1, bool doubleFlag = false)
+    public void SetMessageSel(Message.MessageType type, bool doubleFlag = false)
     {
-        bool important = DataBase.dataText[(int)p1].important;
-        float time = DataBase.dataText[(int)p1].time;
-        SetMessage(DataBase.GetDataText((int)p1), important, time, doubleFlag);
+        bool important = DataBase.dataText[(int)type].important;
+        float time = DataBase.dataText[(int)type].time;
+        SetMessage(DataBase.GetDataText((int)type), important, time, doubleFlag);
     }
 
     /// <summary>
@@ -2237,11 +2237,11 @@ public class Info : MonoBehaviour
         print(StringLocalize.none);
     }
 
-    public void SetMessageSelDeath(Message.MessageType p1)
+    public void SetMessageSelDeath(Message.MessageType type)
     {
-        bool important = DataBase.dataText[(int)p1].important;
-        float time = DataBase.dataText[(int)p1].time;
-        SetMessage(DataBase.GetDataText((int)p1), important, time, false);
+        bool important = DataBase.dataText[(int)type].important;
+        float time = DataBase.dataText[(int)type].time;
+        SetMessage(DataBase.GetDataText((int)type), important, time, false);
     }
     #endregion
     public void SetTimeLocker()
