@@ -994,7 +994,7 @@ public class Info : MonoBehaviour
         }
 
         Debug.LogWarning("プレイヤー作成開始");
-        GameObject obj = (GameObject)Instantiate(pcData.gameObject);
+        GameObject obj = Instantiate(pcData.gameObject);
         pc = obj.GetComponent<Player>();
         pc.tempID = playerID;
         print("playerID " + playerID);
@@ -1174,7 +1174,7 @@ public class Info : MonoBehaviour
             //1度目のキャラ誕生
             if (!pcnew)
             {
-                Info.pcx = pc.transform.position.x;
+                pcx = pc.transform.position.x;
                 pcnew = true;
             }
         }
@@ -1232,19 +1232,19 @@ public class Info : MonoBehaviour
         {
             if (place == Place.inn)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.inn;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
             if (place == Place.shop)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.shop;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
             if (place == Place.boss)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.boss;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
@@ -1268,7 +1268,7 @@ public class Info : MonoBehaviour
 
                 if (isBackSky)
                 {
-                    backSky = (GameObject)Instantiate(backSkyObj, transform.parent, false);
+                    backSky = Instantiate(backSkyObj, transform.parent, false);
                     backSky.transform.localScale = new Vector3(4, 4, 4);
                     backSky.transform.position = new Vector3(127f, bgposy, 50f);
                 }
@@ -1312,7 +1312,7 @@ public class Info : MonoBehaviour
         lifemax.value = max;
         life.maxValue = max;
         life.value = hp;
-        int c = (int)((float)life.value / (float)lifemax.value * 100f);
+        int c = (int)(life.value / lifemax.value * 100f);
         lifeColor.color = lifeColorA;
         if(c<70)
         {
@@ -1428,7 +1428,7 @@ public class Info : MonoBehaviour
                         if ((GraveOnline.graveList.Count > ((FillIn.f * 3) + i)) && GraveOnline.graveList[(FillIn.f * 3) + i].cause > 0)
                         {
                             GameObject graveObj;
-                            graveObj = (GameObject)Instantiate(grave, worldCanvas);
+                            graveObj = Instantiate(grave, worldCanvas);
                             graveObj.transform.position = gravePos[i] + Vector3.right * 16;
                             graveObj.GetComponent<Grave>().username.text = GraveOnline.graveList[(FillIn.f * 3) + i].name.SafeSubstringInByte(16);
                             graveObj.GetComponent<Grave>().text = GraveOnline.graveList[(FillIn.f * 3) + i].name.SafeSubstringInByte(16) + " " + DataBase.dataText[1000 + GraveOnline.graveList[(FillIn.f * 3) + i].cause].text.GetText();
@@ -1562,7 +1562,7 @@ public class Info : MonoBehaviour
             {
                 Destroy(doorBye, 0.3f);
                 float effectTime = saveDoorEffect.GetComponent<ParticleSystem>().main.duration + saveDoorEffect.GetComponent<ParticleSystem>().main.startLifetimeMultiplier;
-                GameObject eff = (GameObject)Instantiate(saveDoorEffect, doorBye.transform, false);
+                GameObject eff = Instantiate(saveDoorEffect, doorBye.transform, false);
                 eff.transform.SetParent(null, true);
                 Destroy(eff, effectTime);
                 Sound.Play(44, 3, true);
@@ -1647,7 +1647,7 @@ public class Info : MonoBehaviour
         {
             if (place == Place.tower)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.floor;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
@@ -2200,7 +2200,7 @@ public class Info : MonoBehaviour
 
     private void NewMessage()
     {
-        GameObject message = (GameObject)Instantiate(this.message, messagePos.transform, false);
+        GameObject message = Instantiate(this.message, messagePos.transform, false);
 
         #region '\n'が含まれているテキストに対して
         Vector2 vector = message.GetComponent<RectTransform>().sizeDelta;
