@@ -1074,9 +1074,9 @@ public class Info : MonoBehaviour
         //初回
         if (DataBase.baseDebugOther == 0)
         {
-            foreach (GameObject i in debugObj)
+            foreach (GameObject obj in debugObj)
             {
-                i.SetActive(false);
+                obj.SetActive(false);
             }
         }
 
@@ -1312,13 +1312,13 @@ public class Info : MonoBehaviour
         lifemax.value = max;
         life.maxValue = max;
         life.value = hp;
-        int c = (int)(life.value / lifemax.value * 100f);
+        int percent = (int)(life.value / lifemax.value * 100f);
         lifeColor.color = lifeColorA;
-        if(c<70)
+        if(percent<70)
         {
             lifeColor.color = lifeColorB;
         }
-        if (c < 35)
+        if (percent < 35)
         {
             lifeColor.color = lifeColorD;
         }
@@ -1562,9 +1562,9 @@ public class Info : MonoBehaviour
             {
                 Destroy(doorBye, 0.3f);
                 float effectTime = saveDoorEffect.GetComponent<ParticleSystem>().main.duration + saveDoorEffect.GetComponent<ParticleSystem>().main.startLifetimeMultiplier;
-                GameObject eff = Instantiate(saveDoorEffect, doorBye.transform, false);
-                eff.transform.SetParent(null, true);
-                Destroy(eff, effectTime);
+                GameObject effect = Instantiate(saveDoorEffect, doorBye.transform, false);
+                effect.transform.SetParent(null, true);
+                Destroy(effect, effectTime);
                 Sound.Play(44, 3, true);
             }
         }
@@ -1658,7 +1658,7 @@ public class Info : MonoBehaviour
 
         print("Floor " + floorNum);
 
-        bool gallOn = false; //待ち時間を長くするか
+        bool longWait = false; //待ち時間を長くするか
 
         if (playerCreate)
         {
@@ -1689,13 +1689,13 @@ public class Info : MonoBehaviour
                 if ((UnityEngine.Random.Range(0, 100) < doorPercente) || isDoorDbg)
                 {
                     isDoorDbg = false;
-                    float[] array = { innRatio, shopRatio, bossRatio };
-                    int r = Choice.GetChoice(array);
-                    if (r < array.Length)
+                    float[] ratios = { innRatio, shopRatio, bossRatio };
+                    int doorType = Choice.GetChoice(ratios);
+                    if (doorType < ratios.Length)
                     {
-                        door.NewDoor(DataBase.baseFloorTime2, r);
+                        door.NewDoor(DataBase.baseFloorTime2, doorType);
                         print("ドア発生");
-                        gallOn = true;
+                        longWait = true;
                     }
                 }
             }
@@ -1704,7 +1704,7 @@ public class Info : MonoBehaviour
 
         if (!GraveOnline.oneLoad)
         {
-            gallOn = true;
+            longWait = true;
         }
         #endregion
 
@@ -1719,14 +1719,14 @@ public class Info : MonoBehaviour
         {
             if ((GraveOnline.graveList.Count > ((FillIn.f * 3) + i)) && GraveOnline.graveList[(FillIn.f * 3) + i].cause > 0)
             {
-                gallOn = true;
+                longWait = true;
             }
         }
 
 
         print("isWaitTime" + GraveOnline.graveList.Count);
 
-        if (gallOn)
+        if (longWait)
         {
             fall.AddStartCnt(DataBase.baseFloorTime2);
             StartCoroutine(AdTime(DataBase.baseFloorTime2));
@@ -2203,10 +2203,10 @@ public class Info : MonoBehaviour
         GameObject message = Instantiate(this.message, messagePos.transform, false);
 
         #region '\n'が含まれているテキストに対して
-        Vector2 vector = message.GetComponent<RectTransform>().sizeDelta;
+        Vector2 size = message.GetComponent<RectTransform>().sizeDelta;
         if (messageList[0].Contains("\n"))
         {
-            message.GetComponent<RectTransform>().sizeDelta = new Vector2(vector.x, vector.y * 2);
+            message.GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * 2);
         }
         #endregion
 
