@@ -38,7 +38,7 @@ public class Info : MonoBehaviour
     /// </summary>
     int colorFlag;
 
-    public void SetMessageColorFlag(int p1) => colorFlag = p1;
+    public void SetMessageColorFlag(int flag) => colorFlag = flag;
 
     [HideInInspector]
     public bool rectMoveFlag = true;
@@ -710,7 +710,7 @@ public class Info : MonoBehaviour
 
     public void SetGotobj(string txt) => gotobj = txt;
     public void SetVolume(float volume) => this.volume = volume;
-    public void SetExp(int num, int add) { expNum = num; getexpNum = add; }
+    public void SetExp(int totalExp, int gained) { expNum = totalExp; getexpNum = gained; }
     public void SetEnemyName(string name) => killenemy = name;
     public void SetWait(float time)
     {
@@ -928,17 +928,17 @@ public class Info : MonoBehaviour
         ButtonKeyInit();
     }
 
-    public void DoorTouch(bool f, NextSceneVer2 obj)
+    public void DoorTouch(bool touch, NextSceneVer2 sceneDoor)
     {
-        if (obj)
+        if (sceneDoor)
         {
-            nextSceneDoor = obj;
+            nextSceneDoor = sceneDoor;
         }
-        doorTouch = f;
+        doorTouch = touch;
     }
-    public void InfoTouch(bool f)
+    public void InfoTouch(bool touch)
     {
-        infoTouch = f;
+        infoTouch = touch;
     }
 
     /// <summary>
@@ -994,7 +994,7 @@ public class Info : MonoBehaviour
         }
 
         Debug.LogWarning("プレイヤー作成開始");
-        GameObject obj = (GameObject)Instantiate(pcData.gameObject);
+        GameObject obj = Instantiate(pcData.gameObject);
         pc = obj.GetComponent<Player>();
         pc.tempID = playerID;
         print("playerID " + playerID);
@@ -1074,9 +1074,9 @@ public class Info : MonoBehaviour
         //初回
         if (DataBase.baseDebugOther == 0)
         {
-            foreach (GameObject i in debugObj)
+            foreach (GameObject obj in debugObj)
             {
-                i.SetActive(false);
+                obj.SetActive(false);
             }
         }
 
@@ -1174,7 +1174,7 @@ public class Info : MonoBehaviour
             //1度目のキャラ誕生
             if (!pcnew)
             {
-                Info.pcx = pc.transform.position.x;
+                pcx = pc.transform.position.x;
                 pcnew = true;
             }
         }
@@ -1232,19 +1232,19 @@ public class Info : MonoBehaviour
         {
             if (place == Place.inn)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.inn;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
             if (place == Place.shop)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.shop;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
             if (place == Place.boss)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.boss;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
@@ -1268,7 +1268,7 @@ public class Info : MonoBehaviour
 
                 if (isBackSky)
                 {
-                    backSky = (GameObject)Instantiate(backSkyObj, transform.parent, false);
+                    backSky = Instantiate(backSkyObj, transform.parent, false);
                     backSky.transform.localScale = new Vector3(4, 4, 4);
                     backSky.transform.position = new Vector3(127f, bgposy, 50f);
                 }
@@ -1282,11 +1282,11 @@ public class Info : MonoBehaviour
     /// <summary>
     /// フロアのポイント回収処理
     /// </summary>
-    /// <param name="p1"></param>
-    public void GetPoint(int p1)
+    /// <param name="point"></param>
+    public void GetPoint(int point)
     {
-        keepPoint = p1;
-        main.pointData.point += p1;
+        keepPoint = point;
+        main.pointData.point += point;
         if (main.pointData.point <= 0)
         {
             main.pointData.point = 0;
@@ -1304,21 +1304,21 @@ public class Info : MonoBehaviour
     /// <summary>
     /// プレイヤーHPゲージ
     /// </summary>
-    /// <param name="p1"></param>
+    /// <param name="hp"></param>
     /// <param name="max"></param>
-    public void TakeHP(int p1, int max)
+    public void TakeHP(int hp, int max)
     {
         lifemax.maxValue = max;
         lifemax.value = max;
         life.maxValue = max;
-        life.value = p1;
-        int c = (int)((float)life.value / (float)lifemax.value * 100f);
+        life.value = hp;
+        int percent = (int)(life.value / lifemax.value * 100f);
         lifeColor.color = lifeColorA;
-        if(c<70)
+        if(percent<70)
         {
             lifeColor.color = lifeColorB;
         }
-        if (c < 35)
+        if (percent < 35)
         {
             lifeColor.color = lifeColorD;
         }
@@ -1327,12 +1327,12 @@ public class Info : MonoBehaviour
     /// <summary>
     /// プレイヤー経験値ゲージ
     /// </summary>
-    /// <param name="p1"></param>
+    /// <param name="levelExp"></param>
     /// <param name="max"></param>
-    public void TakeEXP(int p1, int max)
+    public void TakeEXP(int levelExp, int max)
     {
         exp.maxValue = max;
-        exp.value = p1;
+        exp.value = levelExp;
     }
     public void SetUpState(float hp, float str)
     {
@@ -1428,7 +1428,7 @@ public class Info : MonoBehaviour
                         if ((GraveOnline.graveList.Count > ((FillIn.f * 3) + i)) && GraveOnline.graveList[(FillIn.f * 3) + i].cause > 0)
                         {
                             GameObject graveObj;
-                            graveObj = (GameObject)Instantiate(grave, worldCanvas);
+                            graveObj = Instantiate(grave, worldCanvas);
                             graveObj.transform.position = gravePos[i] + Vector3.right * 16;
                             graveObj.GetComponent<Grave>().username.text = GraveOnline.graveList[(FillIn.f * 3) + i].name.SafeSubstringInByte(16);
                             graveObj.GetComponent<Grave>().text = GraveOnline.graveList[(FillIn.f * 3) + i].name.SafeSubstringInByte(16) + " " + DataBase.dataText[1000 + GraveOnline.graveList[(FillIn.f * 3) + i].cause].text.GetText();
@@ -1562,9 +1562,9 @@ public class Info : MonoBehaviour
             {
                 Destroy(doorBye, 0.3f);
                 float effectTime = saveDoorEffect.GetComponent<ParticleSystem>().main.duration + saveDoorEffect.GetComponent<ParticleSystem>().main.startLifetimeMultiplier;
-                GameObject eff = (GameObject)Instantiate(saveDoorEffect, doorBye.transform, false);
-                eff.transform.SetParent(null, true);
-                Destroy(eff, effectTime);
+                GameObject effect = Instantiate(saveDoorEffect, doorBye.transform, false);
+                effect.transform.SetParent(null, true);
+                Destroy(effect, effectTime);
                 Sound.Play(44, 3, true);
             }
         }
@@ -1647,7 +1647,7 @@ public class Info : MonoBehaviour
         {
             if (place == Place.tower)
             {
-                GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
+                GameObject roll = Instantiate(rollNamePlace, rollPos.transform, false);
                 roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.floor;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
@@ -1658,7 +1658,7 @@ public class Info : MonoBehaviour
 
         print("Floor " + floorNum);
 
-        bool gallOn = false; //待ち時間を長くするか
+        bool longWait = false; //待ち時間を長くするか
 
         if (playerCreate)
         {
@@ -1689,13 +1689,13 @@ public class Info : MonoBehaviour
                 if ((UnityEngine.Random.Range(0, 100) < doorPercente) || isDoorDbg)
                 {
                     isDoorDbg = false;
-                    float[] array = { innRatio, shopRatio, bossRatio };
-                    int r = Choice.GetChoice(array);
-                    if (r < array.Length)
+                    float[] ratios = { innRatio, shopRatio, bossRatio };
+                    int doorType = Choice.GetChoice(ratios);
+                    if (doorType < ratios.Length)
                     {
-                        door.NewDoor(DataBase.baseFloorTime2, r);
+                        door.NewDoor(DataBase.baseFloorTime2, doorType);
                         print("ドア発生");
-                        gallOn = true;
+                        longWait = true;
                     }
                 }
             }
@@ -1704,7 +1704,7 @@ public class Info : MonoBehaviour
 
         if (!GraveOnline.oneLoad)
         {
-            gallOn = true;
+            longWait = true;
         }
         #endregion
 
@@ -1719,14 +1719,14 @@ public class Info : MonoBehaviour
         {
             if ((GraveOnline.graveList.Count > ((FillIn.f * 3) + i)) && GraveOnline.graveList[(FillIn.f * 3) + i].cause > 0)
             {
-                gallOn = true;
+                longWait = true;
             }
         }
 
 
         print("isWaitTime" + GraveOnline.graveList.Count);
 
-        if (gallOn)
+        if (longWait)
         {
             fall.AddStartCnt(DataBase.baseFloorTime2);
             StartCoroutine(AdTime(DataBase.baseFloorTime2));
@@ -1813,23 +1813,23 @@ public class Info : MonoBehaviour
     #endregion
     #region Shuffleさん
 
-    public static List<GameObject> Fisher_Yates_CardDeck_Shuffle(List<GameObject> aList, int seed)
+    public static List<GameObject> Fisher_Yates_CardDeck_Shuffle(List<GameObject> list, int seed)
     {
 
         System.Random rng = new System.Random(seed);
 
         GameObject tmp;
-        int numCards = aList.Count;
+        int numCards = list.Count;
 
         for (int n = 0; n < numCards; n++)
         {
             int r = n + (int)(rng.NextDouble() * (numCards - n));
-            tmp = aList[r];
-            aList[r] = aList[n];
-            aList[n] = tmp;
+            tmp = list[r];
+            list[r] = list[n];
+            list[n] = tmp;
         }
 
-        return aList;
+        return list;
 
     }
 
@@ -1894,9 +1894,9 @@ public class Info : MonoBehaviour
     /// <summary>
     /// リトライでシーンを呼び出す
     /// </summary>
-    /// <param name="c"></param>
+    /// <param name="onDone"></param>
     /// <returns></returns>
-    public IEnumerator SetRetry3(System.Action c)
+    public IEnumerator SetRetry3(System.Action onDone)
     {
         Debug.LogWarning("???");
         print("サーバーに登録開始");
@@ -1916,19 +1916,19 @@ public class Info : MonoBehaviour
         main.DoorEnter(false);
         isLoadOne = true;
         isRetry = true;
-        c.Invoke();
+        onDone.Invoke();
         GraveOnline.oneLoad = false;
     }
 
     /// <summary>
     /// 時間を置いて実行
     /// </summary>
-    /// <param name="c"></param>
+    /// <param name="action"></param>
     /// <returns></returns>
-    static IEnumerator TestWait(System.Action c)
+    static IEnumerator TestWait(System.Action action)
     {
         yield return new WaitForSecondsRealtime(10.0f);
-        c.Invoke();
+        action.Invoke();
     }
 
     public void OnHinshi()
@@ -2068,11 +2068,11 @@ public class Info : MonoBehaviour
     /// <summary>
     /// ステータスに応じたテキストの置き換え
     /// </summary>
-    /// <param name="p1"></param>
-    public string ReplaceText(string p1)
+    /// <param name="source"></param>
+    public string ReplaceText(string source)
     {
         FastString text = new FastString(32);
-        text.Append(p1);
+        text.Append(source);
         text = text.Replace("[floor]", "" + (floorNum + 1));
         text = text.Replace("[exp]", "" + expNum);
         text = text.Replace("[getpoint]", "" + keepPoint);
@@ -2128,16 +2128,16 @@ public class Info : MonoBehaviour
     /// <summary>
     /// 新規メッセージ
     /// </summary>
-    /// <param name="p1"></param>
-    public void SetMessage(string p1, bool important = false, float life = 1.5f, bool doubleFlag = false)
+    /// <param name="source"></param>
+    public void SetMessage(string source, bool important = false, float life = 1.5f, bool doubleFlag = false)
     {
-        if (p1 == string.Empty)
+        if (source == string.Empty)
         {
             return;
         }
 
         string text;
-        text = ReplaceText(p1);
+        text = ReplaceText(source);
         if (colorFlag == 1)
         {
             text = "<color=#ffff00>" + text + "</color>";
@@ -2200,13 +2200,13 @@ public class Info : MonoBehaviour
 
     private void NewMessage()
     {
-        GameObject message = (GameObject)Instantiate(this.message, messagePos.transform, false);
+        GameObject message = Instantiate(this.message, messagePos.transform, false);
 
         #region '\n'が含まれているテキストに対して
-        Vector2 vector = message.GetComponent<RectTransform>().sizeDelta;
+        Vector2 size = message.GetComponent<RectTransform>().sizeDelta;
         if (messageList[0].Contains("\n"))
         {
-            message.GetComponent<RectTransform>().sizeDelta = new Vector2(vector.x, vector.y * 2);
+            message.GetComponent<RectTransform>().sizeDelta = new Vector2(size.x, size.y * 2);
         }
         #endregion
 
@@ -2221,11 +2221,11 @@ public class Info : MonoBehaviour
         messageCnt = messageLife[0];
     }
 
-    public void SetMessageSel(Message.MessageType p1, bool doubleFlag = false)
+    public void SetMessageSel(Message.MessageType type, bool doubleFlag = false)
     {
-        bool important = DataBase.dataText[(int)p1].important;
-        float time = DataBase.dataText[(int)p1].time;
-        SetMessage(DataBase.GetDataText((int)p1), important, time, doubleFlag);
+        bool important = DataBase.dataText[(int)type].important;
+        float time = DataBase.dataText[(int)type].time;
+        SetMessage(DataBase.GetDataText((int)type), important, time, doubleFlag);
     }
 
     /// <summary>
@@ -2237,11 +2237,11 @@ public class Info : MonoBehaviour
         print(StringLocalize.none);
     }
 
-    public void SetMessageSelDeath(Message.MessageType p1)
+    public void SetMessageSelDeath(Message.MessageType type)
     {
-        bool important = DataBase.dataText[(int)p1].important;
-        float time = DataBase.dataText[(int)p1].time;
-        SetMessage(DataBase.GetDataText((int)p1), important, time, false);
+        bool important = DataBase.dataText[(int)type].important;
+        float time = DataBase.dataText[(int)type].time;
+        SetMessage(DataBase.GetDataText((int)type), important, time, false);
     }
     #endregion
     public void SetTimeLocker()
