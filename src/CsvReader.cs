@@ -79,8 +79,7 @@ public class CsvReader
 	{
 		CsvReader handleCSV = new CsvReader();
 		StringReader sr = new StringReader(csvFile.text);
-		string csvText = sr.ReadToEnd();
-		myArrayList = new ArrayList(handleCSV.CsvToArrayList(csvText));
+		myArrayList = new ArrayList(handleCSV.CsvToArrayList(sr.ReadToEnd()));
 
 	}
 
@@ -129,21 +128,21 @@ public class CsvReader
 	}
 
 	//整数にして返す　数値が無ければ0
-	public static int Int(object a)
+	public static int Int(object cell)
 	{
-			if (a as string != string.Empty) {
-				return int.Parse (a as string);
+			if (cell as string != string.Empty) {
+				return int.Parse (cell as string);
 			} else {
 				return 0;
 			}
 	}
 
 	//浮動小数点にして返す
-	public static float Float( object a)
+	public static float Float( object cell)
 	{
-		//aに数値が無ければ0
-		if (a as string != string.Empty) {
-			return float.Parse(a as string, System.Globalization.CultureInfo.InvariantCulture);
+		//cellに数値が無ければ0
+		if (cell as string != string.Empty) {
+			return float.Parse(cell as string, System.Globalization.CultureInfo.InvariantCulture);
 		} else {
 			return 0;
 		}
@@ -151,12 +150,12 @@ public class CsvReader
 
 
 	//ランダムフロアの最小値最大値に代入 変数名、配列の中身
-	public static void IntSplit(ref int min, ref int max, object a)
+	public static void IntSplit(ref int min, ref int max, object cell)
 	{
-		string[] array= (a as string).Split('-');
-		if (array.Length > 1) {
-			min = Int (array[0]);
-			max = Int (array[1]);
+		string[] bounds= (cell as string).Split('-');
+		if (bounds.Length > 1) {
+			min = Int (bounds[0]);
+			max = Int (bounds[1]);
 		}
 	}
 }
