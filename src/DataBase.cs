@@ -213,7 +213,7 @@ public class DataBase : MonoBehaviour
 
     public static List<DataStaff> dataStaff = new List<DataStaff>();
 
-    static ArrayList aa=null;
+    static ArrayList row=null;
 
     public class DataObject//CreateDataObjectによる無空引数でインスタンス化を行う必要がある
     {
@@ -232,15 +232,15 @@ public class DataBase : MonoBehaviour
         public int time;                   //リセットされるまでの時間
         public DataText()
         {
-            id = CsvReader.Int(aa[0]);
+            id = CsvReader.Int(row[0]);
 
             text = new StringLocalize();
-            text.mainText = ( string.Empty +  aa[2]).Replace("\\n", "\n");
-            text.settingLanguage[0].text = ( string.Empty +  aa[1]).Replace("\\n", "\n");
+            text.mainText = ( string.Empty +  row[2]).Replace("\\n", "\n");
+            text.settingLanguage[0].text = ( string.Empty +  row[1]).Replace("\\n", "\n");
 
-            if (CsvReader.Int(aa[3]) == 0){ important = false; }
+            if (CsvReader.Int(row[3]) == 0){ important = false; }
             else { important = true; }
-            time = CsvReader.Int(aa[4]);
+            time = CsvReader.Int(row[4]);
 
         }
 
@@ -256,10 +256,10 @@ public class DataBase : MonoBehaviour
         public StringLocalize text;
         public DataStaff()
         {
-            type = CsvReader.Int(aa[0]);
+            type = CsvReader.Int(row[0]);
             text = new StringLocalize();
-            text.mainText = ( string.Empty +  aa[2]).Replace("\\n", "\n");
-            text.settingLanguage[0].text = ( string.Empty +  aa[1]).Replace("\\n", "\n");
+            text.mainText = ( string.Empty +  row[2]).Replace("\\n", "\n");
+            text.settingLanguage[0].text = ( string.Empty +  row[1]).Replace("\\n", "\n");
 
         }
     }
@@ -306,17 +306,17 @@ public class DataBase : MonoBehaviour
 
         public DataBullet()
         {
-            id = CsvReader.Int(aa[0]);
-            text = ( string.Empty + aa[1]);
-            category = CsvReader.Int(aa[2]);
-            spriteID = CsvReader.Int(aa[3]);
-            powerRate = CsvReader.Float(aa[4]);
-            speedRate = CsvReader.Float(aa[5]);
-            lifeRate = CsvReader.Float(aa[6]);
-            explosionFlag = CsvReader.Int(aa[7]);
-            effectType = CsvReader.Int(aa[8]);
-            flipNotFlag = CsvReader.Int(aa[9]);
-            knockRate = CsvReader.Float(aa[10]);
+            id = CsvReader.Int(row[0]);
+            text = ( string.Empty + row[1]);
+            category = CsvReader.Int(row[2]);
+            spriteID = CsvReader.Int(row[3]);
+            powerRate = CsvReader.Float(row[4]);
+            speedRate = CsvReader.Float(row[5]);
+            lifeRate = CsvReader.Float(row[6]);
+            explosionFlag = CsvReader.Int(row[7]);
+            effectType = CsvReader.Int(row[8]);
+            flipNotFlag = CsvReader.Int(row[9]);
+            knockRate = CsvReader.Float(row[10]);
         }
     }
 
@@ -329,13 +329,13 @@ public class DataBase : MonoBehaviour
         public int gtype;            //0、武器 1、アイテム
         public DataChest()
         {
-            id = CsvReader.Int(aa[0]);
-            rare = CsvReader.Int(aa[1]);
-            encounterRatio = CsvReader.Float(aa[2]);
-            CsvReader.IntSplit(ref floorMin, ref floorMax, aa[3]);
-            CsvReader.IntSplit(ref encounterRareMin, ref encounterRareMax, aa[4]);
-            gtype = CsvReader.Int(aa[6]);
-            string[] aryString = (aa[5] as string).Split(new char[] { ',' });
+            id = CsvReader.Int(row[0]);
+            rare = CsvReader.Int(row[1]);
+            encounterRatio = CsvReader.Float(row[2]);
+            CsvReader.IntSplit(ref floorMin, ref floorMax, row[3]);
+            CsvReader.IntSplit(ref encounterRareMin, ref encounterRareMax, row[4]);
+            gtype = CsvReader.Int(row[6]);
+            string[] aryString = (row[5] as string).Split(new char[] { ',' });
             if (aryString.Length == 1 && aryString[0] == string.Empty)
             {
                 aryString = new string[] { };
@@ -355,10 +355,10 @@ public class DataBase : MonoBehaviour
         public int adsItemID;
         public DataShop()
         {
-            id = CsvReader.Int(aa[0]);
-            encounterRatio = CsvReader.Float(aa[1]);
-            interval = CsvReader.Float(aa[2]);
-            adsItemID = CsvReader.Int(aa[3]);
+            id = CsvReader.Int(row[0]);
+            encounterRatio = CsvReader.Float(row[1]);
+            interval = CsvReader.Float(row[2]);
+            adsItemID = CsvReader.Int(row[3]);
         }
     }
 
@@ -383,24 +383,24 @@ public class DataBase : MonoBehaviour
 
         public DataSpecial()
         {
-            id = CsvReader.Int(aa[0]);
+            id = CsvReader.Int(row[0]);
 
             text = new StringLocalize();
-            text.mainText = string.Empty + aa[2];
-            text.settingLanguage[0].text = string.Empty +  aa[3];
+            text.mainText = string.Empty + row[2];
+            text.settingLanguage[0].text = string.Empty +  row[3];
 
-            textID = CsvReader.Int(aa[4]);
-            effectType = CsvReader.Int(aa[5]);
-            percentMin = CsvReader.Int(aa[6]);
-            percentMax = CsvReader.Int(aa[7]);
-            value2 = CsvReader.Int(aa[8]);
-            valueAddMin = CsvReader.Int(aa[9]);
-            valueAddMax = CsvReader.Int(aa[10]);
-            grantItemID = CsvReader.Int(aa[12]);//付与条件のアイテムID
-            CsvReader.IntSplit(ref grantRareMin, ref grantRareMax, aa[13]);
+            textID = CsvReader.Int(row[4]);
+            effectType = CsvReader.Int(row[5]);
+            percentMin = CsvReader.Int(row[6]);
+            percentMax = CsvReader.Int(row[7]);
+            value2 = CsvReader.Int(row[8]);
+            valueAddMin = CsvReader.Int(row[9]);
+            valueAddMax = CsvReader.Int(row[10]);
+            grantItemID = CsvReader.Int(row[12]);//付与条件のアイテムID
+            CsvReader.IntSplit(ref grantRareMin, ref grantRareMax, row[13]);
 
             //付与条件の武器タイプ
-            string[] aryString = (aa[11] as string).Split(new char[] { ',' });
+            string[] aryString = (row[11] as string).Split(new char[] { ',' });
             if (aryString.Length == 1 && aryString[0] == string.Empty)
             {
                 aryString = new string[] { };
@@ -411,8 +411,8 @@ public class DataBase : MonoBehaviour
                 grantWeaponType[i] = CsvReader.Int(aryString[i]);
             }
 
-            rare = CsvReader.Int(aa[14]);
-            effectTime = CsvReader.Int(aa[15]);
+            rare = CsvReader.Int(row[14]);
+            effectTime = CsvReader.Int(row[15]);
            
         }
 
@@ -435,18 +435,18 @@ public class DataBase : MonoBehaviour
 
         public DataPandora()
         {
-            id = CsvReader.Int(aa[0]);
-            rare = CsvReader.Int(aa[1]);
-            encounterRatio = CsvReader.Float(aa[2]);
-            CsvReader.IntSplit(ref floorMin, ref floorMax, aa[3]);
-            CsvReader.IntSplit(ref changeRareMin, ref changeRareMax, aa[4]);
-            blockChangeNoneRatio = CsvReader.Float(aa[5]);
-            blockChangeEnemyRatio = CsvReader.Float(aa[6]);
-            blockChangeChestRatio = CsvReader.Float(aa[7]);
-            blockChangeTrapRatio = CsvReader.Float(aa[8]);
-            chestChangeNoneRatio = CsvReader.Float(aa[9]);
-            chestChangeEnemyRatio = CsvReader.Float(aa[10]);
-            chestChangePandoraRatio = CsvReader.Float(aa[11]);
+            id = CsvReader.Int(row[0]);
+            rare = CsvReader.Int(row[1]);
+            encounterRatio = CsvReader.Float(row[2]);
+            CsvReader.IntSplit(ref floorMin, ref floorMax, row[3]);
+            CsvReader.IntSplit(ref changeRareMin, ref changeRareMax, row[4]);
+            blockChangeNoneRatio = CsvReader.Float(row[5]);
+            blockChangeEnemyRatio = CsvReader.Float(row[6]);
+            blockChangeChestRatio = CsvReader.Float(row[7]);
+            blockChangeTrapRatio = CsvReader.Float(row[8]);
+            chestChangeNoneRatio = CsvReader.Float(row[9]);
+            chestChangeEnemyRatio = CsvReader.Float(row[10]);
+            chestChangePandoraRatio = CsvReader.Float(row[11]);
         }
     }
 
@@ -478,31 +478,31 @@ public class DataBase : MonoBehaviour
 
         public DataItem()
         {
-            id = CsvReader.Int(aa[0]);
+            id = CsvReader.Int(row[0]);
             name = new StringLocalize();
-            name.mainText = string.Empty + aa[1];
-            name.settingLanguage[0].text = string.Empty +  aa[2] ;
-            dataTextID = CsvReader.Int(aa[3]);
-            useTextID = CsvReader.Int(aa[4]);
-            spriteID = CsvReader.Int(aa[5]);
-            komaMax = CsvReader.Int(aa[6]);
-            type = CsvReader.Int(aa[7]);
-            effect = CsvReader.Int(aa[8]);
-            effectvalue = CsvReader.Float(aa[9]);
-            price = CsvReader.Int(aa[10]);
-            rare = CsvReader.Int(aa[11]);
-            CsvReader.IntSplit(ref floorMin, ref floorMax, aa[12]);
-            encounterRatio = CsvReader.Float(aa[13]);
-            weaponType = CsvReader.Int(aa[14]);
-            powerMin = CsvReader.Float(aa[15]);
-            powerMax = CsvReader.Float(aa[16]);
-            spRate = CsvReader.Float(aa[17]);
-            knockBackRate = CsvReader.Float(aa[18]);
-            weaponSpriteID = CsvReader.Int(aa[19]);
-            bulletID = CsvReader.Int(aa[20]);
-            noEnemy = CsvReader.Int(aa[21]);
-            noChest = CsvReader.Int(aa[22]);
-            noShop = CsvReader.Int(aa[23]);
+            name.mainText = string.Empty + row[1];
+            name.settingLanguage[0].text = string.Empty +  row[2] ;
+            dataTextID = CsvReader.Int(row[3]);
+            useTextID = CsvReader.Int(row[4]);
+            spriteID = CsvReader.Int(row[5]);
+            komaMax = CsvReader.Int(row[6]);
+            type = CsvReader.Int(row[7]);
+            effect = CsvReader.Int(row[8]);
+            effectvalue = CsvReader.Float(row[9]);
+            price = CsvReader.Int(row[10]);
+            rare = CsvReader.Int(row[11]);
+            CsvReader.IntSplit(ref floorMin, ref floorMax, row[12]);
+            encounterRatio = CsvReader.Float(row[13]);
+            weaponType = CsvReader.Int(row[14]);
+            powerMin = CsvReader.Float(row[15]);
+            powerMax = CsvReader.Float(row[16]);
+            spRate = CsvReader.Float(row[17]);
+            knockBackRate = CsvReader.Float(row[18]);
+            weaponSpriteID = CsvReader.Int(row[19]);
+            bulletID = CsvReader.Int(row[20]);
+            noEnemy = CsvReader.Int(row[21]);
+            noChest = CsvReader.Int(row[22]);
+            noShop = CsvReader.Int(row[23]);
         }
 
         //切り分けたスプライトを返す
@@ -541,22 +541,22 @@ public class DataBase : MonoBehaviour
 
             encounterRatio = 1.0f; //出現割合
 
-            id = CsvReader.Int(aa[0]);
-            floorMin = CsvReader.Int(aa[1]);
-            stackY = CsvReader.Int(aa[2]);
-            stackX = CsvReader.Int(aa[3]);
-            spRate = CsvReader.Float(aa[4]);
-            interval = CsvReader.Float(aa[5]);
-            stoneRatio = CsvReader.Float(aa[6]);
-            enemyRatio = CsvReader.Float(aa[7]);
-            chestRatio = CsvReader.Float(aa[8]);
-            pandoraRatio = CsvReader.Float(aa[9]);
-            trapRatio = CsvReader.Float(aa[10]);
-            mimicRatio = CsvReader.Float(aa[11]);
-            doorPercente = CsvReader.Float(aa[12]);
-            innRatio = CsvReader.Float(aa[13]);
-            shopRatio = CsvReader.Float(aa[14]);
-            bossRatio = CsvReader.Float(aa[15]);
+            id = CsvReader.Int(row[0]);
+            floorMin = CsvReader.Int(row[1]);
+            stackY = CsvReader.Int(row[2]);
+            stackX = CsvReader.Int(row[3]);
+            spRate = CsvReader.Float(row[4]);
+            interval = CsvReader.Float(row[5]);
+            stoneRatio = CsvReader.Float(row[6]);
+            enemyRatio = CsvReader.Float(row[7]);
+            chestRatio = CsvReader.Float(row[8]);
+            pandoraRatio = CsvReader.Float(row[9]);
+            trapRatio = CsvReader.Float(row[10]);
+            mimicRatio = CsvReader.Float(row[11]);
+            doorPercente = CsvReader.Float(row[12]);
+            innRatio = CsvReader.Float(row[13]);
+            shopRatio = CsvReader.Float(row[14]);
+            bossRatio = CsvReader.Float(row[15]);
         }
     }
 
@@ -586,54 +586,54 @@ public class DataBase : MonoBehaviour
 
         public DataPlayer()
         {
-            id = CsvReader.Int(aa[0]);
+            id = CsvReader.Int(row[0]);
 
             name = new StringLocalize();
-            name.mainText = string.Empty + aa[1];
-            name.settingLanguage[0].text = string.Empty +  aa[2];
+            name.mainText = string.Empty + row[1];
+            name.settingLanguage[0].text = string.Empty +  row[2];
 
-            hp = CsvReader.Float(aa[3]);
-            atk = CsvReader.Float(aa[4]);
-            movesp = CsvReader.Float(aa[5]);
-            jump = CsvReader.Float(aa[6]);
-            knockPower = CsvReader.Float(aa[7]);
-            knockSusceptible = CsvReader.Float(aa[8]);
+            hp = CsvReader.Float(row[3]);
+            atk = CsvReader.Float(row[4]);
+            movesp = CsvReader.Float(row[5]);
+            jump = CsvReader.Float(row[6]);
+            knockPower = CsvReader.Float(row[7]);
+            knockSusceptible = CsvReader.Float(row[8]);
 
-            spriteID = CsvReader.Int(aa[9]);
-            rare = CsvReader.Int(aa[10]);
+            spriteID = CsvReader.Int(row[9]);
+            rare = CsvReader.Int(row[10]);
 
-            string[] baseTeimItem = (aa[11] as string).Split(new char[] { ',' });
-            if (baseTeimItem.Length == 1 &&
-                baseTeimItem[0] == string.Empty)
+            string[] heldItems = (row[11] as string).Split(new char[] { ',' });
+            if (heldItems.Length == 1 &&
+                heldItems[0] == string.Empty)
             {
-                baseTeimItem = new string[] { };
+                heldItems = new string[] { };
             }
             else
             {
 
-            helditemID = new int[baseTeimItem.Length];
-            helditemID_sp = new int[baseTeimItem.Length];
-            helditemID_lv = new int[baseTeimItem.Length];
-                for (int j = 0; j < baseTeimItem.Length; ++j)
+            helditemID = new int[heldItems.Length];
+            helditemID_sp = new int[heldItems.Length];
+            helditemID_lv = new int[heldItems.Length];
+                for (int j = 0; j < heldItems.Length; ++j)
                 {
 
-                    string[] baseTeimItem2 = baseTeimItem[j].Split(new char[] { '@' });
+                    string[] itemFields = heldItems[j].Split(new char[] { '@' });
 
-            for (int i = 0; i < baseTeimItem2.Length; i++)
+            for (int i = 0; i < itemFields.Length; i++)
                     {
 
-                        if (i == 0) helditemID[j] = CsvReader.Int(baseTeimItem2[i]);
-                        if (i == 1) helditemID_sp[j] = CsvReader.Int(baseTeimItem2[i]);
-                        if (i == 2) helditemID_lv[j] = CsvReader.Int(baseTeimItem2[i]);
+                        if (i == 0) helditemID[j] = CsvReader.Int(itemFields[i]);
+                        if (i == 1) helditemID_sp[j] = CsvReader.Int(itemFields[i]);
+                        if (i == 2) helditemID_lv[j] = CsvReader.Int(itemFields[i]);
                       }
                 }
             }
 
-            faceid = CsvReader.Int(aa[12]);
-            needpoint= CsvReader.Int(aa[13]);
-            flyFlag= CsvReader.Int(aa[14]);
-            comment= CsvReader.Int(aa[15]);
-            parameterRate= CsvReader.Float(aa[16]);
+            faceid = CsvReader.Int(row[12]);
+            needpoint= CsvReader.Int(row[13]);
+            flyFlag= CsvReader.Int(row[14]);
+            comment= CsvReader.Int(row[15]);
+            parameterRate= CsvReader.Float(row[16]);
 
         }
 
@@ -685,25 +685,25 @@ public class DataBase : MonoBehaviour
 
         public DataEnemy()
         {
-            id = CsvReader.Int(aa[0]);
+            id = CsvReader.Int(row[0]);
             name = new StringLocalize();
-            name.mainText = string.Empty + aa[1];
-            name.settingLanguage[0].text = string.Empty + aa[2];
-            hp = CsvReader.Float(aa[3]);
-            atk = CsvReader.Float(aa[4]);
-            movesp = CsvReader.Float(aa[5]);
-            jump = CsvReader.Float(aa[6]);
-            exp = CsvReader.Float(aa[7]);
-            gold = CsvReader.Float(aa[8]);
-            knockPower = CsvReader.Float(aa[9]);
-            knockSusceptible = CsvReader.Float(aa[10]);
-            floorRate = CsvReader.Float(aa[11]);
+            name.mainText = string.Empty + row[1];
+            name.settingLanguage[0].text = string.Empty + row[2];
+            hp = CsvReader.Float(row[3]);
+            atk = CsvReader.Float(row[4]);
+            movesp = CsvReader.Float(row[5]);
+            jump = CsvReader.Float(row[6]);
+            exp = CsvReader.Float(row[7]);
+            gold = CsvReader.Float(row[8]);
+            knockPower = CsvReader.Float(row[9]);
+            knockSusceptible = CsvReader.Float(row[10]);
+            floorRate = CsvReader.Float(row[11]);
             floorMin = 0;
             floorMax = 0;
-            CsvReader.IntSplit(ref floorMin, ref floorMax, aa[12]);
+            CsvReader.IntSplit(ref floorMin, ref floorMax, row[12]);
 
-            encounterRatio = CsvReader.Float(aa[13]);
-            string[] aryString = (aa[14] as string).Split(new char[] { ',' });
+            encounterRatio = CsvReader.Float(row[13]);
+            string[] aryString = (row[14] as string).Split(new char[] { ',' });
             if (aryString.Length == 1 && aryString[0] == string.Empty)
             {
                 aryString = new string[] { };
@@ -714,15 +714,15 @@ public class DataBase : MonoBehaviour
                 action[i] = aryString[i];
             }
 
-            spriteID = CsvReader.Int(aa[15]);
+            spriteID = CsvReader.Int(row[15]);
 
 
-            goldPercent = CsvReader.Int(aa[16]);
-            itemPercent = CsvReader.Int(aa[17]);
+            goldPercent = CsvReader.Int(row[16]);
+            itemPercent = CsvReader.Int(row[17]);
             itemRareMin = 0;
             itemRareMax = 0;
-            CsvReader.IntSplit(ref itemRareMin, ref itemRareMax, aa[18]);
-            string[] aryString2 = (aa[19] as string).Split(new char[] { ',' });
+            CsvReader.IntSplit(ref itemRareMin, ref itemRareMax, row[18]);
+            string[] aryString2 = (row[19] as string).Split(new char[] { ',' });
             if (aryString2.Length == 1 && aryString2[0] == string.Empty)
             {
                 aryString2 = new string[] { };
@@ -732,38 +732,38 @@ public class DataBase : MonoBehaviour
             {
                 encounterType[i] = int.Parse(aryString2[i]);
             }
-            rare = CsvReader.Int(aa[20]);
-            skillRate = CsvReader.Float(aa[21]);
+            rare = CsvReader.Int(row[20]);
+            skillRate = CsvReader.Float(row[21]);
 
             //弾ID@スペシャルID@スペシャルLV
-            string[] baseTeimItem = (aa[22] as string).Split(new char[] { '@' });
+            string[] bulletFields = (row[22] as string).Split(new char[] { '@' });
 
-            for (int i = 0; i < baseTeimItem.Length; i++)
+            for (int i = 0; i < bulletFields.Length; i++)
             {
 
-                if (i == 0) bulletID = CsvReader.Int(baseTeimItem[i]);
-                if (i == 1) specialID = CsvReader.Int(baseTeimItem[i]);
-                if (i == 2) specialLV = CsvReader.Int(baseTeimItem[i]);
+                if (i == 0) bulletID = CsvReader.Int(bulletFields[i]);
+                if (i == 1) specialID = CsvReader.Int(bulletFields[i]);
+                if (i == 2) specialLV = CsvReader.Int(bulletFields[i]);
 
             }
 
-            isKnockBackTolerant = CsvReader.Int(aa[24]);
-            isPreliminaryAction = CsvReader.Int(aa[25]);
-            flyFlag = CsvReader.Int(aa[26]);
+            isKnockBackTolerant = CsvReader.Int(row[24]);
+            isPreliminaryAction = CsvReader.Int(row[25]);
+            flyFlag = CsvReader.Int(row[26]);
 
             //弾ID2@スペシャルID2@スペシャルLV2
 
-            baseTeimItem = (aa[27] as string).Split(new char[] { '@' });
+            bulletFields = (row[27] as string).Split(new char[] { '@' });
 
-            for (int i = 0; i < baseTeimItem.Length; i++)
+            for (int i = 0; i < bulletFields.Length; i++)
             {
 
-                if (i == 0) bulletID2 = CsvReader.Int(baseTeimItem[i]);
-                if (i == 1) specialID2 = CsvReader.Int(baseTeimItem[i]);
-                if (i == 2) specialLV2 = CsvReader.Int(baseTeimItem[i]);
+                if (i == 0) bulletID2 = CsvReader.Int(bulletFields[i]);
+                if (i == 1) specialID2 = CsvReader.Int(bulletFields[i]);
+                if (i == 2) specialLV2 = CsvReader.Int(bulletFields[i]);
 
             }
-            noEnemy = CsvReader.Int(aa[28]);
+            noEnemy = CsvReader.Int(row[28]);
 
 
         }
@@ -773,23 +773,23 @@ public class DataBase : MonoBehaviour
 
 
     //床のレア値によって異なる階層を取得する
-    public static int GetFloor<T>(int floor, Dictionary<int, T> a) where T : DataObject
+    public static int GetFloor<T>(int floor, Dictionary<int, T> table) where T : DataObject
     {
         //IDと確率を持つリスト
-        List<int> enemyIDList = new List<int>();
+        List<int> idList = new List<int>();
         List<float> encounterRatioList = new List<float>();
 
         //対象階層、レア値を満たしているものを抽出する
-        foreach (KeyValuePair<int, T> data in a)
+        foreach (KeyValuePair<int, T> data in table)
         {
             //今回参照しているID
             int id = data.Key;
 
-            if (a[id].floorMin <= floor && a[id].floorMax >= floor)
+            if (table[id].floorMin <= floor && table[id].floorMax >= floor)
             {
                 //IDと出現割合を抽出
-                enemyIDList.Add(a[id].id);
-                encounterRatioList.Add(a[id].encounterRatio);
+                idList.Add(table[id].id);
+                encounterRatioList.Add(table[id].encounterRatio);
             }
         }
 
@@ -798,16 +798,16 @@ public class DataBase : MonoBehaviour
 
         if (encounterRatioData.Length > 0)
         {
-            int data = encounterRatioData.Length;
+            int candidateCount = encounterRatioData.Length;
 
             //抽出できた場合、IDを返す
-            int itemID = Choice.GetChoice(encounterRatioData);
-            int tempID = enemyIDList[itemID];
+            int chosenIndex = Choice.GetChoice(encounterRatioData);
+            int chosenID = idList[chosenIndex];
 
             //ガチャで目的の品が出ないときに表示する
             string name="無し";
-            if (typeof(T) == typeof(DataItem)) { name = dataItem[tempID].name.GetText(); }
-            if (typeof(T) == typeof(DataEnemy)) { name = dataEnemy[tempID].name.GetText(); }
+            if (typeof(T) == typeof(DataItem)) { name = dataItem[chosenID].name.GetText(); }
+            if (typeof(T) == typeof(DataEnemy)) { name = dataEnemy[chosenID].name.GetText(); }
             if (typeof(T) == typeof(DataChest)) { name = "たからばこ"; }
             if (typeof(T) == typeof(DataPandora)) { name = "パンドラ"; }
 
@@ -820,10 +820,10 @@ public class DataBase : MonoBehaviour
             //一パーセントの価値
             float onePer = 100.0f / tempTotal;
             //対象の割合
-            percent = onePer * encounterRatioData[itemID];
+            percent = onePer * encounterRatioData[chosenIndex];
 
-            logGetItemID = ( string.Empty + "ID="+tempID+":NAME="+name+":" + data + "個から" + percent + "％の確率で抽選");
-            return tempID;
+            logGetItemID = ( string.Empty + "ID="+chosenID+":NAME="+name+":" + candidateCount + "個から" + percent + "％の確率で抽選");
+            return chosenID;
         }
         logGetItemID = "取得失敗";
         //ガチャ失敗　何もIDが抽選に引っかからなかった場合
@@ -831,20 +831,20 @@ public class DataBase : MonoBehaviour
     }
 
     //床の階層によって異なる階層を取得する
-    public static int GetFloorMin<T>(int floor, Dictionary<int, T> a) where T : DataObject
+    public static int GetFloorMin<T>(int floor, Dictionary<int, T> table) where T : DataObject
     {
         int id = 0; //0番は常時何も出ないデータベースなのでそれからスタートすればよい
 
         //対象階層、レア値を満たしているものを抽出する
-        foreach (KeyValuePair<int, T> data in a)
+        foreach (KeyValuePair<int, T> data in table)
         {
             //今回参照しているID
-            int idb = data.Key;
+            int key = data.Key;
 
-            if (a[idb].floorMin <= floor)
+            if (table[key].floorMin <= floor)
             {
                 //何もなければ、idに足しておく
-                id = a[idb].id;
+                id = table[key].id;
             }
         }
         return id;
@@ -852,27 +852,27 @@ public class DataBase : MonoBehaviour
 
 
     //床の階層によって異なる階層を取得する
-    public static int GetFloorRare<T>(int floor, int rareMin, int rareMax, Dictionary<int, T> a) where T : DataObject
+    public static int GetFloorRare<T>(int floor, int rareMin, int rareMax, Dictionary<int, T> table) where T : DataObject
     {
 
         //IDと確率を持つリスト
-        List<int> enemyIDList = new List<int>();
+        List<int> idList = new List<int>();
         List<float> encounterRatioList = new List<float>();
 
         //対象階層、レア値を満たしているものを抽出する
-        foreach (KeyValuePair<int, T> data in a)
+        foreach (KeyValuePair<int, T> data in table)
         {
             //今回参照しているID
             int id = data.Key;
 
-            if (a[id].floorMin <= floor &&
-                 a[id].floorMax >= floor &&
-                 rareMin <= a[id].rare &&
-                 rareMax >= a[id].rare)
+            if (table[id].floorMin <= floor &&
+                 table[id].floorMax >= floor &&
+                 rareMin <= table[id].rare &&
+                 rareMax >= table[id].rare)
             {
                 //IDと出現割合を抽出
-                enemyIDList.Add(a[id].id);
-                encounterRatioList.Add(a[id].encounterRatio);
+                idList.Add(table[id].id);
+                encounterRatioList.Add(table[id].encounterRatio);
             }
         }
 
@@ -881,15 +881,15 @@ public class DataBase : MonoBehaviour
 
         if (encounterRatioData.Length > 0)
         {
-            int data = encounterRatioData.Length;
+            int candidateCount = encounterRatioData.Length;
 
             //抽出できた場合、IDを返す
-            int itemID = Choice.GetChoice(encounterRatioData);
-            int tempID = enemyIDList[itemID];
+            int chosenIndex = Choice.GetChoice(encounterRatioData);
+            int chosenID = idList[chosenIndex];
 
             string name="無し";
-            if (typeof(T) == typeof(DataItem)) { name = dataItem[tempID].name.GetText(); }
-            if (typeof(T) == typeof(DataEnemy)) { name = dataEnemy[tempID].name.GetText(); }
+            if (typeof(T) == typeof(DataItem)) { name = dataItem[chosenID].name.GetText(); }
+            if (typeof(T) == typeof(DataEnemy)) { name = dataEnemy[chosenID].name.GetText(); }
             if (typeof(T) == typeof(DataChest)) { name = "たからばこ"; }
             if (typeof(T) == typeof(DataPandora)) { name = "パンドラ"; }
 
@@ -902,10 +902,10 @@ public class DataBase : MonoBehaviour
             //一パーセントの価値
             float onePer = 100.0f / tempTotal;
             //対象の割合
-            percent = onePer * encounterRatioData[itemID];
+            percent = onePer * encounterRatioData[chosenIndex];
 
-            logGetItemID = ( string.Empty + "ID="+tempID+":NAME="+name+":" + data + "個から" + percent + "％の確率で抽選");
-            return tempID;
+            logGetItemID = ( string.Empty + "ID="+chosenID+":NAME="+name+":" + candidateCount + "個から" + percent + "％の確率で抽選");
+            return chosenID;
         }
         logGetItemID = "取得失敗";
 
@@ -943,9 +943,9 @@ public class DataBase : MonoBehaviour
                  rareMax >= dataItem[id].rare)
             {
                 //引数で渡された種類の数だけ確認を行う
-                foreach (int temp in type)
+                foreach (int itemType in type)
                 {
-                    if (temp == dataItem[id].type)
+                    if (itemType == dataItem[id].type)
                     {
                         bool flag = true;
 
@@ -983,13 +983,13 @@ public class DataBase : MonoBehaviour
 
         if (encounterRatioData.Length > 0)
         {
-            int data = encounterRatioData.Length;
+            int candidateCount = encounterRatioData.Length;
 
             //抽出できた場合、IDを返す
-            int itemID = Choice.GetChoice(encounterRatioData);
-            int tempID = itemIDList[itemID];
+            int chosenIndex = Choice.GetChoice(encounterRatioData);
+            int chosenID = itemIDList[chosenIndex];
 
-            string name=dataItem[tempID].name.GetText();
+            string name=dataItem[chosenID].name.GetText();
 
             float percent;
             //合計を抽出する
@@ -1000,10 +1000,10 @@ public class DataBase : MonoBehaviour
             //一パーセントの価値
             float onePer = 100.0f / tempTotal;
             //対象の割合
-            percent = onePer * encounterRatioData[itemID];
+            percent = onePer * encounterRatioData[chosenIndex];
 
-            logGetItemID = ( string.Empty + "ID="+tempID+":NAME="+name+":" + data + "個から" + percent + "％の確率で抽選");
-            return tempID;
+            logGetItemID = ( string.Empty + "ID="+chosenID+":NAME="+name+":" + candidateCount + "個から" + percent + "％の確率で抽選");
+            return chosenID;
         }
         logGetItemID = "取得失敗";
 
@@ -1015,100 +1015,100 @@ public class DataBase : MonoBehaviour
     //ベースパラメーターのロード
     public void LoadBaseParameter(TextAsset csvFile)
     {
-        ArrayList array = null;
-        CsvReader.NewArray(csvFile, ref array);
-        CsvReader.DeleteComment(ref array);
-        CsvReader.DeleteHeadNull(ref array);
-        baseItemPower = CsvReader.Float((array[0] as ArrayList)[1]);
-        baseEnemyHP = CsvReader.Float((array[1] as ArrayList)[1]);
-        baseEnemyDAM = CsvReader.Float((array[2] as ArrayList)[1]);
-        baseEnemyMoveSP = CsvReader.Float((array[3] as ArrayList)[1]);
-        baseEnemyJump = CsvReader.Float((array[4] as ArrayList)[1]);
-        baseEnemyExp = CsvReader.Float((array[5] as ArrayList)[1]);
-        baseEnemyGold = CsvReader.Float((array[6] as ArrayList)[1]);
-        basePlayerHP = CsvReader.Float((array[7] as ArrayList)[1]);
-        basePlayerDAM = CsvReader.Float((array[8] as ArrayList)[1]);
-        basePlayerMoveSP = CsvReader.Float((array[9] as ArrayList)[1]);
-        basePlayerJump = CsvReader.Float((array[10] as ArrayList)[1]);
-        baseRollSP = CsvReader.Float((array[11] as ArrayList)[1]);
-        baseWeaponSP = CsvReader.Float((array[12] as ArrayList)[1]);
-        baseKnockBackVol = CsvReader.Float((array[13] as ArrayList)[1]);
-        baseKnockBackVol2 = CsvReader.Float((array[13] as ArrayList)[2]);
-        baseHara = CsvReader.Float((array[14] as ArrayList)[1]);
-        baseBulletMagic = new Vector2(CsvReader.Float((array[15] as ArrayList)[1]), CsvReader.Float((array[15] as ArrayList)[2]));
-        baseBulletMagic2 = new Vector2(CsvReader.Float((array[16] as ArrayList)[1]), CsvReader.Float((array[16] as ArrayList)[2]));
-        baseBulletThrow = new Vector2(CsvReader.Float((array[17] as ArrayList)[1]), CsvReader.Float((array[17] as ArrayList)[2]));
-        baseBulletThrow2 = new Vector2(CsvReader.Float((array[18] as ArrayList)[1]), CsvReader.Float((array[18] as ArrayList)[2]));
-        baseBulletBow = new Vector2(CsvReader.Float((array[19] as ArrayList)[1]), CsvReader.Float((array[19] as ArrayList)[2]));
-        baseRateRateSP0 = CsvReader.Float((array[20] as ArrayList)[1]);
-        baseRateRateSP1 = CsvReader.Float((array[21] as ArrayList)[1]);
-        baseRateRateSP2 = CsvReader.Float((array[22] as ArrayList)[1]);
-        baseRateRateSP3 = CsvReader.Float((array[23] as ArrayList)[1]);
-        baseRateCure = CsvReader.Float((array[24] as ArrayList)[1]);
-        baseNCMBClassName = string.Empty+(array[26] as ArrayList)[1];
-        baseNCMBAppKey = string.Empty+(array[27] as ArrayList)[1];
-        baseNCMBClientKey = string.Empty+(array[28] as ArrayList)[1];
-        basePandoraInterval = CsvReader.Float((array[29] as ArrayList)[1]);
+        ArrayList rows = null;
+        CsvReader.NewArray(csvFile, ref rows);
+        CsvReader.DeleteComment(ref rows);
+        CsvReader.DeleteHeadNull(ref rows);
+        baseItemPower = CsvReader.Float((rows[0] as ArrayList)[1]);
+        baseEnemyHP = CsvReader.Float((rows[1] as ArrayList)[1]);
+        baseEnemyDAM = CsvReader.Float((rows[2] as ArrayList)[1]);
+        baseEnemyMoveSP = CsvReader.Float((rows[3] as ArrayList)[1]);
+        baseEnemyJump = CsvReader.Float((rows[4] as ArrayList)[1]);
+        baseEnemyExp = CsvReader.Float((rows[5] as ArrayList)[1]);
+        baseEnemyGold = CsvReader.Float((rows[6] as ArrayList)[1]);
+        basePlayerHP = CsvReader.Float((rows[7] as ArrayList)[1]);
+        basePlayerDAM = CsvReader.Float((rows[8] as ArrayList)[1]);
+        basePlayerMoveSP = CsvReader.Float((rows[9] as ArrayList)[1]);
+        basePlayerJump = CsvReader.Float((rows[10] as ArrayList)[1]);
+        baseRollSP = CsvReader.Float((rows[11] as ArrayList)[1]);
+        baseWeaponSP = CsvReader.Float((rows[12] as ArrayList)[1]);
+        baseKnockBackVol = CsvReader.Float((rows[13] as ArrayList)[1]);
+        baseKnockBackVol2 = CsvReader.Float((rows[13] as ArrayList)[2]);
+        baseHara = CsvReader.Float((rows[14] as ArrayList)[1]);
+        baseBulletMagic = new Vector2(CsvReader.Float((rows[15] as ArrayList)[1]), CsvReader.Float((rows[15] as ArrayList)[2]));
+        baseBulletMagic2 = new Vector2(CsvReader.Float((rows[16] as ArrayList)[1]), CsvReader.Float((rows[16] as ArrayList)[2]));
+        baseBulletThrow = new Vector2(CsvReader.Float((rows[17] as ArrayList)[1]), CsvReader.Float((rows[17] as ArrayList)[2]));
+        baseBulletThrow2 = new Vector2(CsvReader.Float((rows[18] as ArrayList)[1]), CsvReader.Float((rows[18] as ArrayList)[2]));
+        baseBulletBow = new Vector2(CsvReader.Float((rows[19] as ArrayList)[1]), CsvReader.Float((rows[19] as ArrayList)[2]));
+        baseRateRateSP0 = CsvReader.Float((rows[20] as ArrayList)[1]);
+        baseRateRateSP1 = CsvReader.Float((rows[21] as ArrayList)[1]);
+        baseRateRateSP2 = CsvReader.Float((rows[22] as ArrayList)[1]);
+        baseRateRateSP3 = CsvReader.Float((rows[23] as ArrayList)[1]);
+        baseRateCure = CsvReader.Float((rows[24] as ArrayList)[1]);
+        baseNCMBClassName = string.Empty+(rows[26] as ArrayList)[1];
+        baseNCMBAppKey = string.Empty+(rows[27] as ArrayList)[1];
+        baseNCMBClientKey = string.Empty+(rows[28] as ArrayList)[1];
+        basePandoraInterval = CsvReader.Float((rows[29] as ArrayList)[1]);
 
-        baseItemValueRate = CsvReader.Float((array[30] as ArrayList)[1]);
+        baseItemValueRate = CsvReader.Float((rows[30] as ArrayList)[1]);
 
-        baseEnemyRate = CsvReader.Float((array[31] as ArrayList)[1]);
-        baseEnemyRateHP = CsvReader.Float((array[32] as ArrayList)[1]);
-        baseEnemyRateATK = CsvReader.Float((array[33] as ArrayList)[1]);
-        baseEnemyRateEXP = CsvReader.Float((array[34] as ArrayList)[1]);
-        baseEnemyRateGOLD = CsvReader.Float((array[35] as ArrayList)[1]);
+        baseEnemyRate = CsvReader.Float((rows[31] as ArrayList)[1]);
+        baseEnemyRateHP = CsvReader.Float((rows[32] as ArrayList)[1]);
+        baseEnemyRateATK = CsvReader.Float((rows[33] as ArrayList)[1]);
+        baseEnemyRateEXP = CsvReader.Float((rows[34] as ArrayList)[1]);
+        baseEnemyRateGOLD = CsvReader.Float((rows[35] as ArrayList)[1]);
 
-        baseDropItemLife =  CsvReader.Float((array[36] as ArrayList)[1]);
-        baseSpecialValue1 =  CsvReader.Float((array[37] as ArrayList)[1]);
-        baseSpecialValue2 =  CsvReader.Float((array[38] as ArrayList)[1]);
-        baseSpecialValue3 =  CsvReader.Float((array[39] as ArrayList)[1]);
-        baseSpecialValueLV = CsvReader.Float((array[40] as ArrayList)[1]);
-        baseKnockBackTime = CsvReader.Float((array[41] as ArrayList)[1]);
+        baseDropItemLife =  CsvReader.Float((rows[36] as ArrayList)[1]);
+        baseSpecialValue1 =  CsvReader.Float((rows[37] as ArrayList)[1]);
+        baseSpecialValue2 =  CsvReader.Float((rows[38] as ArrayList)[1]);
+        baseSpecialValue3 =  CsvReader.Float((rows[39] as ArrayList)[1]);
+        baseSpecialValueLV = CsvReader.Float((rows[40] as ArrayList)[1]);
+        baseKnockBackTime = CsvReader.Float((rows[41] as ArrayList)[1]);
 
-        baseDebugSPRate = CsvReader.Float((array[42] as ArrayList)[1]);
-        baseNewControl = CsvReader.Int((array[43] as ArrayList)[1]);
-        baseURLAndroid = string.Empty+(array[44] as ArrayList)[1];
-        baseURLIOS = string.Empty+(array[45] as ArrayList)[1];
-        baseDebugMenu = CsvReader.Int((array[46] as ArrayList)[1]);
-        baseDebugOther = CsvReader.Int((array[47] as ArrayList)[1]);
+        baseDebugSPRate = CsvReader.Float((rows[42] as ArrayList)[1]);
+        baseNewControl = CsvReader.Int((rows[43] as ArrayList)[1]);
+        baseURLAndroid = string.Empty+(rows[44] as ArrayList)[1];
+        baseURLIOS = string.Empty+(rows[45] as ArrayList)[1];
+        baseDebugMenu = CsvReader.Int((rows[46] as ArrayList)[1]);
+        baseDebugOther = CsvReader.Int((rows[47] as ArrayList)[1]);
 
-        basePandoraWaitTime = CsvReader.Float((array[48] as ArrayList)[1]);
-        baseCureInterval = CsvReader.Float((array[49] as ArrayList)[1]);
-        baseInnItemMax = CsvReader.Int((array[50] as ArrayList)[1]);
-        baseShopItemMax = CsvReader.Int((array[51] as ArrayList)[1]);
+        basePandoraWaitTime = CsvReader.Float((rows[48] as ArrayList)[1]);
+        baseCureInterval = CsvReader.Float((rows[49] as ArrayList)[1]);
+        baseInnItemMax = CsvReader.Int((rows[50] as ArrayList)[1]);
+        baseShopItemMax = CsvReader.Int((rows[51] as ArrayList)[1]);
 
-        baseColorTimerInterval =  CsvReader.Float((array[52] as ArrayList)[1]);
-        baseLVUPTime =  CsvReader.Float((array[53] as ArrayList)[1]);
-        baseStrongValueRate =  CsvReader.Float((array[54] as ArrayList)[1]);
+        baseColorTimerInterval =  CsvReader.Float((rows[52] as ArrayList)[1]);
+        baseLVUPTime =  CsvReader.Float((rows[53] as ArrayList)[1]);
+        baseStrongValueRate =  CsvReader.Float((rows[54] as ArrayList)[1]);
 
-        baseVer=string.Empty+(array[58] as ArrayList)[1];
-        baseSiteURL=string.Empty+(array[59] as ArrayList)[1];
-        baseTwitterURL=string.Empty+(array[60] as ArrayList)[1];
-        basePrivacyURL=string.Empty+(array[61] as ArrayList)[1];
+        baseVer=string.Empty+(rows[58] as ArrayList)[1];
+        baseSiteURL=string.Empty+(rows[59] as ArrayList)[1];
+        baseTwitterURL=string.Empty+(rows[60] as ArrayList)[1];
+        basePrivacyURL=string.Empty+(rows[61] as ArrayList)[1];
 
-        baseMutekiTime = CsvReader.Float((array[62] as ArrayList)[1]);
-        baseTestItemFlag = CsvReader.Int((array[63] as ArrayList)[1]);
-        baseTestItem = string.Empty+(array[64] as ArrayList)[1];
-        baseFloorTime1 = CsvReader.Float((array[65] as ArrayList)[1]);
-        baseFloorTime2 = CsvReader.Float((array[66] as ArrayList)[1]);
+        baseMutekiTime = CsvReader.Float((rows[62] as ArrayList)[1]);
+        baseTestItemFlag = CsvReader.Int((rows[63] as ArrayList)[1]);
+        baseTestItem = string.Empty+(rows[64] as ArrayList)[1];
+        baseFloorTime1 = CsvReader.Float((rows[65] as ArrayList)[1]);
+        baseFloorTime2 = CsvReader.Float((rows[66] as ArrayList)[1]);
 
 
-        baseAdsFlag = CsvReader.Int((array[67] as ArrayList)[1]);
-        baseAppID_and=string.Empty+(array[68] as ArrayList)[1];
+        baseAdsFlag = CsvReader.Int((rows[67] as ArrayList)[1]);
+        baseAppID_and=string.Empty+(rows[68] as ArrayList)[1];
 
-        baseAdsBanner=string.Empty+(array[69] as ArrayList)[1];
-        baseAdsInterstitial1=string.Empty+(array[70] as ArrayList)[1];
-        baseAdsInterstitial2=string.Empty+(array[71] as ArrayList)[1];
-        baseAdsReward1=string.Empty+(array[72] as ArrayList)[1];
-        baseAdsReward2=string.Empty+(array[73] as ArrayList)[1];
+        baseAdsBanner=string.Empty+(rows[69] as ArrayList)[1];
+        baseAdsInterstitial1=string.Empty+(rows[70] as ArrayList)[1];
+        baseAdsInterstitial2=string.Empty+(rows[71] as ArrayList)[1];
+        baseAdsReward1=string.Empty+(rows[72] as ArrayList)[1];
+        baseAdsReward2=string.Empty+(rows[73] as ArrayList)[1];
  
-        baseAppID_ios=string.Empty+(array[78] as ArrayList)[1];
-        baseAdsBanner_ios=string.Empty+(array[79] as ArrayList)[1];
-        baseAdsInterstitial1_ios=string.Empty+(array[80] as ArrayList)[1];
-        baseAdsInterstitial2_ios=string.Empty+(array[81] as ArrayList)[1];
-        baseAdsReward1_ios=string.Empty+(array[82] as ArrayList)[1];
-        baseAdsReward2_ios=string.Empty+(array[83] as ArrayList)[1];
-        baseFallPointInterval = CsvReader.Int((array[100] as ArrayList)[1]);
+        baseAppID_ios=string.Empty+(rows[78] as ArrayList)[1];
+        baseAdsBanner_ios=string.Empty+(rows[79] as ArrayList)[1];
+        baseAdsInterstitial1_ios=string.Empty+(rows[80] as ArrayList)[1];
+        baseAdsInterstitial2_ios=string.Empty+(rows[81] as ArrayList)[1];
+        baseAdsReward1_ios=string.Empty+(rows[82] as ArrayList)[1];
+        baseAdsReward2_ios=string.Empty+(rows[83] as ArrayList)[1];
+        baseFallPointInterval = CsvReader.Int((rows[100] as ArrayList)[1]);
     
     }
 
@@ -1123,7 +1123,7 @@ public class DataBase : MonoBehaviour
         grantList[3]=new List<int>();
 
         //IDと確率を持つリストを準備
-        List<int> enemyIDList = new List<int>();
+        List<int> specialIDList = new List<int>();
         List<float> encounterRatioList = new List<float>(); 
 
         bool adjust=false;
@@ -1151,9 +1151,9 @@ public class DataBase : MonoBehaviour
                     grantRareMax >= dataItem[itemID].rare)
                 {
 
-                foreach (int temp in dataSpecial[id].grantWeaponType)
+                foreach (int weaponType in dataSpecial[id].grantWeaponType)
                 {
-                    if (temp == dataItem[itemID].weaponType)
+                    if (weaponType == dataItem[itemID].weaponType)
                     {
                         grantList[dataSpecial[id].rare].Add(id);
 
@@ -1173,7 +1173,7 @@ public class DataBase : MonoBehaviour
 
         for(int j=0; j < 4; j++){
             foreach(int i in grantList[j]){
-                enemyIDList.Add(i);
+                specialIDList.Add(i);
                 encounterRatioList.Add(percent[j]);
             }
         }
@@ -1186,8 +1186,8 @@ public class DataBase : MonoBehaviour
         if (encounterRatioData.Length > 0)
         {
             //抽出できた場合、IDを返す
-            int itemIDtemp = Choice.GetChoice(encounterRatioData);
-            spid = enemyIDList[itemIDtemp]; //
+            int chosenIndex = Choice.GetChoice(encounterRatioData);
+            spid = specialIDList[chosenIndex]; //
 
             //アドバンスの場合はlv1から5まですべて出現させる
             splv = UnityEngine.Random.Range(0, 6); //
@@ -1224,10 +1224,10 @@ public class DataBase : MonoBehaviour
         if (encounterRatioData.Length > 0)
         {
             //抽出できた場合、IDを返す
-            int itemID = Choice.GetChoice(encounterRatioData);
-            int tempID = shopIDList[itemID]; //
+            int chosenIndex = Choice.GetChoice(encounterRatioData);
+            int shopID = shopIDList[chosenIndex]; //
  
-            return dataShop[tempID].adsItemID; //
+            return dataShop[shopID].adsItemID; //
         }
         return 0; //
     }
@@ -1250,15 +1250,15 @@ public class DataBase : MonoBehaviour
         float tempSpRate = dataItem[id].spRate;
         float tempKnockBackRate = dataItem[id].knockBackRate;
 
-        int tempMin = (int)(((float)dataItem[id].powerMin * baseItemPower) + 0.1f);
-        int tempMax = (int)(((float)dataItem[id].powerMax * baseItemPower) + 0.1f);
+        int tempMin = (int)((dataItem[id].powerMin * baseItemPower) + 0.1f);
+        int tempMax = (int)((dataItem[id].powerMax * baseItemPower) + 0.1f);
 
-        rateTemp = (int)(((float)tempSpRate * 100) + 0.0001f)
+        rateTemp = (int)((tempSpRate * 100) + 0.0001f)
             + itemSp;
         if (rateTemp < 10) { rateTemp = 10; }//ある程度以下は出来なくする
         dataSp = rateTemp;
 
-        rateTemp = (int)(((float)tempKnockBackRate * 100) + 0.0001f)
+        rateTemp = (int)((tempKnockBackRate * 100) + 0.0001f)
             + knock;  //再計算
         if (rateTemp < 0) { rateTemp = 0; }//ある程度以下は出来なくする
         dataKnock = rateTemp;
@@ -1283,8 +1283,8 @@ public class DataBase : MonoBehaviour
         CsvReader.DeleteHeadNull(ref csvArray);
         for (int i = 0; i < csvArray.Count; ++i)
         {
-            aa = csvArray[i] as ArrayList;
-            data.Add(CsvReader.Int(aa[0]), new T());
+            row = csvArray[i] as ArrayList;
+            data.Add(CsvReader.Int(row[0]), new T());
         }
     }
 
@@ -1297,7 +1297,7 @@ public class DataBase : MonoBehaviour
         CsvReader.DeleteHeadNull(ref csvArray);
         for (int i = 0; i < csvArray.Count; ++i)
         {
-            aa = csvArray[i] as ArrayList;
+            row = csvArray[i] as ArrayList;
             data.Add(new T());
         }
     }
@@ -1313,50 +1313,50 @@ public class DataBase : MonoBehaviour
                 return DataBase.GetSprite(1, spriteID);
     }
 
-    public static Sprite GetItemSprite(int tempID)
+    public static Sprite GetItemSprite(int itemID)
     {
-                return DataBase.GetSprite(0, dataItem[tempID].spriteID);
+                return DataBase.GetSprite(0, dataItem[itemID].spriteID);
     }
 
     //アイテム使用テキスト取得
-    public static string GetItemEffectMessage(int tempID)
+    public static string GetItemEffectMessage(int itemID)
     {
-        int strID = dataItem[tempID].useTextID;
+        int strID = dataItem[itemID].useTextID;
         return (dataText[strID].text.GetText());
     }
 
-    public static string GetItemDataMessage(int tempID)
+    public static string GetItemDataMessage(int itemID)
     {
-        int strID = dataItem[tempID].dataTextID;
+        int strID = dataItem[itemID].dataTextID;
         return dataText[strID].text.GetText();
     }
 
     //テキスト取得
-    public static string GetDataText(int tempID)
+    public static string GetDataText(int textID)
     {
-        return dataText[tempID].text.GetText();
+        return dataText[textID].text.GetText();
     }
 
-    public static string GetDataSpecialText(int tempID,int splv)
+    public static string GetDataSpecialText(int specialID,int splv)
     {
-        int strID = dataSpecial[tempID].textID;
-        string temp = dataText[strID].text.GetText();
-        temp = temp.Replace("[sp_name]", string.Empty + dataSpecial[tempID].text.GetText());
-        temp = temp.Replace("[sp_percent]", string.Empty + GetSpecialPercent(tempID,splv));
-        temp = temp.Replace("[sp_volume]", string.Empty + GetSpecialValue(tempID,splv));
+        int strID = dataSpecial[specialID].textID;
+        string text = dataText[strID].text.GetText();
+        text = text.Replace("[sp_name]", string.Empty + dataSpecial[specialID].text.GetText());
+        text = text.Replace("[sp_percent]", string.Empty + GetSpecialPercent(specialID,splv));
+        text = text.Replace("[sp_volume]", string.Empty + GetSpecialValue(specialID,splv));
 
-        return temp;
+        return text;
     }
 
-    public static int GetSpecialPercent(int tempID,int splv){
+    public static int GetSpecialPercent(int specialID,int splv){
 
-        float now = Mathf.Lerp(dataSpecial[tempID].percentMin, dataSpecial[tempID].percentMax, splv/5f );
+        float now = Mathf.Lerp(dataSpecial[specialID].percentMin, dataSpecial[specialID].percentMax, splv/5f );
         return (int)now;
 
     }
-    public static int GetSpecialValue(int tempID,int splv){
+    public static int GetSpecialValue(int specialID,int splv){
 
-        float now = Mathf.Lerp(dataSpecial[tempID].valueAddMin, dataSpecial[tempID].valueAddMax, splv/5f );
+        float now = Mathf.Lerp(dataSpecial[specialID].valueAddMin, dataSpecial[specialID].valueAddMax, splv/5f );
         return (int)now;
 
     }
