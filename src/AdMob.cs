@@ -46,8 +46,8 @@ public class AdMob : MonoBehaviour
 	/// <returns>ハッシュ化された文字列</returns>
 	public static string Md5Sum(string strToEncrypt)
   {
-    System.Text.UTF8Encoding ue = new System.Text.UTF8Encoding();
-    byte[] bytes = ue.GetBytes(strToEncrypt);
+    System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
+    byte[] bytes = encoding.GetBytes(strToEncrypt);
     MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
     byte[] hashBytes = md5.ComputeHash(bytes);
     string hashString = "";
@@ -65,22 +65,21 @@ public class AdMob : MonoBehaviour
   static string deviceid;
   private void TestDevice(AdRequest.Builder adRequestBuilder)
   {
-    string[] DEVICE_IDS = new string[] {
+    string[] testDeviceIds = new string[] {
                 "EB32D0062E282793E2E7E03C3EA4DDAF", //グーグルNexus7
 				"DFEA32F7D8ABBF1DE30F0BA83B72ABDA", // ファーウェイ
 			 	"5FAC672128A230AD7B98184BD788889C", //arrowsID
 				"6928279F1146A80483CC2CD6FD468A7A" //LG v30
 			};
 
-    string deviceId = GetAndroidAdMobID();
-    deviceid = deviceId;
+    deviceid = GetAndroidAdMobID();
 
     if (DataBase.baseAdsFlag == 1)
     {
-      DEVICE_IDS = new string[] { deviceid };//テスト用開発機のIDを入力する
+      testDeviceIds = new string[] { deviceid };//テスト用開発機のIDを入力する
     }
 
-    foreach (string id in DEVICE_IDS)
+    foreach (string id in testDeviceIds)
     {
       adRequestBuilder.AddTestDevice(id);
     }
@@ -120,14 +119,14 @@ public class AdMob : MonoBehaviour
     CreateRewardBasedVideo(rewardBasedVideo2, 1);
 
     print("リワード広告　Instance作成完了");
-    string adUnitId1;
-    adUnitId1 = DataBase.baseAdsInterstitial1;
+    string adUnitId;
+    adUnitId = DataBase.baseAdsInterstitial1;
     // インスタンス作成
-    interstitial = new InterstitialAd(adUnitId1);
+    interstitial = new InterstitialAd(adUnitId);
     CreateInterstitial(interstitial, 0);
-    adUnitId1 = DataBase.baseAdsInterstitial2;
+    adUnitId = DataBase.baseAdsInterstitial2;
     // インスタンス作成
-    interstitial2 = new InterstitialAd(adUnitId1);
+    interstitial2 = new InterstitialAd(adUnitId);
     CreateInterstitial(interstitial2, 1);
 
     isLoaded = true;
@@ -136,15 +135,15 @@ public class AdMob : MonoBehaviour
   private void CreateRewardBasedVideo(RewardBasedVideoAd rewardBasedVideo, int type)
   {
     //成功 リワード再生しながら(フレームレートが0なのでprocessが実行されないからリワードを再生していると判定)
-    rewardBasedVideo.OnAdStarted += (handler, EventArgs) =>
+    rewardBasedVideo.OnAdStarted += (sender, args) =>
     {
       isPlayRewardLook = false;
     };
 
     //おそらく不成功
-    rewardBasedVideo.OnAdFailedToLoad += (handler, EventArgs) =>
+    rewardBasedVideo.OnAdFailedToLoad += (sender, args) =>
     {
-      Debug.Log("err!" + EventArgs.Message);
+      Debug.Log("err!" + args.Message);
       Debug.Log("3秒後動画広告再読み込み");
 
       if (type == 0)
@@ -165,7 +164,7 @@ public class AdMob : MonoBehaviour
     };
 
     //リワードビデオ　ディスプレイを閉じた
-    rewardBasedVideo.OnAdClosed += (handler, EventArgs) =>
+    rewardBasedVideo.OnAdClosed += (sender, args) =>
     {
       RequestRewardLoadAd(rewardBasedVideo, type);
       isPlayReward = false;
@@ -173,7 +172,7 @@ public class AdMob : MonoBehaviour
     };
 
     //リワードビデオを見終わったときのイベント
-    rewardBasedVideo.OnAdRewarded += (handler, args) =>
+    rewardBasedVideo.OnAdRewarded += (sender, args) =>
     {
       isPlayRewardLook = true;
     };
@@ -218,20 +217,20 @@ public class AdMob : MonoBehaviour
 
   public IEnumerator LoadedWaitReward(int type)
   {
-    RewardBasedVideoAd rewardBasedVideo0;
+    RewardBasedVideoAd shownVideo;
 
     if (type == 0)
     {
-      rewardBasedVideo0 = rewardBasedVideo;
+      shownVideo = rewardBasedVideo;
     }
     else
     {
-      rewardBasedVideo0 = rewardBasedVideo2;
+      shownVideo = rewardBasedVideo2;
     }
 
     Info.main.adsWindow.SetActive(true);
     timeoutButton.SetActive(false);
-    bool isButton = false;
+    bool isButtonShown = false;
 
     isTimeOut = false;
     float timeoutCnt = 0;
@@ -241,10 +240,10 @@ public class AdMob : MonoBehaviour
       timeoutCnt += Time.unscaledDeltaTime;
       if (timeoutCnt > timeout)
       {
-        if (!isButton)
+        if (!isButtonShown)
         {
           timeoutButton.SetActive(true);
-          isButton = true;
+          isButtonShown = true;
         }
 
         if (isTimeOut)
@@ -257,12 +256,12 @@ public class AdMob : MonoBehaviour
       buttonText.text = DataBase.dataText[1401].text.GetText();
       nowloading.text = DataBase.dataText[1400].text.GetText().Replace("[timer]", "" + (int)timeoutCnt);
 
-      if (rewardBasedVideo0.IsLoaded()) break;
+      if (shownVideo.IsLoaded()) break;
       yield return null;
     }
     Info.main.adsWindow.SetActive(false);
 
-    yield return RequestRewardBasedVideo(rewardBasedVideo0);
+    yield return RequestRewardBasedVideo(shownVideo);
     if (isPlayRewardLook)
     {
       houshu();
@@ -363,9 +362,7 @@ public class AdMob : MonoBehaviour
     print("RequestBanner");
     if (bannerView == null)
     {
-      string bannerAddID = DataBase.baseAdsBanner;
-
-      string bannerId = bannerAddID;
+      string bannerId = DataBase.baseAdsBanner;
       bannerView = new BannerView(bannerId, AdSize.Banner, adPosition);
 
       // 広告を読み込みます。
@@ -398,17 +395,17 @@ public class AdMob : MonoBehaviour
 
   public IEnumerator DisplayInterstitial(int type)
   {
-    var interstitial0 = interstitial;
+    var shownInterstitial = interstitial;
     if (type != 0)
     {
-      interstitial0 = interstitial2;
+      shownInterstitial = interstitial2;
     }
 
     Info.main.IsWait = true;
 
     Info.main.adsWindow.SetActive(true);
     timeoutButton.SetActive(false);
-    bool isButton = false;
+    bool isButtonShown = false;
 
     isTimeOut = false;
     float timeoutCnt = 0;
@@ -418,10 +415,10 @@ public class AdMob : MonoBehaviour
       timeoutCnt += Time.unscaledDeltaTime;
       if (timeoutCnt > timeout)
       {
-        if (!isButton)
+        if (!isButtonShown)
         {
           timeoutButton.SetActive(true);
-          isButton = true;
+          isButtonShown = true;
         }
 
         if (isTimeOut)
@@ -434,15 +431,15 @@ public class AdMob : MonoBehaviour
       buttonText.text = DataBase.dataText[1401].text.GetText();
       nowloading.text = DataBase.dataText[1400].text.GetText().Replace("[timer]", "" + (int)timeoutCnt);
 
-      if (interstitial0.IsLoaded()) break;
+      if (shownInterstitial.IsLoaded()) break;
       yield return null;
     }
     Info.main.adsWindow.SetActive(false);
     Info.main.IsWait = false;
 
-    if (interstitial0.IsLoaded())
+    if (shownInterstitial.IsLoaded())
     {
-      interstitial0.Show();
+      shownInterstitial.Show();
     }
     else
     {
