@@ -48,8 +48,8 @@ public class GraveOnline : MonoBehaviour
     public void Save()
     {
         HighScore h = new HighScore();
-        List<string> text = new List<string>();
-        h.SaveInit(0, text);
+        List<string> ids = new List<string>();
+        h.SaveInit(0, ids);
 
     }
     public void GetTest()
@@ -59,49 +59,49 @@ public class GraveOnline : MonoBehaviour
     }
 
     /// <summary>
-    /// Picks the record for floor f: slot myid (0 to 2) when given, otherwise a random slot, since
-    /// the int Range(0, 3) returns 0, 1 or 2; for example f = 4 and myid = 1 give index 13. Returns
+    /// Picks the record for the floor: the given slot (0 to 2), otherwise a random slot, since
+    /// the int Range(0, 3) returns 0, 1 or 2; for example floor = 4 and slot = 1 give index 13. Returns
     /// a wait that lasts until the save callback runs, and that callback always passes false.
     /// graveList must already be filled by Load.
     /// </summary>
-    public static CustomYieldInstruction SetGrave2(int f, string name, MessageType saveDeathType, int myid)
+    public static CustomYieldInstruction SetGrave2(int floor, string name, MessageType saveDeathType, int slot)
     {
-        bool ret = true;
+        bool waiting = true;
         HighScore h = new HighScore();
         string objid = string.Empty;
-        int tempID = 0;
-        if (myid != -1) {
-            tempID = f * 3 + myid;
+        int index = 0;
+        if (slot != -1) {
+            index = floor * 3 + slot;
         }
         else {
-            tempID = f * 3 + UnityEngine.Random.Range(0, 3);
+            index = floor * 3 + UnityEngine.Random.Range(0, 3);
         }
 
         // An out-of-range index leaves objid empty, which makes HighScore.SetGrave2 skip the save
         // and call back at once.
-        if (tempID < graveList.Count) {
-            objid = graveList[tempID].id;
-            Debug.LogWarning("myid=" + myid + " tempID=" + tempID + " objID=" + objid);
+        if (index < graveList.Count) {
+            objid = graveList[index].id;
+            Debug.LogWarning("myid=" + slot + " tempID=" + index + " objID=" + objid);
         }
         else {
-            Debug.Log("配列エラー " + tempID);
+            Debug.Log("配列エラー " + index);
         }
-        h.SetGrave2(objid, f, name, saveDeathType, (bool error) =>
+        h.SetGrave2(objid, floor, name, saveDeathType, (bool error) =>
         {
-            ret = error;
+            waiting = error;
             Debug.Log("a = error" + error);
         });
         // Cleared at once, before the save completes, so the next Load reads the graves from the
         // server again.
         oneLoad = false;
-        return new WaitWhile(() => ret);
+        return new WaitWhile(() => waiting);
     }
 
     /// <summary>
     /// Runs as a coroutine: replaces graveList with a new list, waits for the query, then seeds
     /// empty records only when the query added none.
     /// </summary>
-    public static IEnumerator Load(int f)
+    public static IEnumerator Load(int floor)
     {
         if (oneLoad)
         {
@@ -214,7 +214,7 @@ namespace NCMB
         /// </summary>
         public CustomYieldInstruction SetGrave(string objID, string name, MessageType saveDeathType)
         {
-            bool ret = true;
+            bool waiting = true;
             NCMBObject grave = new NCMBObject("Grave");
 
             grave.ObjectId = objID;
@@ -225,10 +225,10 @@ namespace NCMB
             grave.SaveAsync((NCMBException error) => {
                 if (error == null)
                 {
-                    ret = false;
+                    waiting = false;
                 }
             });
-            return new WaitWhile(() => ret);
+            return new WaitWhile(() => waiting);
         }
         /// <summary>
         /// Overwrites an existing record because ObjectId is set before SaveAsync. call(false) runs
@@ -326,7 +326,7 @@ namespace NCMB
         /// </summary>
         public CustomYieldInstruction SaveObjectsUnit(int floor, List<GraveData> grave)
         {
-            bool ret = true;
+            bool waiting = true;
             NCMBObject obj = new NCMBObject(baseNCMBClassName);
             obj["Floor"] = floor;
             obj["Name"] = string.Empty;
@@ -341,10 +341,10 @@ namespace NCMB
                 {
                     Debug.Log("サーバーエラー");
                 }
-                ret = false;
+                waiting = false;
 
             });
-            return new WaitWhile(() => ret);
+            return new WaitWhile(() => waiting);
         }
         
 
@@ -353,45 +353,45 @@ namespace NCMB
         /// are created strictly in order. A failed save retries the same index with no limit. Floor
         /// is i / 3 + 1, so i = 0 to 2 go to floor 1 and i = 296 goes to floor 99.
         /// </summary>
-        public void SaveInit(int i, List<string> text)
+        public void SaveInit(int i, List<string> ids)
         {
-            NCMBObject score = new NCMBObject("Grave");
+            NCMBObject grave = new NCMBObject("Grave");
 
             Debug.Log("登録 " + (i / 3 + 1));
 
-            score["Floor"] = i / 3 + 1;
-            score["Name"] = string.Empty;
-            score["Cause"] = 0;
+            grave["Floor"] = i / 3 + 1;
+            grave["Name"] = string.Empty;
+            grave["Cause"] = 0;
 
-            score.SaveAsync((error) =>
+            grave.SaveAsync((error) =>
             {
                 if (error != null)
                 {
-                    SaveInit(i, text);
+                    SaveInit(i, ids);
                 }
                 else
                 {
                     // 配列に墓ID保存
-                    text.Add(score.ObjectId);
+                    ids.Add(grave.ObjectId);
 
                     // After index 296, the collected ids are written to two CSV files.
                     if (i + 1 < 297)
                     {
                         // 再帰させる
-                        SaveInit(i + 1, text);
+                        SaveInit(i + 1, ids);
                     }
                     else
                     {
                         Debug.Log("完了");
-                        string str = string.Empty;
+                        string csv = string.Empty;
                         int n = 0;
-                        foreach (string s in text)
+                        foreach (string s in ids)
                         {
-                            str = str + (string.Empty + n++) + "," + s + "\n";
+                            csv = csv + (string.Empty + n++) + "," + s + "\n";
                         }
-                        NKTextMan tx = new NKTextMan();
-                        if (tx.saveText("/CSV/GraveID.csv", str)) ;
-                        if (tx.saveText("/CSV_Debug/GraveID.csv", str)) ;
+                        NKTextMan textMan = new NKTextMan();
+                        textMan.saveText("/CSV/GraveID.csv", csv);
+                        textMan.saveText("/CSV_Debug/GraveID.csv", csv);
                     }
                 }
             }
@@ -452,11 +452,11 @@ namespace NCMB
             int pScore = score;
             int currentRank = 0;
 
-            NCMBQuery<NCMBObject> query2 = new NCMBQuery<NCMBObject>("HighScore");
-            query2.WhereGreaterThan("Score", pScore);     // 自分の score より大きいものを検索
+            NCMBQuery<NCMBObject> rankQuery = new NCMBQuery<NCMBObject>("HighScore");
+            rankQuery.WhereGreaterThan("Score", pScore);     // 自分の score より大きいものを検索
             // Rank is the count of records with a higher Score plus one; on error, currentRank
             // stays 0.
-            query2.CountAsync((count, error) =>
+            rankQuery.CountAsync((count, error) =>
             {
                 if (error != null) { }
                 else
