@@ -2497,7 +2497,7 @@ public class Info : MonoBehaviour
     /// </summary>
     public void LoadPoint()
     {
-        pointData = PlayerPrefsUtils.GetObject2<Point>("pointData");
+        pointData = PlayerPrefsUtils.GetObject<Point>("pointData");
         if (pointData == null)
         {
             pointData = new Point();
@@ -2511,7 +2511,7 @@ public class Info : MonoBehaviour
     public void SavePoint()
     {
         Debug.Log("SAVE Point" + pointData.point);
-        PlayerPrefsUtils.SetObject2<Point>("pointData", pointData);
+        PlayerPrefsUtils.SetObject<Point>("pointData", pointData);
     }
 
     /// <summary>
@@ -2624,7 +2624,7 @@ public class Info : MonoBehaviour
     /// </summary>
     public void LoadPlayerData()
     {
-        playerData = PlayerPrefsUtils.GetObject2<PlayerData>("playerData");
+        playerData = PlayerPrefsUtils.GetObject<PlayerData>("playerData");
         if (playerData == null)
         {
             playerData = new PlayerData();
@@ -2670,13 +2670,13 @@ public class Info : MonoBehaviour
         {
             print("SAVE PlayerData");
             if (pc) playerData.Save();
-            PlayerPrefsUtils.SetObject2<PlayerData>("playerData", playerData);
+            PlayerPrefsUtils.SetObject<PlayerData>("playerData", playerData);
         }
         else
         {
             Debug.LogWarning("SAVE PlayerData Null Create");
             playerData = new PlayerData();
-            PlayerPrefsUtils.SetObject2<PlayerData>("playerData", playerData);
+            PlayerPrefsUtils.SetObject<PlayerData>("playerData", playerData);
             if (pc) pc.isLoadFirst = true;
         }
 

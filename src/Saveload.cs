@@ -14,7 +14,7 @@ using System.Linq;
 public static class PlayerPrefsUtils
 {
     /// 指定した名前に対応したクラスインスタンスを PlayerPrefs に保存
-    public static void SetObject2<T>(string key, T obj)
+    public static void SetObject<T>(string key, T obj)
     {
         // JsonUtility writes public and [SerializeField] fields, so the protected PlayerData
         // fields are saved too.
@@ -27,12 +27,10 @@ public static class PlayerPrefsUtils
     }
 
     // 指定した名前に対応したクラスインスタンスを PlayerPrefs から取得するメソッド
-    public static T GetObject2<T>(string key)
+    public static T GetObject<T>(string key)
     {
         var loadedJson = PlayerPrefs.GetString(key);
-        var loadedObj = JsonUtility.FromJson<T>(loadedJson);
-
-        return loadedObj;
+        return JsonUtility.FromJson<T>(loadedJson);
     }
 
 }
@@ -216,9 +214,9 @@ public class PlayerData
         {
             // Uses the shorter array's length so neither array is read past its end; a repeated
             // key would make Add throw.
-            int num = Math.Min(this.okiniKeys.Length, this.okiniValues.Length);
-            Info.main.pc.okini = new Dictionary<int, float>(num);
-            for (var i = 0; i < num; i++)
+            int count = Math.Min(this.okiniKeys.Length, this.okiniValues.Length);
+            Info.main.pc.okini = new Dictionary<int, float>(count);
+            for (var i = 0; i < count; i++)
             {
                 Info.main.pc.okini.Add(okiniKeys[i], okiniValues[i]);
                 Debug.LogWarning("LOAD お気に入り ItemID=" + okiniKeys[i] + " " + DataBase.dataItem[okiniKeys[i]].name.GetText() + " Time=" + okiniValues[i]);
