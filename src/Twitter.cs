@@ -16,8 +16,7 @@ public class Twitter : MonoBehaviour
 
 	public string GetText()
 	{
-		string t = txt;
-		return t;
+		return txt;
 	}
 	public string GetID()
 	{
