@@ -93,10 +93,10 @@ public class Bullet : MonoBehaviour
 
         // Defaults kept when the category is outside 0-4, because GetTextureData then leaves them
         // unchanged.
-        int tID = 5;
-        int tW = 4;
+        int textureID = 5;
+        int textureW = 4;
 
-        GetTextureData(tempID,ref tID,ref tW);
+        GetTextureData(tempID,ref textureID,ref textureW);
         
         if(temp.flipNotFlag == 1)
         {
@@ -111,9 +111,9 @@ public class Bullet : MonoBehaviour
         
 
 
-        // Frame index lists; only iii[0] is used below. The category must be 0-4, otherwise iii
-        // stays empty and iii[0] throws.
-        System.Collections.Generic.List<int[]> iii = new System.Collections.Generic.List<int[]>();
+        // Frame index lists; only frameLists[0] is used below. The category must be 0-4, otherwise
+        // frameLists stays empty and frameLists[0] throws.
+        System.Collections.Generic.List<int[]> frameLists = new System.Collections.Generic.List<int[]>();
 
         bulletEffectID = temp.effectType;
         // Each case sets frame indices, collider radius and launch velocity. Only category 0 keeps
@@ -121,34 +121,34 @@ public class Bullet : MonoBehaviour
         switch (category)
         {
             case 0:
-                iii.Add(new int[] { 0, 1, 2, 3, 4, 5, 6, 7 }); GetComponent<CircleCollider2D>().radius = 6;
+                frameLists.Add(new int[] { 0, 1, 2, 3, 4, 5, 6, 7 }); GetComponent<CircleCollider2D>().radius = 6;
 
                 GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
                 velocity = new Vector3(200, 250, 0);
                 break;
             case 1:
-                iii.Add(new int[] { 0, 1, 2, 3 }); GetComponent<CircleCollider2D>().radius = 2;
+                frameLists.Add(new int[] { 0, 1, 2, 3 }); GetComponent<CircleCollider2D>().radius = 2;
                 GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
                 GetComponent<Rigidbody2D>().gravityScale = 0;
 
                 velocity = new Vector3(200, 0, 0);
                 break;
             case 2:
-                iii.Add(new int[] { 0, 1, 2, 3 }); GetComponent<CircleCollider2D>().radius = 2;
+                frameLists.Add(new int[] { 0, 1, 2, 3 }); GetComponent<CircleCollider2D>().radius = 2;
                 GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
                 GetComponent<Rigidbody2D>().gravityScale = 0;
 
                 velocity = new Vector3(200, 0, 0);
                 break;
             case 3:
-                iii.Add(new int[] { 0, 1, 2, 3, 4, 5, 6, 7 }); GetComponent<CircleCollider2D>().radius = 6;
+                frameLists.Add(new int[] { 0, 1, 2, 3, 4, 5, 6, 7 }); GetComponent<CircleCollider2D>().radius = 6;
                 GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
                 GetComponent<Rigidbody2D>().gravityScale = 0;
 
                 velocity = new Vector3(200, 0, 0);
                 break;
             case 4:
-                iii.Add(new int[] { 0, 1, 2, 3 }); GetComponent<CircleCollider2D>().radius = 2;GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
+                frameLists.Add(new int[] { 0, 1, 2, 3 }); GetComponent<CircleCollider2D>().radius = 2;GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.None;
                 GetComponent<Rigidbody2D>().gravityScale = 0;
 
                 velocity = new Vector3(200, 0, 0);
@@ -158,18 +158,19 @@ public class Bullet : MonoBehaviour
         // Overrides the constraint each case set, so every category ends up rotation-locked.
         GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeRotation;
 
-        System.Collections.Generic.List<Sprite[]> sss = new System.Collections.Generic.List<Sprite[]>();
+        System.Collections.Generic.List<Sprite[]> spriteLists = new System.Collections.Generic.List<Sprite[]>();
  
-        // The same array is assigned to sprite and added to sss, so filling sss[0] fills sprite.
-        sss.Add(sprite = new Sprite[iii[0].Length]);
-        // First frame of this bullet's row in the texture: spriteID rows of tW frames each.
-        // Example: category 1 (tW 4), spriteID 2 gives push 8 and frames 8 to 11.
-        int push = temp.spriteID * tW;
-        for (int i = 0; i < iii.Count; i++)
+        // The same array is assigned to sprite and added to spriteLists, so filling spriteLists[0]
+        // fills sprite.
+        spriteLists.Add(sprite = new Sprite[frameLists[0].Length]);
+        // First frame of this bullet's row in the texture: spriteID rows of textureW frames each.
+        // Example: category 1 (textureW 4), spriteID 2 gives rowStart 8 and frames 8 to 11.
+        int rowStart = temp.spriteID * textureW;
+        for (int i = 0; i < frameLists.Count; i++)
         {
-            for (int j = 0; j < iii[i].Length; j++)
+            for (int j = 0; j < frameLists[i].Length; j++)
             {
-                sss[i][j] = DataBase.GetSprite(tID,push + iii[i][j]);
+                spriteLists[i][j] = DataBase.GetSprite(textureID,rowStart + frameLists[i][j]);
             }
         }
 
@@ -224,21 +225,21 @@ public class Bullet : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns frame i2 of bullet tempID's sprite row without needing an instance, using the same
+    /// Returns the given frame of bullet tempID's sprite row without needing an instance, using the same
     /// addressing as SetTempData.
     /// </summary>
-    public static Sprite GetSpriteBullet(int tempID, int i2)
+    public static Sprite GetSpriteBullet(int tempID, int frame)
     {
 
         DataBase.DataBullet temp = DataBase.dataBullet[tempID];
 
-        int tID=5;
-        int tW=4;
+        int textureID=5;
+        int textureW=4;
 
-        GetTextureData(tempID,ref tID,ref tW);
+        GetTextureData(tempID,ref textureID,ref textureW);
 
-        int push = temp.spriteID * tW;
-        return DataBase.GetSprite(tID, push + i2);
+        int rowStart = temp.spriteID * textureW;
+        return DataBase.GetSprite(textureID, rowStart + frame);
     }
 
     // Use this for initialization
@@ -260,17 +261,17 @@ public class Bullet : MonoBehaviour
         {
             // The child copies the body collider's radius and offset so both cover the same area.
             // Its x scale follows the bullet's facing unless isFlipNot is set.
-            GameObject pp = Instantiate(blockHit, transform, false);
-            pp.GetComponent<CircleCollider2D>().radius = GetComponent<CircleCollider2D>().radius;
-            pp.GetComponent<CircleCollider2D>().offset = GetComponent<CircleCollider2D>().offset;
+            GameObject blockHitChild = Instantiate(blockHit, transform, false);
+            blockHitChild.GetComponent<CircleCollider2D>().radius = GetComponent<CircleCollider2D>().radius;
+            blockHitChild.GetComponent<CircleCollider2D>().offset = GetComponent<CircleCollider2D>().offset;
 
             if (transform.localScale.x > 0|| isFlipNot == true)
             {
-                pp.transform.localScale = new Vector3(Mathf.Abs(pp.transform.localScale.x) * 1, pp.transform.localScale.y, pp.transform.localScale.z);
+                blockHitChild.transform.localScale = new Vector3(Mathf.Abs(blockHitChild.transform.localScale.x) * 1, blockHitChild.transform.localScale.y, blockHitChild.transform.localScale.z);
             }
             else
             {
-                pp.transform.localScale = new Vector3(Mathf.Abs(pp.transform.localScale.x) * -1, pp.transform.localScale.y, pp.transform.localScale.z);
+                blockHitChild.transform.localScale = new Vector3(Mathf.Abs(blockHitChild.transform.localScale.x) * -1, blockHitChild.transform.localScale.y, blockHitChild.transform.localScale.z);
             }
         }
 
@@ -315,7 +316,7 @@ public class Bullet : MonoBehaviour
         // collider to Hit until the 0.4 s Destroy, skipping animation and expiry.
         if (isBoom == true)
         {
-            RaycastHit2D[] hits2D = Physics2D.CircleCastAll((Vector2)transform.position, 48, Vector2.zero, 0.0f, layerMaskExplosion);
+            RaycastHit2D[] hits2D = Physics2D.CircleCastAll(transform.position, 48, Vector2.zero, 0.0f, layerMaskExplosion);
 
             foreach (RaycastHit2D rayHit2D in hits2D)
             {
@@ -353,9 +354,9 @@ public class Bullet : MonoBehaviour
     /// <summary>
     /// Hit compares against this tag; without a call the tag stays null and nothing is damaged.
     /// </summary>
-    public void SetParent(GameObject p)
+    public void SetParent(GameObject parent)
     {
-        myParent = p;
+        myParent = parent;
         myParentTag = myParent.tag;
 
     }
@@ -392,30 +393,30 @@ public class Bullet : MonoBehaviour
             return false;
         }
 
-        GameObject ani = Instantiate(explosionEffect, transform, false);
+        GameObject centreEffect = Instantiate(explosionEffect, transform, false);
         // Spawned at the bullet's position, then detached so it outlives the bullet.
-        ani.transform.SetParent(null, true);
+        centreEffect.transform.SetParent(null, true);
 
-        float bAmle = 45;
-        float bPower = 32;
+        float angleStep = 45;
+        float distance = 32;
 
         for (int i = 0; i < 8; i++)
         {
 
             Vector3 boomPosition = transform.position;
-            boomPosition.x += bPower * Mathf.Cos((90 - bAmle * i) * Mathf.Deg2Rad);
-            boomPosition.y += bPower * Mathf.Sin((90 - bAmle * i) * Mathf.Deg2Rad);
+            boomPosition.x += distance * Mathf.Cos((90 - angleStep * i) * Mathf.Deg2Rad);
+            boomPosition.y += distance * Mathf.Sin((90 - angleStep * i) * Mathf.Deg2Rad);
 
-            GameObject aniB = Instantiate(explosionEffect, transform, false);
-            aniB.transform.position = boomPosition;
-            aniB.transform.SetParent(null, true);
-            Destroy(aniB, 2);
+            GameObject ringEffect = Instantiate(explosionEffect, transform, false);
+            ringEffect.transform.position = boomPosition;
+            ringEffect.transform.SetParent(null, true);
+            Destroy(ringEffect, 2);
         }
 
 
-        Destroy(ani, 2);
+        Destroy(centreEffect, 2);
         // Immediate damage pass; Update repeats the cast each frame once isBoom is set.
-        RaycastHit2D[] hits2D = Physics2D.CircleCastAll((Vector2)transform.position, 48, Vector2.zero, 0.0f, layerMaskExplosion);
+        RaycastHit2D[] hits2D = Physics2D.CircleCastAll(transform.position, 48, Vector2.zero, 0.0f, layerMaskExplosion);
 
         foreach (RaycastHit2D rayHit2D in hits2D)
         {
@@ -456,10 +457,10 @@ public class Bullet : MonoBehaviour
             }
             // Example: a roll of 15 from 10-20, attackBonus 1.2 and the other rates at 1 gives 18.
             float power = UnityEngine.Random.Range(powerMin, powerMax) * attackBonus * powerRate * damageRate;
-            float knoc = knockRate * knockRateBase;
+            float knock = knockRate * knockRateBase;
             print("nokk" + knockRate + " " + knockRateBase);
             // The target must carry a CharBase.
-            collision.gameObject.GetComponent<CharBase>().Damage(gameObject,power, 0, knoc, false, spid, splv, true, GetComponent<Rigidbody2D>().velocity.x);
+            collision.gameObject.GetComponent<CharBase>().Damage(gameObject,power, 0, knock, false, spid, splv, true, GetComponent<Rigidbody2D>().velocity.x);
             // A bullet with blockHit fades and disappears shortly after a non-through hit.
             if (blockHit)
             {
@@ -472,14 +473,14 @@ public class Bullet : MonoBehaviour
             // bulletEffectID must be a valid index into bulletEffect.
             if (bulletEffect[bulletEffectID].bodyHit)
             {
-                GameObject ani = Instantiate(bulletEffect[bulletEffectID].bodyHit, transform, false);
+                GameObject effect = Instantiate(bulletEffect[bulletEffectID].bodyHit, transform, false);
                 
-                if (ani.GetComponent<Weapons>()) ani.GetComponent<Weapons>().SetParent(myParent);
+                if (effect.GetComponent<Weapons>()) effect.GetComponent<Weapons>().SetParent(myParent);
                     
                 
-                ani.transform.SetParent(null, true);
+                effect.transform.SetParent(null, true);
 
-                Destroy(ani, 1);
+                Destroy(effect, 1);
                 if (!through)
                 {
                     waitDelete();
@@ -553,24 +554,24 @@ public class Bullet : MonoBehaviour
             {
                 return;
             }
-            GameObject ani = Instantiate(bulletEffect[bulletEffectID].breakUpEffect, coll.gameObject.transform, false);
+            GameObject effect = Instantiate(bulletEffect[bulletEffectID].breakUpEffect, coll.gameObject.transform, false);
             // The contact point converted into the hit object's local space, then moved one unit
             // toward the camera so the effect draws in front.
-            ani.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
-            ani.transform.localPosition += Vector3.back;
-            Vector3 B1 = transform.lossyScale;
-            Vector3 B2 = ani.transform.lossyScale;
-            Vector3 b = ani.transform.localScale;
+            effect.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
+            effect.transform.localPosition += Vector3.back;
+            Vector3 bulletScale = transform.lossyScale;
+            Vector3 worldScale = effect.transform.lossyScale;
+            Vector3 localScale = effect.transform.localScale;
             // Cancels the scale inherited from the hit object and applies the bullet's world
-            // scale. Example: parent scale 2 with b = 1 gives B2 = 2, and with B1 = 1 the local
-            // scale becomes 0.5, so the world size is 1.
-            ani.transform.localScale = new Vector3(b.x / B2.x * B1.x, b.y / B2.y * B1.y, b.z / B2.z * B1.z);
+            // scale. Example: parent scale 2 with localScale = 1 gives worldScale = 2, and with
+            // bulletScale = 1 the local scale becomes 0.5, so the world size is 1.
+            effect.transform.localScale = new Vector3(localScale.x / worldScale.x * bulletScale.x, localScale.y / worldScale.y * bulletScale.y, localScale.z / worldScale.z * bulletScale.z);
 
-            if (ani.GetComponent<Weapons>()) ani.GetComponent<Weapons>().SetParent(myParent);
+            if (effect.GetComponent<Weapons>()) effect.GetComponent<Weapons>().SetParent(myParent);
                 
             
             
-            Destroy(ani, 1);
+            Destroy(effect, 1);
         }
         else
         {
@@ -580,15 +581,15 @@ public class Bullet : MonoBehaviour
                 return;
             }
             // Same placement and scaling as the upward case, for side contacts.
-            GameObject ani = Instantiate(bulletEffect[bulletEffectID].breakSideEffect, coll.gameObject.transform, false);
-            ani.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
-            Vector3 B1 = transform.lossyScale;
-            Vector3 B2 = ani.transform.lossyScale;
-            Vector3 b = ani.transform.localScale;
-            ani.transform.localScale = new Vector3(b.x / B2.x * B1.x, b.y / B2.y * B1.y, b.z / B2.z * B1.z);
-            if (ani.GetComponent<Weapons>()) ani.GetComponent<Weapons>().SetParent(myParent);
-            ani.transform.localPosition += Vector3.back;
-            Destroy(ani, 1);
+            GameObject effect = Instantiate(bulletEffect[bulletEffectID].breakSideEffect, coll.gameObject.transform, false);
+            effect.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
+            Vector3 bulletScale = transform.lossyScale;
+            Vector3 worldScale = effect.transform.lossyScale;
+            Vector3 localScale = effect.transform.localScale;
+            effect.transform.localScale = new Vector3(localScale.x / worldScale.x * bulletScale.x, localScale.y / worldScale.y * bulletScale.y, localScale.z / worldScale.z * bulletScale.z);
+            if (effect.GetComponent<Weapons>()) effect.GetComponent<Weapons>().SetParent(myParent);
+            effect.transform.localPosition += Vector3.back;
+            Destroy(effect, 1);
         }
 
     }
