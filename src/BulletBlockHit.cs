@@ -55,10 +55,10 @@ public class BulletBlockHit : MonoBehaviour
 
 
 
-                var v = (Vector3)transform.parent.GetComponent<Rigidbody2D>().velocity;
+                var velocity = transform.parent.GetComponent<Rigidbody2D>().velocity;
                 transform.parent.GetComponent<Rigidbody2D>().velocity =
                     Vector2.Reflect(
-                        v,
+                        velocity,
                         coll.contacts[0].normal
                         );
                 return;
@@ -74,45 +74,45 @@ public class BulletBlockHit : MonoBehaviour
         if (coll.contacts[0].normal.y > 0.5f)
         {
             if (!upEffect) return;
-            var a = Instantiate(
+            var effect = Instantiate(
                          upEffect,
                          coll.gameObject.transform,
                          false);
-            a.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
-            a.transform.localPosition += Vector3.back;
-            if (a.GetComponent<Weapons>())
+            effect.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
+            effect.transform.localPosition += Vector3.back;
+            if (effect.GetComponent<Weapons>())
             {
-                a.GetComponent<Weapons>().SetParent(myParent);
+                effect.GetComponent<Weapons>().SetParent(myParent);
             }
-            Destroy(a, 1);
+            Destroy(effect, 1);
         }
         else
         {
             if (!sideEffect) return;
             print(coll.contacts[0].point);
-            var a = Instantiate(
+            var effect = Instantiate(
                          sideEffect,
                          coll.gameObject.transform,
                          false);
-            a.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
+            effect.transform.localPosition = coll.transform.InverseTransformPoint(coll.contacts[0].point);
 
             if (transform.localScale.x > 0)
             {
-                a.transform.localScale = new Vector3(Mathf.Abs(a.transform.localScale.x) * 1, a.transform.localScale.y, a.transform.localScale.z);
+                effect.transform.localScale = new Vector3(Mathf.Abs(effect.transform.localScale.x) * 1, effect.transform.localScale.y, effect.transform.localScale.z);
             }
             else
             {
-                a.transform.localScale = new Vector3(Mathf.Abs(a.transform.localScale.x) * -1, a.transform.localScale.y, a.transform.localScale.z);
+                effect.transform.localScale = new Vector3(Mathf.Abs(effect.transform.localScale.x) * -1, effect.transform.localScale.y, effect.transform.localScale.z);
 
             }
 
 
-            if (a.GetComponent<Weapons>())
+            if (effect.GetComponent<Weapons>())
             {
-                a.GetComponent<Weapons>().SetParent(myParent);
+                effect.GetComponent<Weapons>().SetParent(myParent);
             }
-            a.transform.localPosition += Vector3.back;
-            Destroy(a, 1);
+            effect.transform.localPosition += Vector3.back;
+            Destroy(effect, 1);
 
 
         }
