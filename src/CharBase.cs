@@ -89,9 +89,9 @@ public class CharBase : MonoBehaviour {
     LayerMask layerBlockFlashing;
     LayerMask layerBody;
     protected Weapons weapon;
-    CapsuleCollider2D cc;
+    CapsuleCollider2D capsule;
     protected bool tubureColli = false;
-    protected GameObject dn;
+    protected GameObject damageNumObject;
     protected bool knockback = false;
     protected bool stan = false;
 
@@ -126,18 +126,18 @@ public class CharBase : MonoBehaviour {
         rb2d.velocity = Vector3.zero;
         rb2dOld = rb2d.velocity;
         GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1); // とりあえず問答無用で描画
-        cc = GetComponent<CapsuleCollider2D>();
+        capsule = GetComponent<CapsuleCollider2D>();
     }
     public void Turn(bool left) {        //向き変更
         dirBool = left;
-        Vector3 sc = transform.localScale;
+        Vector3 scale = transform.localScale;
         if (left) {
-            sc.x = -Mathf.Abs(sc.x);
-            transform.localScale = sc;
+            scale.x = -Mathf.Abs(scale.x);
+            transform.localScale = scale;
             dir = -1;
         } else {
-            sc.x = Mathf.Abs(sc.x);
-            transform.localScale = sc;
+            scale.x = Mathf.Abs(scale.x);
+            transform.localScale = scale;
             dir = 1;
         }
         if (weapon) weapon.Turn(left);
@@ -166,7 +166,7 @@ public class CharBase : MonoBehaviour {
         }
     }
     public bool JumpGroundCheck() {
-        float wide = cc.size.x - 2f;
+        float wide = capsule.size.x - 2f;
         LayerMask layer = layerBlock + layerHead + layerTakara + layerFallBlock + layerBlockFlashing;
         bool ret = Physics2D.Linecast(transform.position + transform.up + transform.right * dir * wide, transform.position - transform.up + transform.right * dir * wide, layer);
         if (!ret) {
@@ -198,9 +198,9 @@ public class CharBase : MonoBehaviour {
     public void HeadDeath() {
         if (tubureFlag) return;
         if (deathFlag) return;
-        float wide = cc.size.x - 2f;
-        float height = cc.size.y * 2f;
-        int chk = 0;
+        float wide = capsule.size.x - 2f;
+        float height = capsule.size.y * 2f;
+        int headBlocked = 0;
         RaycastHit2D hitinfoL = Physics2D.Linecast(transform.position + Vector3.left * wide + Vector3.up * (height + 2), transform.position + Vector3.left * wide + Vector3.up * (height - 2), layerFallBlock);
         RaycastHit2D hitinfoR = Physics2D.Linecast(transform.position + Vector3.right * wide + Vector3.up * (height + 2), transform.position + Vector3.right * wide + Vector3.up * (height - 2), layerFallBlock);
         if (hitinfoL || hitinfoR) {
@@ -218,9 +218,9 @@ public class CharBase : MonoBehaviour {
                 float distance = (minY - transform.position.y) / 2 - 0.5f;
                 if (distance >= 1f) {
                     //潰れて小さくなるだけで終わる
-                    cc.size = new Vector2(10f, distance);
-                    cc.offset = new Vector2(0f, distance / 2);
-                    if (distance < 10f) cc.direction = CapsuleDirection2D.Horizontal; // 2D下方向にめり込むようになる
+                    capsule.size = new Vector2(10f, distance);
+                    capsule.offset = new Vector2(0f, distance / 2);
+                    if (distance < 10f) capsule.direction = CapsuleDirection2D.Horizontal; // 2D下方向にめり込むようになる
                     tubureColli = true;
                 } else {
                     // 潰れて死亡
@@ -235,13 +235,13 @@ public class CharBase : MonoBehaviour {
                     if (_isRendered) Sound.Play(13, 4, false);
                 }
             }
-            chk = 1;
+            headBlocked = 1;
         }
-        if (chk == 0 && tubureColli) {
+        if (headBlocked == 0 && tubureColli) {
             tubureColli = false;
-            cc.size = new Vector2(10f, 14f);
-            cc.offset = new Vector2(0f, 7f);
-            cc.direction = CapsuleDirection2D.Vertical;
+            capsule.size = new Vector2(10f, 14f);
+            capsule.offset = new Vector2(0f, 7f);
+            capsule.direction = CapsuleDirection2D.Vertical;
         }
     }
     public void Tenmetu() {
@@ -384,10 +384,10 @@ public class CharBase : MonoBehaviour {
 
         if (damageNum != null)
         {
-            dn = Instantiate(damageNum);
-            dn.transform.position = transform.position + Vector3.up * 32;
-            dn.transform.SetParent(transform); // 子オブジェクトに
-            dn.GetComponent<DamageNum>().SetText((int)(damage * powerRate)); // 小数点以下は切り捨て
+            damageNumObject = Instantiate(damageNum);
+            damageNumObject.transform.position = transform.position + Vector3.up * 32;
+            damageNumObject.transform.SetParent(transform); // 子オブジェクトに
+            damageNumObject.GetComponent<DamageNum>().SetText((int)(damage * powerRate)); // 小数点以下は切り捨て
         }
 
         nextHP = hp - damage * powerRate;
@@ -409,11 +409,11 @@ public class CharBase : MonoBehaviour {
         }
 
         if (_isRendered) Sound.Play(7, 3, false);
-        GameObject he = Instantiate(CharAttach.main.hitDirEffect, transform, false);
-        he.transform.SetParent(null, true); // 受けた側の子 -> 戦っているフィールドの子
-        Destroy(he, 1f);
-        if (dirBool) he.transform.localScale = new Vector3(Mathf.Abs(he.transform.localScale.x), he.transform.localScale.y, he.transform.localScale.z);
-        else he.transform.localScale = new Vector3(Mathf.Abs(he.transform.localScale.x) * -1, he.transform.localScale.y, he.transform.localScale.z);
+        GameObject hitDirEffect = Instantiate(CharAttach.main.hitDirEffect, transform, false);
+        hitDirEffect.transform.SetParent(null, true); // 受けた側の子 -> 戦っているフィールドの子
+        Destroy(hitDirEffect, 1f);
+        if (dirBool) hitDirEffect.transform.localScale = new Vector3(Mathf.Abs(hitDirEffect.transform.localScale.x), hitDirEffect.transform.localScale.y, hitDirEffect.transform.localScale.z);
+        else hitDirEffect.transform.localScale = new Vector3(Mathf.Abs(hitDirEffect.transform.localScale.x) * -1, hitDirEffect.transform.localScale.y, hitDirEffect.transform.localScale.z);
 
         reserveFlag = false;
         actionFlag2 = false;
@@ -429,7 +429,7 @@ public class CharBase : MonoBehaviour {
         }
 
         if (nextHP <= 0) {
-            if (type == 1) {
+            if (type == (int)DamageType.TRAP) {
                 Death(Message.MessageType.Trap);
             } else {
                 Death(Message.MessageType.Kill);
@@ -466,13 +466,12 @@ public class CharBase : MonoBehaviour {
         // collisionの作業が残っているのでCoroutineで分離
         StartCoroutine(BulletSpecial2(damageRate, melee, splv, itemSPID, w.tempBullet, w.transform.parent, w.bulletOffset, w.bulletID, w.myParent,w.dirBool,w.powerMin,w.powerMax,w.knockRate,w.attackBonus));
     }
-    public IEnumerator BulletSpecial2(float damageRate, bool melee, int splv, int itemSPID, Bullet tempBullet, Transform pp, Vector3 bulletOffset, int bulletID, GameObject myParent, bool dirBool, float powerMin,float powerMax,float knockRate, float attackBonus = 1) {
+    public IEnumerator BulletSpecial2(float damageRate, bool melee, int splv, int itemSPID, Bullet tempBullet, Transform parent, Vector3 bulletOffset, int bulletID, GameObject myParent, bool dirBool, float powerMin,float powerMax,float knockRate, float attackBonus = 1) {
         int shotCnt = 1;
         bool bullet = false;
         float lifeAdd = 0;
         Vector3[] velocityAdd = new Vector3[1];
         velocityAdd[0] = new Vector3(0, 0, 0);
-        Vector3[] offset2 = new Vector3[1];
         bool through = false;
         bool wait = false;
         int bound = 0;
@@ -535,22 +534,22 @@ public class CharBase : MonoBehaviour {
         if (melee == false || bullet) {
             for (int i = 0; i < shotCnt; i++) {
                 if (bulletID != 0) {
-                    Bullet b = Instantiate(tempBullet, pp, false);
-                    b.transform.localPosition += bulletOffset;
-                    b.tempID = bulletID;
-                    b.damageRate = damageRate;              // 威力調整
-                    b.transform.rotation = Quaternion.Euler(0, 0, 0);   // 回転値補正
-                    if (dir == 1) b.Turn(false);
-                    else b.Turn(true);
-                    b.SetParent(myParent);
-                    b.transform.SetParent(null, true); // 親は行ったその場でいい
-                    b.SetData(powerMin,powerMax,knockRate,attackBonus);
-                    b.lifeAdd  = lifeAdd / 100f;      // 射程を%で変更する(第二引き数に100以上の値を指定可能)
-                    b.velocityAdd = velocityAdd[i];
-                    b.through = through;
-                    b.bound = bound;
-                    b.spid = itemSPID;
-                    b.splv = splv;
+                    Bullet shot = Instantiate(tempBullet, parent, false);
+                    shot.transform.localPosition += bulletOffset;
+                    shot.tempID = bulletID;
+                    shot.damageRate = damageRate;              // 威力調整
+                    shot.transform.rotation = Quaternion.Euler(0, 0, 0);   // 回転値補正
+                    if (dir == 1) shot.Turn(false);
+                    else shot.Turn(true);
+                    shot.SetParent(myParent);
+                    shot.transform.SetParent(null, true); // 親は行ったその場でいい
+                    shot.SetData(powerMin,powerMax,knockRate,attackBonus);
+                    shot.lifeAdd  = lifeAdd / 100f;      // 射程を%で変更する(第二引き数に100以上の値を指定可能)
+                    shot.velocityAdd = velocityAdd[i];
+                    shot.through = through;
+                    shot.bound = bound;
+                    shot.spid = itemSPID;
+                    shot.splv = splv;
                     if (wait) yield return new WaitForSeconds(0.2f); // 少し間を空けて射出する
                 }
             }

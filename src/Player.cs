@@ -975,8 +975,8 @@ public class Player : CharBase {
 		untilGameOverFlag=true;
 		print("死因:"+type);
 		Info.main.SetMessageSel(deathType);
-		if(dn){
-			dn.transform.SetParent(null,true);
+		if(damageNumObject){
+			damageNumObject.transform.SetParent(null,true);
 		}
 		if(lveffect){
 			lveffect.transform.SetParent(null,true);
