@@ -2086,11 +2086,11 @@ public class Info : MonoBehaviour
         if (main.pc)
         {
             text = text.Replace("[leftmax]", "" + main.pc.leftMax);
-            text = text.Replace("[hara]", "" + (int)main.pc.GetSullness());
+            text = text.Replace("[hara]", "" + (int)main.pc.GetFullness());
             text = text.Replace("[lv]", "" + main.pc.LV);
             text = text.Replace("[hp]", "" + main.pc.GetHPText());
             text = text.Replace("[hpmax]", "" + (int)main.pc.HPMAX);
-            text = text.Replace("[hara]", "" + (int)main.pc.GetSullness());
+            text = text.Replace("[hara]", "" + (int)main.pc.GetFullness());
             text = text.Replace("[kekka]", "" + DataBase.GetDataText((int)main.pc.deathType));
             if (left <= 0)
             {

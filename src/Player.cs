@@ -115,8 +115,8 @@ public class Player : CharBase {
 	float STR {get{return (int)(raiseSTR+baseSTR+baseSTR*(LV-1)*parameterRate);}}
 	public float HPMAX { get {
 			int hpmax=(int)(raiseHP+baseHP+baseHP*(LV-1)*parameterRate);
-			float ar=hpmax*(ItemList.main.addmaxhp / 100.0f);
-			int res = (int)(hpmax + ar);
+			float addedHP=hpmax*(ItemList.main.addmaxhp / 100.0f);
+			int res = (int)(hpmax + addedHP);
 			if(res>999){
 				res=999;
 			}
@@ -161,36 +161,36 @@ public class Player : CharBase {
 			fallG = 0.4f;
 		}
 
-		List<int[]> skindex = new List<int[]>();
-		skindex.Add(new int[]{0,1,2,3	});	//	走る動作
-		skindex.Add(new int[]{10,11		});	//	ジャンプ動作
-		skindex.Add(new int[]{4			});	//	ダメージ動作
-		skindex.Add(new int[]{4,5,6,7	});    //	転生動作
-		skindex.Add(new int[]{4			});	//	敵が死んだ場合の動作
-		skindex.Add(new int[]{8,9		});	//	予備
-		skindex.Add(new int[]{10		});   //	はたらく動作
-		skindex.Add(new int[]{10		});   //	その他動作
+		List<int[]> frameIndices = new List<int[]>();
+		frameIndices.Add(new int[]{0,1,2,3	});	//	走る動作
+		frameIndices.Add(new int[]{10,11		});	//	ジャンプ動作
+		frameIndices.Add(new int[]{4			});	//	ダメージ動作
+		frameIndices.Add(new int[]{4,5,6,7	});    //	転生動作
+		frameIndices.Add(new int[]{4			});	//	敵が死んだ場合の動作
+		frameIndices.Add(new int[]{8,9		});	//	予備
+		frameIndices.Add(new int[]{10		});   //	はたらく動作
+		frameIndices.Add(new int[]{10		});   //	その他動作
 									  //	スプライト読み込み
 
-		List<Sprite[]> sslist = new List<Sprite[]>();
-		sslist.Add(animeWalk=new Sprite[skindex[0].Length]);
-		sslist.Add(animeJump=new Sprite[skindex[1].Length]);
-		sslist.Add(animeDamage=new Sprite[skindex[2].Length]);
-		sslist.Add(animeTubure=new Sprite[skindex[3].Length]);
-		sslist.Add(animeDeath=new Sprite[skindex[4].Length]);
-		sslist.Add(animeReserve = new Sprite[skindex[5].Length]);
-		sslist.Add(animeAttack = new Sprite[skindex[6].Length]);
-		sslist.Add(animeExtra = new Sprite[skindex[7].Length]);
+		List<Sprite[]> animeSprites = new List<Sprite[]>();
+		animeSprites.Add(animeWalk=new Sprite[frameIndices[(int)AnimeSprite.walk].Length]);
+		animeSprites.Add(animeJump=new Sprite[frameIndices[(int)AnimeSprite.jump].Length]);
+		animeSprites.Add(animeDamage=new Sprite[frameIndices[(int)AnimeSprite.damage].Length]);
+		animeSprites.Add(animeTubure=new Sprite[frameIndices[(int)AnimeSprite.tubure].Length]);
+		animeSprites.Add(animeDeath=new Sprite[frameIndices[(int)AnimeSprite.death].Length]);
+		animeSprites.Add(animeReserve = new Sprite[frameIndices[(int)AnimeSprite.reserve].Length]);
+		animeSprites.Add(animeAttack = new Sprite[frameIndices[(int)AnimeSprite.attack].Length]);
+		animeSprites.Add(animeExtra = new Sprite[frameIndices[(int)AnimeSprite.extra].Length]);
 									  //	パラメータセッティング
 		parameterRate=temp.parameterRate;
 
-		int sindex = temp.spriteID*12;//	全体の頭
-		spriteHeadID = sindex;
+		int spriteHead = temp.spriteID*12;//	全体の頭
+		spriteHeadID = spriteHead;
 		spriteCharID = temp.spriteID;
 
-		for (int i = 0; i < skindex.Count; i++){
-			for (int j = 0; j < skindex[i].Length; j++){
-				sslist[i][j]=DataBase.GetSprite(1,sindex+skindex[i][j]);
+		for (int i = 0; i < frameIndices.Count; i++){
+			for (int j = 0; j < frameIndices[i].Length; j++){
+				animeSprites[i][j]=DataBase.GetSprite(1,spriteHead+frameIndices[i][j]);
 			}
 		}
 
@@ -225,25 +225,25 @@ public class Player : CharBase {
 			ItemList.main.SetE (0);
 			//	装備アイテムのデータをデバック変数からGET 常設
 			if(DataBase.baseTestItemFlag==1){
-				string[] getag= DataBase.baseTestItem.Split(',');
-				if(getag.Length==1 && getag[0]==string.Empty){
-					getag=new string[0];
+				string[] testItems= DataBase.baseTestItem.Split(',');
+				if(testItems.Length==1 && testItems[0]==string.Empty){
+					testItems=new string[0];
 				}else{
-					int[] id=new int[getag.Length];
-					int[] sp=new int[getag.Length];
-					int[] lv=new int[getag.Length];
-					for(int i=0;i<getag.Length;i++){
-						string[] dt=getag[i].Split('@');
-						for (int j = 0; j < dt.Length; j++)
+					int[] id=new int[testItems.Length];
+					int[] sp=new int[testItems.Length];
+					int[] lv=new int[testItems.Length];
+					for(int i=0;i<testItems.Length;i++){
+						string[] fields=testItems[i].Split('@');
+						for (int j = 0; j < fields.Length; j++)
 						{
 							if(j==0){
-								id[i]=CsvReader.Int(dt[j]);
+								id[i]=CsvReader.Int(fields[j]);
 							}
 							if(j==1){
-								sp[i]=CsvReader.Int(dt[j]);
+								sp[i]=CsvReader.Int(fields[j]);
 							}
 							if(j==2){
-								lv[i]=CsvReader.Int(dt[j]);
+								lv[i]=CsvReader.Int(fields[j]);
 							}
 						}
 					}
@@ -381,9 +381,9 @@ public class Player : CharBase {
                 }
                 if (debugSPRate){
                     debugSPRateTweenCnt +=  ( Time.unscaledDeltaTime*0.5f);
-                    float ms = Info.fastforwardVol + 1;
-                    if (debugSPRateTweenCnt >= ms){
-                        debugSPRateTweenCnt = ms;
+                    float maxRate = Info.fastforwardVol + 1;
+                    if (debugSPRateTweenCnt >= maxRate){
+                        debugSPRateTweenCnt = maxRate;
                     }
                     Frame.SetFrameState(Frame.FrameState.cool, true);
                 }
@@ -407,9 +407,9 @@ public class Player : CharBase {
             
 
             if (Info.main.place == Info.Place.fall){//	奈落の底に落ちたら移動速度が上がる
-				float p = 2.0f;
+				float fallSpeedRate = 2.0f;
 				jumpFlag=true;
-				rb2d.velocity = new Vector2((baseMoveSP + baseMoveSP * (ItemList.main.addmove / 100.0f)) * p* spRate * mx, 0);
+				rb2d.velocity = new Vector2((baseMoveSP + baseMoveSP * (ItemList.main.addmove / 100.0f)) * fallSpeedRate* spRate * mx, 0);
 			}
 			else
 			{
@@ -421,7 +421,7 @@ public class Player : CharBase {
 	    pushJ = false;
     }
 
-	public float GetSullness(){return fullness;}
+	public float GetFullness(){return fullness;}
 
 	/// <summary>毎フレーム更新</summary>
 	void Update (){
@@ -439,7 +439,7 @@ public class Player : CharBase {
 				}
 			}
 
-			if ((bool)hpbar) {
+			if (hpbar) {
 				hpbar.SetUpdate (HPMAX, hp);
 				if(hpbar.state){
 					hpcnt+=Time.unscaledDeltaTime;
@@ -582,7 +582,7 @@ public class Player : CharBase {
 	}
 
 	//	HPの割合(%)を返す
-	public int GetHPP(){return (int)((float)(int)hp/(float)(int)HPMAX*100f);}
+	public int GetHPP(){return (int)((float)(int)hp/(int)HPMAX*100f);}
 
 	//	死亡時呼ばれる	ブースト設定
 	public bool CheckCMBonus(){
@@ -607,9 +607,9 @@ public class Player : CharBase {
 	}
 
 	/// <summary>満腹度を回復する</summary>
-	public void RecoverFullness(int p1){
-        fullness+=p1;
-        print("腹回復"+p1);
+	public void RecoverFullness(int amount){
+        fullness+=amount;
+        print("腹回復"+amount);
 		if(fullness>100.9f){
 			fullness=100.9f;
 		}
@@ -617,8 +617,8 @@ public class Player : CharBase {
 	}
 
 	/// <summary>最大HPを上げる</summary>
-	public void AddHP(int p1){
-		raiseHP+=p1;
+	public void AddHP(int amount){
+		raiseHP+=amount;
 		if(raiseHP>256){
 			raiseHP=256;
 		}
@@ -626,8 +626,8 @@ public class Player : CharBase {
 	}
 
 	/// <summary>アイテム使用時に呼ばれる</summary>
-	public void Recover(float p1){
-		hp+=p1;
+	public void Recover(float amount){
+		hp+=amount;
 		if(hp>HPMAX){
 			hp=HPMAX;
 		}
@@ -635,8 +635,8 @@ public class Player : CharBase {
 	}
 
 	/// <summary>HPを割合で回復する</summary>
-	public void RecoverPercent(float p1){
-		hp+= HPMAX*(p1/100);
+	public void RecoverPercent(float percent){
+		hp+= HPMAX*(percent/100);
 		if (hp > HPMAX){
 			hp = HPMAX;
 		}
@@ -644,23 +644,23 @@ public class Player : CharBase {
 	}
 
 	/// <summary>攻撃力を上げる</summary>
-	public void AddSTR(int p1){
-		raiseSTR+=p1;
+	public void AddSTR(int amount){
+		raiseSTR+=amount;
 		StatusUpdate();
 	}
 
     /// <summary>経験取得時に呼ばれる</summary>
-    public void AddEXP(int p1,bool effect=true){
-		if(p1==0){return;}
+    public void AddEXP(int amount,bool effect=true){
+		if(amount==0){return;}
 		int lv=Info.main.exptable.GetLV (totalEXP);
 		if(lv>=(int)Info.main.exptable.lvMax-1){
-			Info.main.SetExp((int)totalEXP,p1);
+			Info.main.SetExp((int)totalEXP,amount);
 			return;
 		}
 		oldHPMAX=HPMAX;
 		oldSTR=STR;
-		totalEXP+=p1;
-		Info.main.SetExp((int)totalEXP,p1);
+		totalEXP+=amount;
+		Info.main.SetExp((int)totalEXP,amount);
 		if(Info.main.exptable.GetNextEXP(lv) <= totalEXP){
 			StartCoroutine (LVUP (effect));
 		}
@@ -770,7 +770,7 @@ public class Player : CharBase {
 				badFullness2.transform.localPosition+=Vector3.up*16;
 			}
 		}
-		if ((bool)hpbar) {
+		if (hpbar) {
 			hpbar.SetUpdate (HPMAX, hp);
 		}
 	}
@@ -798,7 +798,7 @@ public class Player : CharBase {
 		if (unitexpNeed <= 0){
 			return "0% / 100%";
 		}
-		return string.Empty + (int)(((float)unitexp / (float)unitexpNeed) * 100) + "% / 100%";
+		return string.Empty + (int)(((float)unitexp / unitexpNeed) * 100) + "% / 100%";
 	}
 	public string GetStringDamage(){
 		int min=0, max = 0;
@@ -876,14 +876,14 @@ public class Player : CharBase {
 
     public void PushDownJ(){
         if (Info.actDont){return;}
-        bool toci = true;
+        bool jumpAllowed = true;
         if(Info.main.GetDoorTouch() || talkObj || Info.main.GetInfoTouch()){
             if (!doorFlag){
-                toci = false;
+                jumpAllowed = false;
             }
         }
-        print("ジャンプキー押す "+doorFlag+"  "+talkObj+"  "+Info.main.GetDoorTouch()+"  "+toci);
-		if (toci){
+        print("ジャンプキー押す "+doorFlag+"  "+talkObj+"  "+Info.main.GetDoorTouch()+"  "+jumpAllowed);
+		if (jumpAllowed){
             pushJ = true;
 		}else
 		{
@@ -908,13 +908,13 @@ public class Player : CharBase {
 		pushJ2=false;
 		if (Info.actDont){return;}
         if(DataBase.baseNewControl == 1 && debugSPRateCnt < 0.25f){
-            bool toci = true;
+            bool jumpAllowed = true;
             if (Info.main.GetDoorTouch() || talkObj || Info.main.GetInfoTouch()){
                 if (!doorFlag){
-                    toci = false;
+                    jumpAllowed = false;
                 }
             }
-            if (toci){
+            if (jumpAllowed){
                 isNewJump=true;
             }
         }
@@ -929,16 +929,16 @@ public class Player : CharBase {
 	public int Gold{get{return myCoin;}}	//	お金プロパティ
 
     /// <summary>お金を拾う</summary>
-    public void GetCoin(int p1){
-		myCoin+=p1;
+    public void GetCoin(int amount){
+		myCoin+=amount;
 		if(myCoin<=0){
 			myCoin=0;
 		}
 		if(myCoin>99999){
 			myCoin=99999;
 		}
-		if(p1>0){
-			totalCoin+=p1;
+		if(amount>0){
+			totalCoin+=amount;
 			if(totalCoin<=0){
 				totalCoin=0;
 			}
@@ -946,10 +946,10 @@ public class Player : CharBase {
 		StatusUpdate();
 	}
 
-    void OnTriggerStay2D(Collider2D c){
-		if(c.tag=="Grave"){
+    void OnTriggerStay2D(Collider2D collision){
+		if(collision.tag=="Grave"){
 			isHitGrave=true;
-			hitGrave=c.gameObject;
+			hitGrave=collision.gameObject;
 		}
 	}
 	GameObject hitGrave;
@@ -988,11 +988,11 @@ public class Player : CharBase {
 
 	GameObject talkObj;
 	TalkSwitch talkSwitch;
-	public void SetTalkIcon(TalkSwitch p1){
-		if(p1){
+	public void SetTalkIcon(TalkSwitch talk){
+		if(talk){
 			if(!talkObj){
-				talkObj=Instantiate(p1.talkIcon,transform,false);
-				talkSwitch=p1;
+				talkObj=Instantiate(talk.talkIcon,transform,false);
+				talkSwitch=talk;
 			}
 		}else{
 			if(talkObj){
@@ -1011,8 +1011,8 @@ public class Player : CharBase {
     }
 
 	//	レベルを増減させる
-	public void LvAdd(int p1){
-		int baselv=(int)(LV-1)+p1;
+	public void LvAdd(int amount){
+		int baselv=(int)(LV-1)+amount;
 		if(baselv<=0){
 			totalEXP=0;
 			baselv=0;

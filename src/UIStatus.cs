@@ -28,10 +28,10 @@ public class UIStatus : MonoBehaviour
 	{
 		
 		string colorSet = "<color=#ffffff>";
-		if ((int)Info.main.pc.GetSullness() <= 30) {
+		if ((int)Info.main.pc.GetFullness() <= 30) {
 			colorSet = "<color=#ffff00>";
 		}
-		if ((int)Info.main.pc.GetSullness() <= 0) {
+		if ((int)Info.main.pc.GetFullness() <= 0) {
 			colorSet = "<color=#ff0000>";
 		}
 
@@ -46,7 +46,7 @@ public class UIStatus : MonoBehaviour
 		textHP.text = "" + Info.main.pc.GetStringHp();
 		textPower.text = "" + Info.main.pc.GetStringPower();
 		textDamage.text = "" + Info.main.pc.GetStringDamage();
-		textFullness.text = "" + colorSet + (int)Info.main.pc.GetSullness() + "% / 100%</color>";
+		textFullness.text = "" + colorSet + (int)Info.main.pc.GetFullness() + "% / 100%</color>";
 		textNextLv.text = "" + Info.main.pc.GetStringNextLv();
 		textName.text = "" + DataBase.dataPlayer[Info.main.playerID].name.GetText();
 		textLv.text = "LV." + Info.main.pc.LV;
