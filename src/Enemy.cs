@@ -137,8 +137,8 @@ public class Enemy : CharBase
     private bool isLoadComplete = false;
 
 
-    private int actplaynum = 0;
-    private int actplaynum2 = 0;
+    private int actPhase = 0;
+    private int actPattern = 0;
 
 
 
@@ -217,46 +217,46 @@ public class Enemy : CharBase
         for (int i = 0; i < temp.action.Length; i++)
         {
             Debug.Log(temp.action[i]);
-            string[] strA = temp.action[i].Split('-');
-            acts.Add(new Acts() { acthp = int.Parse(strA[0]) });
-            string[] strB = strA[1].Split('+');
-            for (int j = 0; j < strB.Length; j++)
+            string[] phaseParts = temp.action[i].Split('-');
+            acts.Add(new Acts() { acthp = int.Parse(phaseParts[0]) });
+            string[] patterns = phaseParts[1].Split('+');
+            for (int j = 0; j < patterns.Length; j++)
             {
-                int[] intS = strB[j].Split('>').Select(int.Parse).ToArray();
-                acts[i].actid.Add(intS);
+                int[] steps = patterns[j].Split('>').Select(int.Parse).ToArray();
+                acts[i].actid.Add(steps);
             }
         }
 
 
-        var x = new System.Collections.Generic.List<int[]>();
+        var frameIndices = new System.Collections.Generic.List<int[]>();
 
-        x.Add(new int[] { 0, 1, 2, 3 });
-        x.Add(new int[] { 10, 11 });
-        x.Add(new int[] { 4 });
-        x.Add(new int[] { 4, 5, 6, 7 });
-        x.Add(new int[] { 4 });
-        x.Add(new int[] { 8, 9 });
-        x.Add(new int[] { 10 });
-        x.Add(new int[] { 10 });
+        frameIndices.Add(new int[] { 0, 1, 2, 3 });
+        frameIndices.Add(new int[] { 10, 11 });
+        frameIndices.Add(new int[] { 4 });
+        frameIndices.Add(new int[] { 4, 5, 6, 7 });
+        frameIndices.Add(new int[] { 4 });
+        frameIndices.Add(new int[] { 8, 9 });
+        frameIndices.Add(new int[] { 10 });
+        frameIndices.Add(new int[] { 10 });
 
 
-        var y = new System.Collections.Generic.List<Sprite[]>();
-        y.Add(animeWalk = new Sprite[x[(int)AnimeSprite.walk].Length]);
-        y.Add(animeJump = new Sprite[x[(int)AnimeSprite.jump].Length]);
-        y.Add(animeDamage = new Sprite[x[(int)AnimeSprite.damage].Length]);
-        y.Add(animeTubure = new Sprite[x[(int)AnimeSprite.tubure].Length]);
-        y.Add(animeDeath = new Sprite[x[(int)AnimeSprite.death].Length]);
-        y.Add(animeReserve = new Sprite[x[(int)AnimeSprite.reserve].Length]);
-        y.Add(animeAttack = new Sprite[x[(int)AnimeSprite.attack].Length]);
-        y.Add(animeExtra = new Sprite[x[(int)AnimeSprite.extra].Length]);
+        var animeSprites = new System.Collections.Generic.List<Sprite[]>();
+        animeSprites.Add(animeWalk = new Sprite[frameIndices[(int)AnimeSprite.walk].Length]);
+        animeSprites.Add(animeJump = new Sprite[frameIndices[(int)AnimeSprite.jump].Length]);
+        animeSprites.Add(animeDamage = new Sprite[frameIndices[(int)AnimeSprite.damage].Length]);
+        animeSprites.Add(animeTubure = new Sprite[frameIndices[(int)AnimeSprite.tubure].Length]);
+        animeSprites.Add(animeDeath = new Sprite[frameIndices[(int)AnimeSprite.death].Length]);
+        animeSprites.Add(animeReserve = new Sprite[frameIndices[(int)AnimeSprite.reserve].Length]);
+        animeSprites.Add(animeAttack = new Sprite[frameIndices[(int)AnimeSprite.attack].Length]);
+        animeSprites.Add(animeExtra = new Sprite[frameIndices[(int)AnimeSprite.extra].Length]);
 
-        int char_add_id = temp.spriteID * 12;
+        int spriteHead = temp.spriteID * 12;
 
-        for (int i = 0; i < x.Count; i++)
+        for (int i = 0; i < frameIndices.Count; i++)
         {
-            for (int j = 0; j < x[i].Length; j++)
+            for (int j = 0; j < frameIndices[i].Length; j++)
             {
-                y[i][j] = DataBase.GetSprite(1, char_add_id + x[i][j]);
+                animeSprites[i][j] = DataBase.GetSprite(1, spriteHead + frameIndices[i][j]);
             }
         }
 
@@ -290,11 +290,11 @@ public class Enemy : CharBase
 
 
         SetTempData(DataBase.dataEnemy[tempID]);
-        foreach (Transform cd in this.transform)
+        foreach (Transform child in this.transform)
         {
-            if (cd.gameObject.GetComponent<HPBar>())
+            if (child.gameObject.GetComponent<HPBar>())
             {
-                Destroy(cd.gameObject);
+                Destroy(child.gameObject);
             }
         }
 
@@ -322,20 +322,20 @@ public class Enemy : CharBase
     void SelectAction()
     {
 
-        if (acts[actplaynum].actid[actplaynum2].Length <= actorder)
+        if (acts[actPhase].actid[actPattern].Length <= actorder)
         {
             InitAction();
         }
         if (actorder == 0)
         {
-            float[] rates = new float[acts[actplaynum].actid.Count];
-            for (int i = 0; i < acts[actplaynum].actid.Count; i++)
+            float[] rates = new float[acts[actPhase].actid.Count];
+            for (int i = 0; i < acts[actPhase].actid.Count; i++)
             {
-                rates[i] = GetActionRate(acts[actplaynum].actid[i][0]);
+                rates[i] = GetActionRate(acts[actPhase].actid[i][0]);
             }
-            actplaynum2 = Choice.GetChoice(rates);
+            actPattern = Choice.GetChoice(rates);
         }
-        actCoroutine = PlayAction(acts[actplaynum].actid[actplaynum2][actorder]);
+        actCoroutine = PlayAction(acts[actPhase].actid[actPattern][actorder]);
         actorder++;
         reserveFlag = false;
         actionFlag2 = false;
@@ -361,7 +361,7 @@ public class Enemy : CharBase
         if (first)
         {
             actorder = 0;
-            actplaynum2 = 0;
+            actPattern = 0;
             isTama2 = false;
             reserveFlag = false;
             actionFlag2 = false;
@@ -384,9 +384,9 @@ public class Enemy : CharBase
 
         for (int i = 0; i < acts.Count; i++)
         {
-            if (per <= acts[i].acthp && actplaynum < i)
+            if (per <= acts[i].acthp && actPhase < i)
             {
-                actplaynum = i;
+                actPhase = i;
                 InitAction();
             }
         }
@@ -534,11 +534,11 @@ public class Enemy : CharBase
 
     private bool clerk;
 
-    public void SetClerk(bool p1)
+    public void SetClerk(bool isClerk)
     {
-        clerk = p1;
-        reserveFlag = p1;
-        if (hpbar && !p1)
+        clerk = isClerk;
+        reserveFlag = isClerk;
+        if (hpbar && !isClerk)
         {
             hpbar.gameObject.SetActive(true);
         }
@@ -804,13 +804,13 @@ public class Enemy : CharBase
                 break;
             case 16:
                 rb2d.velocity = new Vector2(0, rb2d.velocity.y);
-                Bullet b = Instantiate(bulletTemp, transform, false);
-                b.tempID = 400;
-                b.transform.localPosition += new Vector3(0, 8, 0);
-                b.Turn(dirBool);
-                b.SetParent(this.gameObject);
-                b.transform.SetParent(null, true);
-                b.SetData((int)str, (int)str, (int)knockPower);
+                Bullet bullet = Instantiate(bulletTemp, transform, false);
+                bullet.tempID = 400;
+                bullet.transform.localPosition += new Vector3(0, 8, 0);
+                bullet.Turn(dirBool);
+                bullet.SetParent(this.gameObject);
+                bullet.transform.SetParent(null, true);
+                bullet.SetData((int)str, (int)str, (int)knockPower);
                 Destroy(this.gameObject);
                 break;
             case 17:
@@ -955,11 +955,11 @@ public class Enemy : CharBase
 
 
     }
-    private void TargetTurn(bool access)
+    private void TargetTurn(bool toward)
     {
         if (Info.main.pc != null)
         {
-            if (access)
+            if (toward)
             {
                 if (Info.main.pc.transform.position.x > transform.position.x)
                 {
@@ -1002,7 +1002,7 @@ public class Enemy : CharBase
             directionY = 0;
 
             bool grounded = JumpGroundCheck();
-            bool wallHit = Physics2D.Linecast(transform.position + transform.up * 16, transform.position + transform.right * (float)(-dir) * 20f + transform.up * 16, layerBlock);
+            bool wallHit = Physics2D.Linecast(transform.position + transform.up * 16, transform.position + transform.right * -dir * 20f + transform.up * 16, layerBlock);
             if (wallHit || auto)
             {
                 if (grounded)
