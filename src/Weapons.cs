@@ -65,7 +65,7 @@ public class Weapons : MonoBehaviour
     [HideInInspector]
     public float powerMax;
     private int itemKnock;
-    private Vector3 defefc;
+    private Vector3 swordEffectAngles;
     private int weaponSpriteID;
     float ang;
     bool isFinish;
@@ -82,9 +82,9 @@ public class Weapons : MonoBehaviour
     [HideInInspector]
     public bool dirBool;
 
-    public void SetNum(int p1)
+    public void SetNum(int num)
     {
-        itemNum = p1;
+        itemNum = num;
     }
 
     public string GetText()
@@ -119,18 +119,18 @@ public class Weapons : MonoBehaviour
         {
             swordEffectRenderer.gameObject.SetActive(false);
         }
-        defefc = swordEffectRenderer.gameObject.transform.localRotation.eulerAngles;
+        swordEffectAngles = swordEffectRenderer.gameObject.transform.localRotation.eulerAngles;
     }
 
     public void SetTempID(int id)
     {
         tempID = id;
-        DataBase.DataItem a = DataBase.dataItem[tempID];
-        weaponType = (type)System.Enum.ToObject(typeof(type), a.weaponType);
-        powerMin = a.powerMin;
-        powerMax = a.powerMax;
-        baseAttackSP = a.spRate;
-        knockRate = a.knockBackRate;
+        DataBase.DataItem data = DataBase.dataItem[tempID];
+        weaponType = (type)System.Enum.ToObject(typeof(type), data.weaponType);
+        powerMin = data.powerMin;
+        powerMax = data.powerMax;
+        baseAttackSP = data.spRate;
+        knockRate = data.knockBackRate;
         bodyDis = 0;
 
         if (weaponType == type.Bow)
@@ -176,7 +176,7 @@ public class Weapons : MonoBehaviour
 
         int spriteCategory = 2;
         //弾と同じ見た目使用する武器じゃない
-        if (a.weaponSpriteID == -1)
+        if (data.weaponSpriteID == -1)
         {
             colliderDis = 0f;
             bodyDis = 8f;
@@ -198,7 +198,7 @@ public class Weapons : MonoBehaviour
 
                 for (int i = 0; i < sprite.Length; i++)
                 {
-                    sprite[i] = Bullet.GetSpriteBullet(a.bulletID, i / 2);
+                    sprite[i] = Bullet.GetSpriteBullet(data.bulletID, i / 2);
                 }
             }
 
@@ -225,17 +225,17 @@ public class Weapons : MonoBehaviour
             List<Sprite[]> sprites = new List<Sprite[]>();
             sprites.Add(sprite = new Sprite[numbers[0].Length]);
 
-            int x = a.weaponSpriteID * numbers[0].Length;
+            int rowStart = data.weaponSpriteID * numbers[0].Length;
             for (int i = 0; i < numbers.Count; i++)
             {
                 for (int j = 0; j < numbers[i].Length; j++)
                 {
-                    sprites[i][j] = DataBase.GetSprite(spriteCategory, x + numbers[i][j]);
+                    sprites[i][j] = DataBase.GetSprite(spriteCategory, rowStart + numbers[i][j]);
                 }
             }
         }
-        bulletID = a.bulletID;
-        weaponSpriteID = a.weaponSpriteID;
+        bulletID = data.bulletID;
+        weaponSpriteID = data.weaponSpriteID;
         bulletOffset = new Vector3(bulletOffset.x * -1f, bulletOffset.y, bulletOffset.z);
 
 
@@ -244,20 +244,20 @@ public class Weapons : MonoBehaviour
     public void SetPower2(int min, int max, int itemSp, int knock, int power, float bonusRate)
     {
 
-        int iMin = 0;
-        int iMax = 0;
-        float MySpeed = 100;
+        int weaponMin = 0;
+        int weaponMax = 0;
+        float speed = 100;
         float knockback = 100;
 
-        DataBase.GetWeaponPower(tempID, min, max, itemSp, knock, ref iMin, ref iMax, ref MySpeed, ref knockback);
+        DataBase.GetWeaponPower(tempID, min, max, itemSp, knock, ref weaponMin, ref weaponMax, ref speed, ref knockback);
         attackBonus = bonusRate;
         //攻撃速度計算、１０倍で設定しておく
-        animeSP = MySpeed / 100 * DataBase.baseWeaponSP;
+        animeSP = speed / 100 * DataBase.baseWeaponSP;
 
         knockRate = knockback / 100;
         // +power　は　秤PC
-        powerMin = iMin + power;
-        powerMax = iMax + power;
+        powerMin = weaponMin + power;
+        powerMax = weaponMax + power;
         log = "武器＋PCの力=" + powerMin + "～" + powerMax + ":animeSP=" + animeSP + ":knockRate=" + knockRate;
     }
     public static string log = string.Empty;
@@ -427,9 +427,9 @@ public class Weapons : MonoBehaviour
     }
 
 
-    public void SetParent(GameObject p)
+    public void SetParent(GameObject parent)
     {
-        myParent = p;
+        myParent = parent;
         myParentTag = myParent.tag;
     }
 
@@ -449,10 +449,10 @@ public class Weapons : MonoBehaviour
             float power = Random.Range(powerMin, powerMax) * attackBonus;
             float knock = knockRate;
 
-            float aang = 0;
+            float hitDir = 0;
             if (myParent)
             {
-                aang = collision.gameObject.transform.position.x - myParent.transform.position.x;
+                hitDir = collision.gameObject.transform.position.x - myParent.transform.position.x;
             }
 
             collision.gameObject.GetComponent<CharBase>().Damage(
@@ -462,7 +462,7 @@ public class Weapons : MonoBehaviour
                 knock,
                 false, spid, splv,
                 isMuteki: true,
-                hitDir: aang);
+                hitDir: hitDir);
         }
     }
 
