@@ -53,9 +53,9 @@ public class Action : MonoBehaviour
         {
             return null;
         }
-        float[] per = GetArrayExampleChildList(data, skillRate);
-        int index = Choice.GetChoice(per);
-        if(index==per.Length)
+        float[] weights = GetArrayExampleChildList(data, skillRate);
+        int index = Choice.GetChoice(weights);
+        if(index==weights.Length)
         {
             return null;
         }
@@ -64,18 +64,18 @@ public class Action : MonoBehaviour
 
     float[] GetArrayExampleChildList(ExampleChildList data, float skillRate)
     {
-        float[] temp = new float[data.Length];
+        float[] weights = new float[data.Length];
         Int32 i = 0;
         foreach (var item in data)
         {
-            temp[i] = item.ratio;
+            weights[i] = item.ratio;
             if (item.isSkill == true)
             {
-                temp[i] = temp[i] * skillRate;
+                weights[i] = weights[i] * skillRate;
             }
             i++;
         }
-        return temp;
+        return weights;
     }
 
     void Start()

@@ -46,10 +46,10 @@ public class EXP : MonoBehaviour
 
         for (int i = 0; i < lvMax; i++)   // debug
         {
-            int afterTotalExp = table[i] - lastTotalExp;
+            int neededExp = table[i] - lastTotalExp;
             lastTotalExp = table[i];
 
-            print("■LV " + (i + 1) + "■TotalEXP " + table[i] + "■必要EXP " + afterTotalExp);
+            print("■LV " + (i + 1) + "■TotalEXP " + table[i] + "■必要EXP " + neededExp);
         }
     }
 

@@ -24,32 +24,32 @@ public class Gold : MonoBehaviour
 
     public void DropGold(int volume)
     {
-        int volumeMax = volume;
+        int remaining = volume;
 
-        volumeMax -= PullOut(500, volumeMax, gold500);
+        remaining -= PullOut(500, remaining, gold500);
 
-        volumeMax -= PullOut(100, volumeMax, gold100);
+        remaining -= PullOut(100, remaining, gold100);
 
-        volumeMax -= PullOut(50, volumeMax, gold50);
+        remaining -= PullOut(50, remaining, gold50);
 
-        volumeMax -= PullOut(10, volumeMax, gold10);
+        remaining -= PullOut(10, remaining, gold10);
 
-        volumeMax -= PullOut(5, volumeMax, gold5);
+        remaining -= PullOut(5, remaining, gold5);
 
-        volumeMax -= PullOut(1, volumeMax, gold1);
+        remaining -= PullOut(1, remaining, gold1);
 
 
     }
 
-    private int PullOut( int volume, int volumeMax, int tempID )
+    private int PullOut( int coinValue, int remaining, int tempID )
     {
         int ret = 0;
 
-        int count = volumeMax / volume;
+        int count = remaining / coinValue;
 
         for (int i=0; i<count; i++)
         {
-            ret += volume;
+            ret += coinValue;
 
             GameObject drop = Instantiate(Info.main.itemDrop.gameObject, this.gameObject.transform);//ドロップアイテム
 
@@ -60,7 +60,7 @@ public class Gold : MonoBehaviour
 
             drop.GetComponent<SpriteAnimation>().destroyTime = DataBase.baseDropItemLife;
 
-            print("コインドロップ" + volume);
+            print("コインドロップ" + coinValue);
         }
 
         return ret;

@@ -24,15 +24,15 @@ public class WeaponList : MonoBehaviour
     /// <summary>
     /// 指定オブジェクトの配列番号取得
     /// </summary>
-    /// <param name="a"></param>
+    /// <param name="target"></param>
     /// <returns></returns>
-    public int GetNum(GameObject a)
+    public int GetNum(GameObject target)
     {
         int ret = 0;
         int cnt = 0;
         foreach (var o in obj)
         {
-            if (a == o)
+            if (target == o)
             {
                 ret = cnt;
                 break;
