@@ -40,8 +40,8 @@ public class CameraClamp : MonoBehaviour
     {
       if (top.position.y <= cameraMaxPos.y)
       {
-        float b = (cameraMaxPos.y - cameraMinPos.y) / 2;
-        pos.y = (int)(top.position.y - b);
+        float halfHeight = (cameraMaxPos.y - cameraMinPos.y) / 2;
+        pos.y = (int)(top.position.y - halfHeight);
 
       }
     }
@@ -49,8 +49,8 @@ public class CameraClamp : MonoBehaviour
     {
       if (down.position.y >= cameraMinPosDown.y)
       {
-        float b = (cameraMaxPos.y - cameraMinPos.y) / 2;
-        pos.y = (int)(down.position.y + b + (cameraMinPos.y - cameraMinPosDown.y));
+        float halfHeight = (cameraMaxPos.y - cameraMinPos.y) / 2;
+        pos.y = (int)(down.position.y + halfHeight + (cameraMinPos.y - cameraMinPosDown.y));
 
       }
     }
@@ -59,8 +59,8 @@ public class CameraClamp : MonoBehaviour
     {
       if (left.position.x >= cameraMinPos.x)
       {
-        float a = (cameraMaxPos.x - cameraMinPos.x) / 2;
-        pos.x = (int)(left.position.x + a);
+        float halfWidth = (cameraMaxPos.x - cameraMinPos.x) / 2;
+        pos.x = (int)(left.position.x + halfWidth);
 
         if (right != null && cameraMaxPos.x - cameraMinPos.x >= right.position.x - left.position.x)
         {
@@ -73,8 +73,8 @@ public class CameraClamp : MonoBehaviour
     {
       if (right.position.x <= cameraMaxPos.x)
       {
-        float a = (cameraMaxPos.x - cameraMinPos.x) / 2;
-        pos.x = (int)(right.position.x - a);
+        float halfWidth = (cameraMaxPos.x - cameraMinPos.x) / 2;
+        pos.x = (int)(right.position.x - halfWidth);
         if (left != null && cameraMaxPos.x - cameraMinPos.x >= right.position.x - left.position.x)
         {
           pos.x = (int)(right.position.x + left.position.x) / 2;

@@ -33,8 +33,8 @@ public class CharAttach : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float tempY = Camera.main.transform.position.y;
-        rectLeft.transform.position = new Vector3(rectLeft.transform.position.x, tempY, rectLeft.transform.position.z) ;
-        rectRight.transform.position = new Vector3(rectRight.transform.position.x, tempY, rectRight.transform.position.z) ;
+        float cameraY = Camera.main.transform.position.y;
+        rectLeft.transform.position = new Vector3(rectLeft.transform.position.x, cameraY, rectLeft.transform.position.z) ;
+        rectRight.transform.position = new Vector3(rectRight.transform.position.x, cameraY, rectRight.transform.position.z) ;
     }
 }

@@ -8,16 +8,16 @@ public class ShowedgeCollider : MonoBehaviour
 {
     private EdgeCollider2D thisCollider;
     private Vector2[] points;
-    private Vector3 _t;
+    private Vector3 origin;
 
     // Start is called before the first frame update
     void Start()
     {
-        thisCollider = gameObject.GetComponent("EdgeCollider2D") as EdgeCollider2D;
+        thisCollider = gameObject.GetComponent<EdgeCollider2D>();
         points = thisCollider.points;
         // Points and position are cached once, so later moves or edits show only after Start runs
         // again; rotation and scale are not applied.
-        _t = thisCollider.transform.position;
+        origin = thisCollider.transform.position;
     }
 
     void OnDrawGizmos()
@@ -26,8 +26,8 @@ public class ShowedgeCollider : MonoBehaviour
         for (int i = 0; points != null && i < points.Length - 1; i++)
         {
             Gizmos.DrawLine(
-                new Vector3(points[i].x + _t.x, points[i].y + _t.y),
-                new Vector3(points[i + 1].x + _t.x, points[i + 1].y + _t.y));
+                new Vector3(points[i].x + origin.x, points[i].y + origin.y),
+                new Vector3(points[i + 1].x + origin.x, points[i + 1].y + origin.y));
         }
     }
 }

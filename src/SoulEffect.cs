@@ -35,12 +35,12 @@ public class SoulEffect : MonoBehaviour
             Sound.PitchUp(7);
             Sound.Play(36, 7, true);
             Destroy(gameObject, 0);
-            GameObject ho = Instantiate(hitEffect, transform, false);
-            ho.transform.position += Vector3.up * GetComponent<SpriteRenderer>().bounds.size.y / 2;
+            GameObject effect = Instantiate(hitEffect, transform, false);
+            effect.transform.position += Vector3.up * GetComponent<SpriteRenderer>().bounds.size.y / 2;
             // The effect is detached so it outlives this object, whose Destroy takes effect at the
             // end of the frame.
-            ho.transform.SetParent(null, true);
-            Destroy(ho, 1f);
+            effect.transform.SetParent(null, true);
+            Destroy(effect, 1f);
         }
     }
 
