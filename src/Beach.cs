@@ -15,7 +15,7 @@ public class Beach : MonoBehaviour
     public GameObject copy;
     public int copyMax = 10;
 
-    GameObject[] obj;
+    GameObject[] copies;
 
     public Transform parent;
 
@@ -24,7 +24,7 @@ public class Beach : MonoBehaviour
 
 
 
-    float w2;
+    float spacing;
     float[] moveLength;
 
     public bool isRealTime;
@@ -37,33 +37,33 @@ public class Beach : MonoBehaviour
     Vector3 basePos;
     void Start()
     {
-        // Normalized so that moveLength is measured in the same units as w2.
+        // Normalized so that moveLength is measured in the same units as spacing.
         moveDir = moveDir.normalized;
-        w2 = w * scale;
+        spacing = w * scale;
         dir = 1;
         if (SP < 0)
         {
             dir = -1;
         }
-        obj = new GameObject[copyMax];
+        copies = new GameObject[copyMax];
         moveLength = new float[copyMax];
 
         for (int i = 0; i < copyMax; i++)
         {
-            obj[i] = Instantiate(copy, parent, false);
-            if (obj[i].GetComponent<Image>())
+            copies[i] = Instantiate(copy, parent, false);
+            if (copies[i].GetComponent<Image>())
             {
-                obj[i].GetComponent<RectTransform>().anchoredPosition3D = gameObject.GetComponent<RectTransform>().anchoredPosition3D + moveDir * i * w2 * 1;
+                copies[i].GetComponent<RectTransform>().anchoredPosition3D = gameObject.GetComponent<RectTransform>().anchoredPosition3D + moveDir * i * spacing;
             }
             else
             {
-                obj[i].transform.localPosition = transform.localPosition;
-                obj[i].transform.localPosition += moveDir * i * w2 * 1;
+                copies[i].transform.localPosition = transform.localPosition;
+                copies[i].transform.localPosition += moveDir * i * spacing;
             }
 
-            // Each copy's distance from basePos along moveDir; copy i starts at i * w2, e.g. 0,
-            // 32, 64 with w 32 and scale 1.
-            moveLength[i] = i * w2;
+            // Each copy's distance from basePos along moveDir; copy i starts at i * spacing, e.g.
+            // 0, 32, 64 with w 32 and scale 1.
+            moveLength[i] = i * spacing;
         }
         if (GetComponent<RectTransform>())
         {
@@ -85,46 +85,46 @@ public class Beach : MonoBehaviour
         var scale = 1f;
         if(canvas)
             scale = 1f / canvas.transform.localScale.x;
-        int sortCnt = 0;
-        foreach (GameObject o in obj)
+        int index = 0;
+        foreach (GameObject o in copies)
         {
             if (o.GetComponent<Image>())
             {
-                o.GetComponent<RectTransform>().anchoredPosition3D = basePos + moveDir * moveLength[sortCnt];
+                o.GetComponent<RectTransform>().anchoredPosition3D = basePos + moveDir * moveLength[index];
             }
             else
             {
-                o.transform.localPosition = basePos + moveDir * moveLength[sortCnt];
+                o.transform.localPosition = basePos + moveDir * moveLength[index];
             }
 
             if (isRealTime)
             {
-                moveLength[sortCnt] += Time.unscaledDeltaTime * SP;
+                moveLength[index] += Time.unscaledDeltaTime * SP;
             }
             else
             {
-                moveLength[sortCnt] += Time.deltaTime * SP * scale;
+                moveLength[index] += Time.deltaTime * SP * scale;
             }
 
             if (SP > 0)
             {
-                // Forward wrap keeps the overshoot: with w2 32 and copyMax 10, a length of 290
+                // Forward wrap keeps the overshoot: with spacing 32 and copyMax 10, a length of 290
                 // passes 288, 290 % 288 = 2, so the copy restarts at -30.
-                if (moveLength[sortCnt] > w2 * (copyMax - 1))
+                if (moveLength[index] > spacing * (copyMax - 1))
                 {
-                    moveLength[sortCnt] = -w2 + moveLength[sortCnt] % (w2 * (copyMax - 1));
+                    moveLength[index] = -spacing + moveLength[index] % (spacing * (copyMax - 1));
                 }
             }
             else
             {
-                // Backward wrap mirrors it: with w2 32 and copyMax 10, -33 % -32 is -1 in C#, so
-                // the copy moves to 288 - 1 = 287.
-                if (moveLength[sortCnt] < -w2)
+                // Backward wrap mirrors it: with spacing 32 and copyMax 10, -33 % -32 is -1 in C#,
+                // so the copy moves to 288 - 1 = 287.
+                if (moveLength[index] < -spacing)
                 {
-                    moveLength[sortCnt] = w2 * (copyMax - 1) + moveLength[sortCnt] % -w2;
+                    moveLength[index] = spacing * (copyMax - 1) + moveLength[index] % -spacing;
                 }
             }
-            sortCnt++;
+            index++;
         }
     }
 }
