@@ -34,21 +34,21 @@ public class DebugItem : UIBehaviour
 
         num = count;   //今回表示すべき番号を取得
 
-        int i = itemctrl.GetComponent<ItemControllerLimited>().listid[count];   // 表示するnum
+        int id = itemctrl.GetComponent<ItemControllerLimited>().listid[count];   // 表示するnum
         // The ID is zero-padded to three digits, so ID 7 shows as 007.
-        uiText.text = i.ToString("000");
+        uiText.text = id.ToString("000");
 
         if (itemctrl.GetComponent<ItemControllerLimited>().type == ItemControllerLimited.IconType.player)   // アクセサリー
         {
             // Accessories use sprite sheet 1 at spriteID times 12, so spriteID 3 gives frame 36.
             // Items use sheet 0 at spriteID.
-            int j = DataBase.dataPlayer[i].spriteID * 12;   // コスチューム共通位置
-            uiIcon.sprite = DataBase.GetSprite(1, j);
+            int frame = DataBase.dataPlayer[id].spriteID * 12;   // コスチューム共通位置
+            uiIcon.sprite = DataBase.GetSprite(1, frame);
         }
         else   // アイテム
         {
-            int j = DataBase.dataItem[i].spriteID;
-            uiIcon.sprite = DataBase.GetSprite(0, j);
+            int frame = DataBase.dataItem[id].spriteID;
+            uiIcon.sprite = DataBase.GetSprite(0, frame);
         }
 
         if (num == itemctrl.GetComponent<ItemControllerLimited>().selectID)
