@@ -66,9 +66,9 @@ public class Block : MonoBehaviour
 
     bool fall = true;
 
-    public void SetID(int p1)
+    public void SetID(int id)
     {
-        id = p1;
+        this.id = id;
     }
 
 
@@ -143,9 +143,9 @@ public class Block : MonoBehaviour
     /// Multiplies the current speed, so repeated calls compound, e.g. -100 times 0.5 twice gives
     /// -25.
     /// </summary>
-    public void SetFallSPRatio(float p1)
+    public void SetFallSPRatio(float ratio)
     {
-        sp *= p1;
+        sp *= ratio;
     }
 
     // Update is called once per frame
@@ -180,11 +180,11 @@ public class Block : MonoBehaviour
 
             // A FallBlock collider 1 to 2 units below halts the block for this step without ending
             // the fall, so it resumes once that collider moves away.
-            RaycastHit2D hit = Physics2D.Linecast((Vector2)(transform.position - transform.up), (Vector2)(transform.position - transform.up * 2), layerMask);
+            RaycastHit2D hit = Physics2D.Linecast(transform.position - transform.up, transform.position - transform.up * 2, layerMask);
 
             if (hit.collider != null)
             {
-                print((string.Empty + hit.collider.gameObject.name + " " + name));
+                print(hit.collider.gameObject.name + " " + name);
                 rb2d.velocity = Vector3.zero;
             }
             else
@@ -192,9 +192,9 @@ public class Block : MonoBehaviour
                 rb2d.velocity = Vector3.up * sp;
             }
 
-            var h = Physics2D.Linecast(p0, p1, layerGround);
+            var groundHit = Physics2D.Linecast(p0, p1, layerGround);
             // A hit on this block's own collider does not count as ground.
-            if (h.collider != null && h.collider.gameObject != gameObject)
+            if (groundHit.collider != null && groundHit.collider.gameObject != gameObject)
             {
                 rb2d.velocity = Vector3.zero;
                 fall = false;
@@ -302,10 +302,8 @@ public class Block : MonoBehaviour
 
     void NewObject()
     {
-        GameObject obj = null;
-
         // Spawned at this block's world position with no rotation.
-        obj = Instantiate(change, gameObject.transform.position, Quaternion.identity);
+        GameObject obj = Instantiate(change, gameObject.transform.position, Quaternion.identity);
 
         SetTempID(id, type, obj, log);
 
