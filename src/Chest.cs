@@ -75,10 +75,10 @@ public class Chest : MonoBehaviour {
 	//ブロックのランダム変化
 	float[] blockChange = new float[4];
 
-	public void SetSprite(Sprite s1, Sprite s2)
+	public void SetSprite(Sprite closedSprite, Sprite openSprite)
 	{
-		GetComponent<SpriteRenderer> ().sprite = s1;
-		open = s2;
+		GetComponent<SpriteRenderer> ().sprite = closedSprite;
+		open = openSprite;
 	}
 
 	// Use this for initialization
@@ -237,24 +237,24 @@ public class Chest : MonoBehaviour {
 	void BlockChangeTarget(GameObject obj)
 	{
 		//選ばれるサンプルに確率を引き渡す
-		int c = Choice.GetChoice(blockChange);
+		int choice = Choice.GetChoice(blockChange);
 
 		//確率パーセント
 		float kakuritu = 0;
 
 		//0（変化しないブロック）が選ばれた場合
-		if (c == 0) {
+		if (choice == 0) {
 			//通過対象が絶対変化対象と同じ場合
 			if (certainty == obj) {
 				//選ばれるサンプルに確率を引き渡すが0は適応されない
-				c = Choice.GetChoice (new float[] { blockChange [1], blockChange [2], blockChange [3] });
+				choice = Choice.GetChoice (new float[] { blockChange [1], blockChange [2], blockChange [3] });
 				//そのため一つシフトする
-				c ++;
+				choice ++;
 
 				//0を除いた確率一覧を作成
 				float[] temp = new float[]{ blockChange [1], blockChange [2], blockChange [3] };
 				//算出
-				kakuritu = GetKakuritu(c-1, temp, "blockChange");
+				kakuritu = GetKakuritu(choice-1, temp, "blockChange");
 			} else {
 				return;
 			}
@@ -263,35 +263,35 @@ public class Chest : MonoBehaviour {
 		else {
 			//0のなしも含めた確率一覧を作成
 			float[] temp = blockChange;
-			//通常の算出方式　cは0が除かれているのでcで演算をしてもズレは生じない
-			kakuritu = GetKakuritu (c, temp,"blockChange normal");
+			//通常の算出方式　choiceは0が除かれているのでchoiceで演算をしてもズレは生じない
+			kakuritu = GetKakuritu (choice, temp,"blockChange normal");
 		}
 
 		//%表記用の文言
-		string p2 = "パンドラで敵に変化:確率=" + kakuritu + "%";
+		string changeLog = "パンドラで敵に変化:確率=" + kakuritu + "%";
 		//様々な状態に変化させる
-		switch (c)
+		switch (choice)
 		{
 		case 1:
 			ChangeObjs(change.tempEnemy, 
 				obj, 
 				DataBase.GetFloorRare<DataBase.DataEnemy>(FillIn.Floor, rareMin,rareMax, DataBase.dataEnemy),
 				Block.Type.enemy,
-				p2);
+				changeLog);
 			break;
 		case 2:
-				p2 = "パンドラで宝に変化:確率=" + kakuritu + "%";
+				changeLog = "パンドラで宝に変化:確率=" + kakuritu + "%";
 			ChangeObjs(change.tempChest,
 				obj,
 				DataBase.GetFloorRare<DataBase.DataChest>(FillIn.Floor, rareMin, rareMax, DataBase.dataChest),
 				Block.Type.chest,
-				p2);
+				changeLog);
 			break;
 		case 3:
-				p2 = "パンドラでトゲに変化:確率=" + kakuritu + "%";
+				changeLog = "パンドラでトゲに変化:確率=" + kakuritu + "%";
 			ChangeObjs(change.tempTrap,
 				obj,0,
-				Block.Type.trap,p2);
+				Block.Type.trap,changeLog);
 			break;
 		}
 	}
@@ -299,11 +299,11 @@ public class Chest : MonoBehaviour {
 	/// <summary>
 	/// テーブルの数値から表記上の確率を算出する
 	/// </summary>
-	/// <param name="p"></param>
-	/// <param name="temparray"></param>
+	/// <param name="index"></param>
+	/// <param name="ratios"></param>
 	/// <param name="test"></param>
 	/// <returns></returns>
-	float GetKakuritu(int p, float[] temparray,string test = "")
+	float GetKakuritu(int index, float[] ratios,string test = "")
 	{
 		//確率パーセントの格納、返し
 		float kakuritu = 0;
@@ -311,14 +311,14 @@ public class Chest : MonoBehaviour {
 		float total = 0;
 
 		//全体値を取る
-		foreach (float a in temparray)
+		foreach (float a in ratios)
 			total += a;
 
 		//100%に対する倍率
-		float m = 100 / total;
+		float scale = 100 / total;
 
 		//該当値が100%に占める幅を取る
-		kakuritu = m * (temparray [p]);
+		kakuritu = scale * (ratios [index]);
 
 		return kakuritu;
 	}
@@ -329,26 +329,26 @@ public class Chest : MonoBehaviour {
 	void ChestChangeTarget(GameObject obj)
 	{
 		//選ばれるサンプルに確率を引き渡す
-		int c = Choice.GetChoice (chestChange);
+		int choice = Choice.GetChoice (chestChange);
 
 		//確率パーセント
 		float kakuritu = 0;
 
 		//変化しないが選ばれた場合
-		if (c == 0)
+		if (choice == 0)
 		{
 			//通過対象が絶対変化対象と同じ場合
 			if (certainty == obj)
 			{
 				//選ばれるサンプルに確率を引き渡すが0は適応されない
-				c = Choice.GetChoice(new float[] { chestChange[1], chestChange[2] });
+				choice = Choice.GetChoice(new float[] { chestChange[1], chestChange[2] });
 				//そのため一つシフトする
-				c++;
+				choice++;
 
 				//0を除いた確率一覧を作成
 				float[] temp = new float[] { chestChange[1], chestChange[2]};
 				//算出
-				kakuritu = GetKakuritu(c - 1, temp, "chestChange");
+				kakuritu = GetKakuritu(choice - 1, temp, "chestChange");
 			}
 			else
 			{
@@ -359,41 +359,41 @@ public class Chest : MonoBehaviour {
 		{
 			//0のなしも含めた確率一覧を作成
 			float[] temp = chestChange;
-			//通常の算出方式　cは0が除かれているのでcで演算をしてもズレは生じない
-			kakuritu = GetKakuritu(c, temp, "chestChange Normal");
+			//通常の算出方式　choiceは0が除かれているのでchoiceで演算をしてもズレは生じない
+			kakuritu = GetKakuritu(choice, temp, "chestChange Normal");
 		}
 
 
 		//%表記用の文言
-		string p2 = "パンドラで敵に変化:確率=" + kakuritu + "%";
+		string changeLog = "パンドラで敵に変化:確率=" + kakuritu + "%";
 		//様々な状態に変化させる
-		switch (c)
+		switch (choice)
 		{
 		case 1:
 			ChangeObjs(change.tempEnemy,
 				obj,
 				DataBase.GetFloorRare<DataBase.DataEnemy>(FillIn.Floor, rareMin, rareMax, DataBase.dataEnemy),
 				Block.Type.enemy,
-				p2);
+				changeLog);
 			break;
 		case 2:
-			p2 = "パンドラでパンドラに変化:確率=" + kakuritu + "%";
+			changeLog = "パンドラでパンドラに変化:確率=" + kakuritu + "%";
 			ChangeObjs(change.tempPandora,
 				obj,
 				DataBase.GetFloorRare<DataBase.DataPandora>(FillIn.Floor, rareMin, rareMax, DataBase.dataPandora),
 				Block.Type.pandora,
-				p2);
+				changeLog);
 			break;
 		}
 	}
 
 	//変化にかかる共通処理
-	void ChangeObjs(GameObject obj, GameObject target, int tempID, Block.Type type, string log)
+	void ChangeObjs(GameObject template, GameObject target, int tempID, Block.Type type, string log)
 	{
 		//対象を選ぶ
 		PandoraOption option = target.GetComponent<PandoraOption> ();
 		//パンドラが持つ設計図と召喚したいテンプレートのデータを元に変化させる
-		option.Change (obj, tempID,type,log);
+		option.Change (template, tempID,type,log);
 	}
 
 	//ChestTriggerから呼び出し
@@ -468,7 +468,7 @@ public class Chest : MonoBehaviour {
 
 				//パンドラエフェクト
 				if (effect && pandoraFlag) {
-					GameObject effect = Instantiate (this.effect) as GameObject;
+					GameObject effect = Instantiate (this.effect);
 					effect.transform.SetParent (this.transform, false);
 					Destroy (effect, 3);
 				}
