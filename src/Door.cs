@@ -9,7 +9,7 @@ public class Door : MonoBehaviour
 
 
     private bool lifeFlag;
-    private float cnt;
+    private float showDelay;
     private float life;
 
 
@@ -28,17 +28,17 @@ public class Door : MonoBehaviour
             Destroy(effect, effect.GetComponent<ParticleSystem>().main.duration + effect.GetComponent<ParticleSystem>().main.startLifetimeMultiplier);
         }
 
-        cnt = 0.3f;
+        showDelay = 0.3f;
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (cnt > 0)
+        if (showDelay > 0)
         {
-            cnt -= Time.deltaTime;
+            showDelay -= Time.deltaTime;
 
-            if (cnt <= 0)
+            if (showDelay <= 0)
             {
                 this.GetComponent<SpriteRenderer>().enabled = true;
             }
@@ -96,10 +96,10 @@ public class Door : MonoBehaviour
         }
     }
 
-    public void SetLife( float p1 )
+    public void SetLife( float time )
     {
         this.lifeFlag = true;
-        this.life = p1;
+        this.life = time;
     }
 
 }

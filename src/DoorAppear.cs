@@ -7,7 +7,7 @@ public class DoorAppear : MonoBehaviour
     public GameObject[] doors;
     public Transform left, right;
 
-    private float w = 0;
+    private float sectionWidth = 0;
     private int index = 0;
     public int split = 4;
 
@@ -19,13 +19,13 @@ public class DoorAppear : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        w = (right.position.x - left.position.x + 32f) / split;
+        sectionWidth = (right.position.x - left.position.x + 32f) / split;
     }
 
     public int NewDoor(float time, int type)
     {
-        index = (int)(Info.main.pc.transform.position.x - left.position.x) / (int)w;
-        float x = left.position.x + (int)(index * w) / 32 * 32 + 16;
+        index = (int)(Info.main.pc.transform.position.x - left.position.x) / (int)sectionWidth;
+        float x = left.position.x + (int)(index * sectionWidth) / 32 * 32 + 16;
         GameObject door = doors[type];
         float y = FillIn.main.transform.position.y + FillIn.elevation + 32f;
         float z = door.transform.position.z;
@@ -46,36 +46,36 @@ public class DoorAppear : MonoBehaviour
 
         Vector3[] ret = new Vector3[3];
 
-        bool[] zero = new bool[this.split];
+        bool[] taken = new bool[this.split];
 
         for (int i = 0; i < this.split; i++)
         {
             if (i == this.index)
             {
-                zero[i] = true;
+                taken[i] = true;
             }
             else
             {
-                zero[i] = false;
+                taken[i] = false;
             }
 
         }
 
         for (int i = 0; i < 3; i++)
         {
-            List<int> list = new List<int>();
+            List<int> free = new List<int>();
 
             for (int p = 0; p < this.split; p++)
             {
-                if (zero[p] == false)
-                    list.Add(p);
+                if (taken[p] == false)
+                    free.Add(p);
             }
 
-            int choice = list[Random.Range(0, list.Count)];
+            int choice = free[Random.Range(0, free.Count)];
 
-            zero[choice] = true;
+            taken[choice] = true;
 
-            float x = left.position.x + (int)(choice * w) / 32 * 32;
+            float x = left.position.x + (int)(choice * sectionWidth) / 32 * 32;
             float y = FillIn.main.transform.position.y + FillIn.elevation + 32f;
             float z = 0;
 
