@@ -21,11 +21,11 @@ public class DropItem : MonoBehaviour
   {
     for (int i = 0; i < dropNum; i++)
     {
-      GameObject dummy = DropRate.Choose2(item);
+      GameObject prefab = DropRate.Choose2(item);
 
-      if (dummy)
+      if (prefab)
       {
-        GameObject drop = Instantiate(dummy, gameObject.transform.position, Quaternion.identity);
+        GameObject drop = Instantiate(prefab, gameObject.transform.position, Quaternion.identity);
         drop.GetComponent<Rigidbody2D>().velocity = new Vector3(Random.Range(0, 60), Random.Range(300, 400), 0);
         Destroy(drop, 6.00f);
       }

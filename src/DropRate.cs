@@ -26,9 +26,9 @@ public class DropRate : MonoBehaviour
 
     public static GameObject Choose2(GameObject[] item)
     {
-        int id = -1;
+        int chosen = -1;
 
-        bool[] flag = new bool[item.Length];
+        bool[] eligible = new bool[item.Length];
         float[] fromWeight = new float[item.Length];
         float[] toWeight = new float[item.Length];
         float weightSum = 0;
@@ -47,7 +47,7 @@ public class DropRate : MonoBehaviour
             if (FillIn.Floor >= item[i].GetComponent<DropRate>().fromFloor)
             {
                 if (item[i].GetComponent<DropRate>().fromFloorMax == -1 || FillIn.Floor <= item[i].GetComponent<DropRate>().fromFloorMax)
-                    flag[i] = true;
+                    eligible[i] = true;
                 else
                     continue;
             }
@@ -62,30 +62,30 @@ public class DropRate : MonoBehaviour
             weightSum += weight;
         }
 
-        float rate = Random.Range(0, weightSum);
+        float roll = Random.Range(0, weightSum);
 
         for (int i = 0; i < item.Length; i++)
         {
-            if (!flag[i])
+            if (!eligible[i])
                 continue;
 
-            if (fromWeight[i] < rate && rate <= toWeight[i])
+            if (fromWeight[i] < roll && roll <= toWeight[i])
             {
-                id = i;
+                chosen = i;
                 break;
             }
         }
 
-        if (id == -1)
+        if (chosen == -1)
         {
             print("choose miss");
             return null;
         }
 
 
-        if (item[id].GetComponent<RandomSelect>())
+        if (item[chosen].GetComponent<RandomSelect>())
         {
-            GameObject ret = item[id].GetComponent<RandomSelect>().GetGameObject();
+            GameObject ret = item[chosen].GetComponent<RandomSelect>().GetGameObject();
 
             if (ret)
                 return ret;
@@ -97,7 +97,7 @@ public class DropRate : MonoBehaviour
         }
         else
         {
-            return item[id];
+            return item[chosen];
         }
 
 
