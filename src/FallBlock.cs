@@ -22,9 +22,9 @@ public class FallBlock : MonoBehaviour
     /// </summary>
     private float pandoraTime;
 
-    private static float pandoraTime2;
+    private static float pandoraWait;
 
-    private static float pandoraTime2_cnt;
+    private static float pandoraWaitElapsed;
 
     /// <summary>
     /// 計測開始フラグ
@@ -74,9 +74,9 @@ public class FallBlock : MonoBehaviour
         startCnt = startTime;
     }
 
-    public void AddStartCnt(float p1)
+    public void AddStartCnt(float seconds)
     {
-        startCnt += p1;
+        startCnt += seconds;
     }
 
     public void StopFall()
@@ -154,8 +154,8 @@ public class FallBlock : MonoBehaviour
     {
         isPandoraTiming = false;
         // 加算カウントを基底値に戻す
-        pandoraTime2 = DataBase.basePandoraWaitTime;
-        pandoraTime2_cnt = 0f;
+        pandoraWait = DataBase.basePandoraWaitTime;
+        pandoraWaitElapsed = 0f;
 
         Debug.LogWarning("パンドラ　カウントリセット");
     }
@@ -194,17 +194,17 @@ public class FallBlock : MonoBehaviour
             if (pandoraOnlyCnt <= 0f) isPandoraOnly = true;
         }
 
-        if (pandoraTime >= DataBase.basePandoraInterval && pandoraTime2 <= 0f && !isPandoraTiming)
+        if (pandoraTime >= DataBase.basePandoraInterval && pandoraWait <= 0f && !isPandoraTiming)
         {
             // 一度きり有効にする
             isPandoraTiming = true;
-            Debug.LogWarning($"{pandoraTime2_cnt}秒経過 パンドラがレートに加わります");
+            Debug.LogWarning($"{pandoraWaitElapsed}秒経過 パンドラがレートに加わります");
         }
         
         // パンドラがすでに落下してるかどうかを考慮しない処理に変更
         pandoraTime += Time.fixedDeltaTime;
-        pandoraTime2 -= Time.fixedDeltaTime;
-        pandoraTime2_cnt += Time.fixedDeltaTime;
+        pandoraWait -= Time.fixedDeltaTime;
+        pandoraWaitElapsed += Time.fixedDeltaTime;
 
         time += Time.fixedDeltaTime;
 
@@ -256,7 +256,7 @@ public class FallBlock : MonoBehaviour
             {
                 float[] rate;
 
-                if (pandoraTime >= DataBase.basePandoraInterval && pandoraTime2 <= 0f || Info.pandoraRate > 1f)
+                if (pandoraTime >= DataBase.basePandoraInterval && pandoraWait <= 0f || Info.pandoraRate > 1f)
                     // パンドラが加算時間を経過していれば、確率リストにパンドラを加える
                     rate = new[]
                         {stoneRate, enemyRate, chestRate, pandoraRate * Info.pandoraRate, trapRate, mimicRate};
@@ -267,13 +267,11 @@ public class FallBlock : MonoBehaviour
                 var fallblockType =
                     Choice.GetChoice(rate);
 
-                var length = rate.Length;
-                var count = fallblockType;
                 var percentTemp = 0f;
                 float sum = 0;
                 foreach (var r in rate) sum += r;
                 float per = 100 / sum;
-                percentTemp = per * rate[count];
+                percentTemp = per * rate[fallblockType];
                 print("落下ブロックの種類 " + fallblockType);
                 tempBlock = block[fallblockType];
                 switch (fallblockType)
@@ -294,7 +292,7 @@ public class FallBlock : MonoBehaviour
                     case 3:
                         pandoraFallStop = true;
                         Debug.LogWarning(
-                            $"パンドラが落下してきます！ time1={pandoraTime}s time2={pandoraTime2_cnt}s {pandoraRate * Info.pandoraRate}");
+                            $"パンドラが落下してきます！ time1={pandoraTime}s time2={pandoraWaitElapsed}s {pandoraRate * Info.pandoraRate}");
                         // 落下したら削除
                         PandoraFallInit2();
                         idSubstitute = DataBase.GetFloor(FillIn.Floor,
@@ -321,40 +319,40 @@ public class FallBlock : MonoBehaviour
             var flashing = false;
             if (tempBlock.GetComponent<Block>() != null && tempBlock.GetComponent<Block>().flashing) flashing = true;
             //同じところには落とさない
-            var children = new System.Collections.Generic.List<int>
+            var columns = new System.Collections.Generic.List<int>
             {
             };
             for (var s = 0; s < sideMax; s++)
             {
                 if (dontFall[s]) continue;
-                children.Add(s);
+                columns.Add(s);
             }
 
-            if (children.Count == 0 && pandoraFallStop)
+            if (columns.Count == 0 && pandoraFallStop)
             {
                 Debug.LogWarning("パンドラ　落とす場所がないため落下中止");
                 pandoraFallStop = false;
             }
 
-            if (children.Count != 0 || flashing)
+            if (columns.Count != 0 || flashing)
             {
                 if (idSubstitute != -1)
                 {
-                    var ales = Instantiate(tempBlock);
-                    if (ales.GetComponent<Block>() != null)
+                    var newBlock = Instantiate(tempBlock);
+                    if (newBlock.GetComponent<Block>() != null)
                     {
-                        ales.GetComponent<Block>().SetFallSPRatio(spRate);
-                        ales.GetComponent<Block>().SetID(idSubstitute);
-                        ales.GetComponent<Block>().log = log;
+                        newBlock.GetComponent<Block>().SetFallSPRatio(spRate);
+                        newBlock.GetComponent<Block>().SetID(idSubstitute);
+                        newBlock.GetComponent<Block>().log = log;
                     }
 
                     var fallpos = fallpivot.position.y + 430f;
 
                     if (flashing)
-                        ales.transform.localPosition =
+                        newBlock.transform.localPosition =
                             new Vector3(firstPos.x + Random.Range(0, sideMax) * 32, fallpos);
                     else
-                        ales.transform.localPosition = new Vector3(firstPos.x + children[Random.Range(0, children.Count)] * 32,
+                        newBlock.transform.localPosition = new Vector3(firstPos.x + columns[Random.Range(0, columns.Count)] * 32,
                             fallpos);
                 }
             }
