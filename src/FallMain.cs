@@ -2,7 +2,7 @@
  * Runs the falling ending. Start fills the staff-roll container with one text per staff entry plus
  * an end marker. It also places a finish object, which Update raises toward the player over 20
  * seconds while pieces spawn below at a fixed interval. At 22.5 seconds Update starts WhiteFade,
- * which relies on endobj from Start. The background shakes every few seconds.
+ * which relies on endMarker from Start. The background shakes every few seconds.
  */
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -58,23 +58,22 @@ public partial class FallMain : MonoBehaviour
             // clone is then activated.
             if (staff.type == 0)
             {
-                var g = Instantiate(bText, parent.transform);
-                g.GetComponentInChildren<Text>().text = staff.text.GetText();
-                g.SetActive(true);
+                var entry = Instantiate(bText, parent.transform);
+                entry.GetComponentInChildren<Text>().text = staff.text.GetText();
+                entry.SetActive(true);
             }
             else
             {
-                var g = Instantiate(sText, parent.transform);
-                g.GetComponentInChildren<Text>().text = staff.text.GetText();
-                g.SetActive(true);
+                var entry = Instantiate(sText, parent.transform);
+                entry.GetComponentInChildren<Text>().text = staff.text.GetText();
+                entry.SetActive(true);
             }
         }
 
         // The end marker is added after all staff entries. EndRoll watches it to know when to stop
         // scrolling.
-        GameObject e = Instantiate(end, parent.transform);
-        e.SetActive(true);
-        endobj = e;
+        endMarker = Instantiate(end, parent.transform);
+        endMarker.SetActive(true);
     }
 
     void InstantiateFinishObj()
@@ -96,7 +95,7 @@ public partial class FallMain : MonoBehaviour
     Vector2 startPos;
     Vector2 goalPos;
 
-    GameObject endobj;
+    GameObject endMarker;
     bool isFinish;
 
 
@@ -126,19 +125,19 @@ public partial class FallMain : MonoBehaviour
 
             if(time >= DataBase.baseFallPointInterval && moveCnt<16f && !movieTest)
             {
-                Vector3 createPos2 = createPos.position;
+                Vector3 spawnPos = createPos.position;
 
                 GameObject obj = null;
 
-                int n = Choice.GetChoice(new float[] { 0 , 1 , 0 });
-                if (n == 0) obj = Instantiate(block);
-                if (n == 1) obj = Instantiate(chest);
-                if (n == 2) obj = Instantiate(toge);
+                int piece = Choice.GetChoice(new float[] { 0 , 1 , 0 });
+                if (piece == 0) obj = Instantiate(block);
+                if (piece == 1) obj = Instantiate(chest);
+                if (piece == 2) obj = Instantiate(toge);
 
                 // Pieces spawn 32 below createPos in one of eight 32-wide columns, because
                 // Random.Range(0, 8) gives 0 to 7.
                 obj.transform.localPosition =
-                    createPos2 + Vector3.down * 32 + Vector3.right * Random.Range(0, 8) * 32 + Vector3.right * 0f;
+                    spawnPos + Vector3.down * 32 + Vector3.right * Random.Range(0, 8) * 32 + Vector3.right * 0f;
 
                 Destroy(obj, 10f);
 
@@ -172,10 +171,10 @@ public partial class FallMain : MonoBehaviour
 
                 backObj.GetComponent<ShakeCamera>().Shake();
 
-                Vector3 p3 = new Vector3(createPos.position.x, -126);
+                Vector3 dustPos = new Vector3(createPos.position.x, -126);
 
                 dustParticle2.transform.localPosition =
-                    p3 + Vector3.down * 32 + Vector3.right * Random.Range(0, 8) * 32;
+                    dustPos + Vector3.down * 32 + Vector3.right * Random.Range(0, 8) * 32;
 
                 dustParticle2.Play();
             }

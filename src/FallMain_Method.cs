@@ -23,24 +23,24 @@ public partial class FallMain
         // Clearing the cool bit makes Frame recompute Time.timeScale.
         Frame.SetFrameState(Frame.FrameState.cool, false);  //トグル表示なしゲーム停止
 
-        float alp = 0f;
+        float alpha = 0f;
         Color color;
 
         while (true)
         {
             // Alpha climbs by deltaTime / 0.3, so the fade takes about 0.3 seconds. It is clamped
             // before being applied, so the loop ends on a fully white frame.
-            alp += Time.deltaTime / 0.3f;
+            alpha += Time.deltaTime / 0.3f;
 
-            if (alp >= 1f)
+            if (alpha >= 1f)
             {
-                alp = 1f;
+                alpha = 1f;
             }
 
-            color = new Color(1f, 1f, 1f, alp);
+            color = new Color(1f, 1f, 1f, alpha);
             fadeImage.color = color;
 
-            if (alp >= 1f)
+            if (alpha >= 1f)
             {
                 break;
             }
@@ -55,17 +55,17 @@ public partial class FallMain
 
         while (true)
         {
-            alp -= Time.deltaTime / 0.3f;
+            alpha -= Time.deltaTime / 0.3f;
 
-            if (alp <= 0f)
+            if (alpha <= 0f)
             {
-                alp = 0f;
+                alpha = 0f;
             }
 
-            color = new Color(1f, 1f, 1f, alp);
+            color = new Color(1f, 1f, 1f, alpha);
             fadeImage.color = color;
 
-            if (alp <= 0f)
+            if (alpha <= 0f)
             {
                 break;
             }
@@ -83,7 +83,7 @@ public partial class FallMain
 
     IEnumerator EndRoll()
     {
-        var r = endobj.GetComponent<RectTransform>();
+        var markerRect = endMarker.GetComponent<RectTransform>();
 
         while (true)
         {
@@ -101,18 +101,18 @@ public partial class FallMain
 
 
 
-            Vector3[] c1 = new Vector3[4];
-            r.GetWorldCorners(c1);
+            Vector3[] markerCorners = new Vector3[4];
+            markerRect.GetWorldCorners(markerCorners);
 
 
-            Vector3[] c2 = new Vector3[4];
-            endrollCanvas.GetWorldCorners(c2);
+            Vector3[] canvasCorners = new Vector3[4];
+            endrollCanvas.GetWorldCorners(canvasCorners);
 
 
             // Unity returns corners as bottom-left, top-left, top-right and bottom-right, so
             // averaging indices 1 and 3 gives a rect's vertical center. The roll stops when the
             // marker's center rises above the canvas's center.
-            if ((c1[3].y + c1[1].y) / 2f > (c2[3].y + c2[1].y) / 2f)
+            if ((markerCorners[3].y + markerCorners[1].y) / 2f > (canvasCorners[3].y + canvasCorners[1].y) / 2f)
             {
                 break;
             }
@@ -181,35 +181,35 @@ public partial class FallMain
     }
 
 
-    public IEnumerator Fade(bool flag)
+    public IEnumerator Fade(bool whiteFirst)
     {
         Info.main.IsMovie = true;
         change.SetSkip(true);
         print("Fade");
 
-        float alp = 0f;
+        float alpha = 0f;
         Color color;
 
         while (true)
         {
-            alp += Time.deltaTime / 1.3f;
+            alpha += Time.deltaTime / 1.3f;
 
-            if (alp >= 1f)
+            if (alpha >= 1f)
             {
-                alp = 1f;
+                alpha = 1f;
             }
 
-            if (flag)
+            if (whiteFirst)
             {
-                color = new Color(1, 1, 1, alp);
+                color = new Color(1, 1, 1, alpha);
             }
             else
             {
-                color = new Color(0, 0, 0, alp);
+                color = new Color(0, 0, 0, alpha);
             }
             fadeImage.color = color;
 
-            if (alp >= 1f)
+            if (alpha >= 1f)
             {
                 break;
             }
@@ -217,23 +217,23 @@ public partial class FallMain
             yield return null;
         }
 
-        if (flag)
+        if (whiteFirst)
         {
             while (true)
             {
-                alp -= Time.deltaTime / 1.3f;
+                alpha -= Time.deltaTime / 1.3f;
 
-                if (alp <= 0f)
+                if (alpha <= 0f)
                 {
-                    alp = 0f;
+                    alpha = 0f;
                 }
 
                 // Alpha stays at 1 while the color runs from white to black. This leaves the
-                // screen black, the same end state as the path where flag is false.
-                color = new Color(alp, alp, alp,1);
+                // screen black, the same end state as the path where whiteFirst is false.
+                color = new Color(alpha, alpha, alpha,1);
                 fadeImage.color = color;
 
-                if (alp <= 0f)
+                if (alpha <= 0f)
                 {
                     break;
                 }
