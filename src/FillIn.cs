@@ -63,10 +63,10 @@ public class FillIn : MonoBehaviour
     public int tenmetuSP = 8;
     public int tenmetuTime = 1;
 
-    private Vector3 po1;
-    private Vector3 po2;
+    private Vector3 rayFrom;
+    private Vector3 rayTo;
 
-    private float testOld = -888f;
+    private float lastCamZ = -888f;
     private float testCamY;
     private Vector2 final;
     private Vector2 finalOld;
@@ -88,23 +88,22 @@ public class FillIn : MonoBehaviour
         Floor = 0;
     }
 
-    public float GetElevation(int setF = -1)
+    public float GetElevation(int floor = -1)
     {
-        float p = 0;
+        float height = 0;
         int f;
         f = Floor;
-        if (setF != -1) f = setF;
-        for (var i = 0; i < f; i++) p += GetIntervalY(i) * interval;
+        if (floor != -1) f = floor;
+        for (var i = 0; i < f; i++) height += GetIntervalY(i) * interval;
 
-        return p;
+        return height;
     }
 
-    public int GetIntervalY(int setF = -1)
+    public int GetIntervalY(int floor = -1)
     {
         int f;
         f = Floor;
-        if (setF != -1) f = setF;
-        var before = f;
+        if (floor != -1) f = floor;
         var interval = 0;
         var index = 0;
         for (var i = 0; i < floorLV.Length; i++)
@@ -117,17 +116,17 @@ public class FillIn : MonoBehaviour
         return interval;
     }
 
-    public int GetSideMax(int setF = -1)
+    public int GetSideMax(int floor = -1)
     {
         int f;
         f = Floor;
-        if (setF != -1) f = setF;
-        var interval = 0;
+        if (floor != -1) f = floor;
+        var max = 0;
         for (var i = 0; i < sideMax.Length; i++)
             if (f >= sideMax[i].fromFloor)
-                interval = sideMax[i].sideMax;
+                max = sideMax[i].sideMax;
 
-        return interval;
+        return max;
     }
 
     public void InitCamera()
@@ -213,9 +212,9 @@ public class FillIn : MonoBehaviour
         ume = 0;
         Info.main.SetF(Floor);
 
-        foreach (var back in back)
+        foreach (var background in back)
         {
-            backSprite = back.GetComponent<SpriteRenderer>().sprite;
+            backSprite = background.GetComponent<SpriteRenderer>().sprite;
             break;
         }
     }
@@ -244,8 +243,8 @@ public class FillIn : MonoBehaviour
         {
             tenmetuCnt += Time.fixedDeltaTime;
 
-            var tenmetu = (int) (tenmetuCnt * tenmetuSP % 2);
-            if (tenmetu == 0)
+            var phase = (int) (tenmetuCnt * tenmetuSP % 2);
+            if (phase == 0)
                 foreach (var t in back)
                     t.GetComponent<SpriteRenderer>().sprite = backPandoraSprite;
             else
@@ -280,8 +279,8 @@ public class FillIn : MonoBehaviour
 
 
             if (cam.transform.position.z == 0)
-                print("FillIn FixedUpdateカメラZ座標" + cam.transform.position.z + " old=" + testOld);
-            testOld = cam.transform.position.z;
+                print("FillIn FixedUpdateカメラZ座標" + cam.transform.position.z + " old=" + lastCamZ);
+            lastCamZ = cam.transform.position.z;
 
             if (camCnt > 2)
             {
@@ -304,11 +303,11 @@ public class FillIn : MonoBehaviour
                 fall.InitDontFallHere(); //先に全部落ちないところは初期化しとく
                 for (var i = 0; i < intervalX; i++)
                 {
-                    po1 = transform.position + (Vector3.right * (interval * i)) +
+                    rayFrom = transform.position + (Vector3.right * (interval * i)) +
                           (Vector3.up * (elevation + interval * 500)) + (Vector3.left * 4f);
-                    po2 = transform.position + (Vector3.right * (interval * i)) +
+                    rayTo = transform.position + (Vector3.right * (interval * i)) +
                           (Vector3.up * (elevation + interval + 16f)) + (Vector3.left * 4f);
-                    Debug.DrawRay(po1, po2 - po1, Color.blue);
+                    Debug.DrawRay(rayFrom, rayTo - rayFrom, Color.blue);
                     var hit = Physics2D.Linecast(
                         transform.position + (Vector3.right * (interval * i)) +
                         (Vector3.up * (elevation + interval * 500)),
@@ -318,23 +317,23 @@ public class FillIn : MonoBehaviour
                     var stack = intervalY;
                     if (hit.collider != null)
                     {
-                        var col = (int) (transform.position.y + elevation + (intervalY * interval + 16));
-                        if (col < 0)
-                            col = col / 32 - 1;
+                        var topRow = (int) (transform.position.y + elevation + (intervalY * interval + 16));
+                        if (topRow < 0)
+                            topRow = topRow / 32 - 1;
                         else
-                            col /= 32;
+                            topRow /= 32;
 
-                        var blk = (int) (hit.collider.gameObject.transform.position.y + 16f);
-                        if (blk < 0)
-                            blk = blk / 32 - 1;
+                        var blockRow = (int) (hit.collider.gameObject.transform.position.y + 16f);
+                        if (blockRow < 0)
+                            blockRow = blockRow / 32 - 1;
                         else
-                            blk /= 32;
-                        stack = col - blk;
-                        po1 = new Vector3(hit.collider.gameObject.transform.position.x - 10,
+                            blockRow /= 32;
+                        stack = topRow - blockRow;
+                        rayFrom = new Vector3(hit.collider.gameObject.transform.position.x - 10,
                             hit.collider.gameObject.transform.position.y + 16f + 2);
-                        po2 = new Vector3(hit.collider.gameObject.transform.position.x + 10,
+                        rayTo = new Vector3(hit.collider.gameObject.transform.position.x + 10,
                             hit.collider.gameObject.transform.position.y + 16f + 2);
-                        Debug.DrawRay(po1, po2 - po1, Color.green);
+                        Debug.DrawRay(rayFrom, rayTo - rayFrom, Color.green);
                     }
 
                     if (stack <= 0)
@@ -343,11 +342,11 @@ public class FillIn : MonoBehaviour
                     }
                     else
                     {
-                        po1 = transform.position + (Vector3.right * (interval * i)) +
+                        rayFrom = transform.position + (Vector3.right * (interval * i)) +
                               (Vector3.up * (elevation + interval + 16f));
-                        po2 = transform.position + (Vector3.right * (interval * i)) +
+                        rayTo = transform.position + (Vector3.right * (interval * i)) +
                               (Vector3.up * (elevation + interval * 500));
-                        Debug.DrawRay(po1, po2 - po1, Color.green);
+                        Debug.DrawRay(rayFrom, rayTo - rayFrom, Color.green);
                         var hits = Physics2D.LinecastAll(
                                 transform.position + (Vector3.right * (interval * i)) +
                                 (Vector3.up * (elevation + interval + 16f)),
@@ -355,7 +354,7 @@ public class FillIn : MonoBehaviour
                                 (Vector3.up * (elevation + interval * 500)), layerHitY) //さっきとレイヤが違う
                             ;
 
-                        var stack2 = 0;
+                        var stacked = 0;
                         foreach (var hit2 in hits)
                         {
                             if (hit2.collider.gameObject.GetComponent<Block>() != null &&
@@ -363,26 +362,26 @@ public class FillIn : MonoBehaviour
                                 continue;
                             count++;
 
-                            stack2++;
-                            if (stack2 >= stack) fall.DontFallHere(i);
+                            stacked++;
+                            if (stacked >= stack) fall.DontFallHere(i);
                         }
                     }
                 }
 
-                po1 = transform.position + (Vector3.up * elevation) +
+                rayFrom = transform.position + (Vector3.up * elevation) +
                       (Vector3.up * (intervalY * interval + interval / 2));
-                po2 = transform.position + (Vector3.up * elevation) +
+                rayTo = transform.position + (Vector3.up * elevation) +
                       (Vector3.up * (intervalY * interval + interval / 2)) +
                       (Vector3.right * interval * intervalX);
-                Debug.DrawRay(po1, po2 - po1, Color.red);
-                var hits2 = Physics2D.LinecastAll(
+                Debug.DrawRay(rayFrom, rayTo - rayFrom, Color.red);
+                var rowHits = Physics2D.LinecastAll(
                     transform.position + (Vector3.up * elevation) +
                     (Vector3.up * (intervalY * interval + interval / 2)),
                     transform.position + (Vector3.up * elevation) +
                     (Vector3.up * (intervalY * interval + interval / 2)) +
                     (Vector3.right * interval * intervalX), layerHit);
 
-                if (hits2.Length >= GetSideMax())
+                if (rowHits.Length >= GetSideMax())
                 {
                     for (var i = 0; i < intervalX; i++)
                         fall.DontFallHere(i);
@@ -481,13 +480,13 @@ public class FillIn : MonoBehaviour
         Info.main.fallobj = new List<GameObject>();
         for (var i = 0; i < intervalX; i++)
         {
-            var obj = Instantiate(this.obj);
-            obj.transform.localPosition = transform.localPosition + new Vector3(i * interval,
+            var block = Instantiate(obj);
+            block.transform.localPosition = transform.localPosition + new Vector3(i * interval,
                 (interval - interval + elevation + ume * interval),
                 0);
-            final = obj.transform.position;
-            obj.transform.parent = transform.parent;
-            Info.main.fallobj.Add(obj);
+            final = block.transform.position;
+            block.transform.parent = transform.parent;
+            Info.main.fallobj.Add(block);
         }
     }
 }
