@@ -36,21 +36,21 @@ public class Grave : MonoBehaviour
 
         isGiftEXP = true;
 
-        float f = 2f;
-        float f2 = 1.5f;
+        float baseExp = 2f;
+        float floorRate = 1.5f;
         // With FillIn.f, baseEnemyRateEXP and baseEnemyRate all equal to 1, the amount is (2 +
         // 2*1*1.5*1)*1 = 5.
-        float f3 = (f + f * FillIn.f * f2 * DataBase.baseEnemyRateEXP)
+        float exp = (baseExp + baseExp * FillIn.f * floorRate * DataBase.baseEnemyRateEXP)
             * DataBase.baseEnemyRate;
 
-        GameObject g = Instantiate(soul, transform, false);
+        GameObject soulObj = Instantiate(soul, transform, false);
         // The soul is detached with its world position kept, so destroying the grave does not take
         // the soul with it.
-        g.transform.SetParent(null, true);
-        g.transform.position += Vector3.up * 45;
-        g.GetComponent<SoulEffect>().Drop(f3);
+        soulObj.transform.SetParent(null, true);
+        soulObj.transform.position += Vector3.up * 45;
+        soulObj.GetComponent<SoulEffect>().Drop(exp);
 
-        Destroy(g, 20f);
+        Destroy(soulObj, 20f);
 
         StartCoroutine(ThroughTime());
     }
