@@ -55,7 +55,7 @@ public class ItemDrop : MonoBehaviour
         effect.transform.SetParent(null, true);
         Destroy(effect, 2);
 
-        switch ((ItemEffect.Type)System.Enum.ToObject(typeof(ItemEffect.Type), DataBase.dataItem[this.tempID].type))
+        switch ((ItemEffect.Type)DataBase.dataItem[this.tempID].type)
         {
             //回復,食品
             case ItemEffect.Type.Food:

@@ -123,7 +123,7 @@ public class ItemEffect : MonoBehaviour
 		Info.main.SetGotobj(DataBase.dataItem[tempID].name.GetText());
 		Info.main.SetVolume(DataBase.dataItem[tempID].effectvalue);
 
-		switch ((ItemEffect.Kouka)System.Enum.ToObject(typeof(ItemEffect.Kouka), DataBase.dataItem[tempID].effect))
+		switch ((ItemEffect.Kouka)DataBase.dataItem[tempID].effect)
 		{
 			case Kouka.HPMaxUp:
 				Info.main.pc.AddHP(vol);
@@ -169,7 +169,7 @@ public class ItemEffect : MonoBehaviour
 
 				Info.main.pc.GetCoin(vol);
 				break;
-		}//switch ((ItemEffect.Kouka)System.Enum.ToObject(typeof(ItemEffect.Kouka), DataBase.dataItem[tempID].effect))
+		}//switch ((ItemEffect.Kouka)DataBase.dataItem[tempID].effect)
 
 	}//void Use2()
 
@@ -212,7 +212,7 @@ public class ItemEffect : MonoBehaviour
 
         string dataMessage = "";
 
-        switch ((ItemEffect.Type)System.Enum.ToObject(typeof(ItemEffect.Type), DataBase.dataItem[tempID].type))
+        switch ((ItemEffect.Type)DataBase.dataItem[tempID].type)
         {
             case ItemEffect.Type.TalkItem:
             case ItemEffect.Type.EXP:
@@ -242,10 +242,10 @@ public class ItemEffect : MonoBehaviour
 				roll.itemType.text = DataBase.dataText[510].text.GetText() + ": " + weaponType;
 
 				//ダメージ判定
-				int min2 = 0, max2 = 0;
+				int damageMin = 0, damageMax = 0;
 				float valueSpeed = 0, valueKnock = 0;
 
-				DataBase.GetWeaponPower(tempID, min, max, sp, knock, ref min2, ref max2, ref valueSpeed, ref valueKnock);
+				DataBase.GetWeaponPower(tempID, min, max, sp, knock, ref damageMin, ref damageMax, ref valueSpeed, ref valueKnock);
 
 				//速度
     			string kassan = "<color=#ffffff>";
@@ -278,7 +278,7 @@ public class ItemEffect : MonoBehaviour
 				if (max > 0)
 					kassan2 = "<color=#96c800>";
 
-				roll.itemDamage.text = "" + DataBase.dataText[511].text.GetText() + ": " + kassan + min2 + "</color> - " + kassan2 + max2 + "</color>";
+				roll.itemDamage.text = "" + DataBase.dataText[511].text.GetText() + ": " + kassan + damageMin + "</color> - " + kassan2 + damageMax + "</color>";
 
 				//特殊
 				roll.itemSpecial.text = "" + DataBase.dataText[514].text.GetText() + ": " + DataBase.GetDataSpecialText(spid, splv);
@@ -303,7 +303,7 @@ public class ItemEffect : MonoBehaviour
                 roll.itemSpeed.gameObject.SetActive(false);
                 roll.itemKnockBack.gameObject.SetActive(false);
 				roll.itemSpecial.gameObject.SetActive(false);
-				roll.itemType.text = DataBase.dataText[510].text.GetText() + ": " + (ItemEffect.Type)System.Enum.ToObject(typeof(ItemEffect.Type), DataBase.dataItem[tempID].type);
+				roll.itemType.text = DataBase.dataText[510].text.GetText() + ": " + (ItemEffect.Type)DataBase.dataItem[tempID].type;
                 dataMessage = DataBase.GetItemDataMessage(tempID);
                 dataMessage = dataMessage.Replace("[volume]", "" + DataBase.dataItem[tempID].effectvalue);
                 roll.itemText.text = dataMessage;
@@ -311,7 +311,7 @@ public class ItemEffect : MonoBehaviour
         }
 
 
-        switch ((ItemEffect.Type)System.Enum.ToObject(typeof(ItemEffect.Type), DataBase.dataItem[tempID].type))
+        switch ((ItemEffect.Type)DataBase.dataItem[tempID].type)
         {
             case ItemEffect.Type.Recovery:
                 roll.itemType.text = DataBase.dataText[510].text.GetText() + ": " + DataBase.dataText[780].text.GetText(); 
@@ -325,7 +325,7 @@ public class ItemEffect : MonoBehaviour
 
     public static void GetSound( int itemTempID )
     {
-		switch ((ItemEffect.Type)System.Enum.ToObject(typeof(ItemEffect.Type), DataBase.dataItem[itemTempID].type))
+		switch ((ItemEffect.Type)DataBase.dataItem[itemTempID].type)
 		{
 			//回復,食品
 			case ItemEffect.Type.Food:
