@@ -6,7 +6,6 @@
  * player's status. SetDrop frees a slot and unequips it if it was worn. Because the state is
  * static, it outlives any one instance until DataInit clears it.
  */
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -61,7 +60,6 @@ public class ItemList : MonoBehaviour
 	private int itemSpChangeType;
 	private int itemKnockChangeType;
 
-	//static new OK
 	public static void DataInit()
 	{
 		// Resetting e before the arrays means no getter can index a slot from the old inventory;
@@ -78,7 +76,6 @@ public class ItemList : MonoBehaviour
 		ItemList.itemSPLV = new int[24];
 	}
 
-	//Awake OK
 	private void Awake()
 	{
 		// Other scripts reach the inventory through ItemList.main, but the data it serves is
@@ -86,19 +83,16 @@ public class ItemList : MonoBehaviour
 		ItemList.main = this;
 	}
 
-	//OK
 	public void SetNewIndex(int index, bool flag)
 	{
 		ItemList.newFlag[index] = flag;
 	}
 
-	//OK
-	public bool GetNewIndex(int p1)
+	public bool GetNewIndex(int index)
 	{
-		return ItemList.newFlag[p1];
+		return ItemList.newFlag[index];
 	}
 
-	//OK
 	public bool GetGet()
 	{
 		// Returns true as soon as one slot is free and false only when all 24 are taken;
@@ -115,17 +109,14 @@ public class ItemList : MonoBehaviour
 		return result;
 	}
 
-	//OK
 	public void TestItem()
 	{
 	}
 
-	//Start OK
 	private void Start()
 	{
 	}
 
-	//OK
 	public int GetMin()
 	{
 		if (ItemList.e == -1)
@@ -135,7 +126,6 @@ public class ItemList : MonoBehaviour
 		return ItemList.itemMin[ItemList.e];
 	}
 
-	//OK
 	public int GetMax()
 	{
 		if (ItemList.e == -1)
@@ -145,7 +135,6 @@ public class ItemList : MonoBehaviour
 		return ItemList.itemMax[ItemList.e];
 	}
 
-	//OK
 	public int GetItemSp()
 	{
 		if (ItemList.e == -1)
@@ -155,7 +144,6 @@ public class ItemList : MonoBehaviour
 		return ItemList.itemSp[ItemList.e];
 	}
 
-	//OK
 	public int GetItemSPID()
 	{
 		if (ItemList.e == -1)
@@ -165,7 +153,6 @@ public class ItemList : MonoBehaviour
 		return ItemList.itemSPID[ItemList.e];
 	}
 
-	//OK
 	public int GetItemSPLV()
 	{
 		if (ItemList.e == -1)
@@ -175,7 +162,6 @@ public class ItemList : MonoBehaviour
 		return ItemList.itemSPLV[ItemList.e];
 	}
 
-	//OK
 	public int GetItemKnock()
 	{
 		if (ItemList.e == -1)
@@ -185,13 +171,11 @@ public class ItemList : MonoBehaviour
 		return ItemList.itemKnock[ItemList.e];
 	}
 
-	//OK
 	public int GetE()
 	{
 		return ItemList.e;
 	}
 
-	//OK
 	public int GetEItemID()
 	{
 		if (ItemList.e == -1)
@@ -201,15 +185,13 @@ public class ItemList : MonoBehaviour
 		return ItemList.itemNum[ItemList.e];
 	}
 
-	//OK
-	public int GetEItemID2(int p1)
+	public int GetEItemID2(int i)
 	{
 		// Has no occupancy check: SetDrop only clears itemBool, so a dropped slot still returns
 		// its last stored id.
-		return ItemList.itemNum[p1];
+		return ItemList.itemNum[i];
 	}
 
-	//OK
 	public void SetE(int i)
 	{
 		// e is assigned before UpdateE because UpdateE reads the equipped slot from it.
@@ -227,19 +209,16 @@ public class ItemList : MonoBehaviour
 		}
 	}
 
-	//OK
 	public void SetUse(int i)
 	{
 		ItemEffect.Use2(ItemList.itemNum[i]);
 	}
 
-	//OK
 	public bool GetBool(int i)
 	{
 		return ItemList.itemBool[i];
 	}
 
-	//OK
 	public void UpdateE()
 	{
 		if (ItemList.e == -1)
@@ -289,7 +268,6 @@ public class ItemList : MonoBehaviour
 		}
 	}
 
-	//OK
 	public void SetDrop(int i)
 	{
 		// Unequips only when the dropped slot is the worn one, ending its special's bonus; the
@@ -308,43 +286,36 @@ public class ItemList : MonoBehaviour
 		ItemList.itemBool[i] = false;
 	}
 
-	//OK
 	public int GetItemSpChangeType()
 	{
 		return this.itemSpChangeType;
 	}
 
-	//OK
 	public int GetItemKnockChangeType()
 	{
 		return this.itemKnockChangeType;
 	}
 
-	//OK
 	public int GetChangeTypeMin()
 	{
 		return this.damageMin;
 	}
 
-	//OK
 	public int GetChangeTypeMax()
 	{
 		return this.damageMax;
 	}
 
-	//OK
 	public int GetPowerMin()
 	{
 		return (int)this.powerMin;
 	}
 
-	//OK
 	public int GetPowerMax()
 	{
 		return (int)this.powerMax;
 	}
 
-	//OK
 	public Sprite GetSprite(int i)
 	{
 		if (ItemList.itemBool[i])
@@ -354,33 +325,28 @@ public class ItemList : MonoBehaviour
 		return null;
 	}
 
-	//OK
 	public bool GetItemWeapon(int i)
 	{
-		// Item table type 2 marks a weapon; this reads itemNum even for an empty slot.
-		return DataBase.dataItem[ItemList.itemNum[i]].type == 2;
+		// Item type Weapon marks a weapon; this reads itemNum even for an empty slot.
+		return DataBase.dataItem[ItemList.itemNum[i]].type == (int)ItemEffect.Type.Weapon;
 	}
 
-	//OK
 	public Weapons.type GetItemType(int i)
 	{
-		return (Weapons.type)Enum.ToObject(typeof(Weapons.type), DataBase.dataItem[ItemList.itemNum[i]].weaponType);
+		return (Weapons.type)DataBase.dataItem[ItemList.itemNum[i]].weaponType;
 	}
 
-	//OK
 	public string GetSpeed(int i)
 	{
 		// Returns the updownItemSp field as text; the slot index argument is not used.
 		return string.Empty + this.updownItemSp;
 	}
 
-	//OK
 	public string GetKnockBack(int i)
 	{
 		return string.Empty + this.updownItemKnock;
 	}
 
-	//OK
 	public void GetPower(ref int min, ref int max)
 	{
 		// Leaves min and max as the caller passed them when nothing is equipped or the equipped
@@ -391,20 +357,19 @@ public class ItemList : MonoBehaviour
 		}
 		if (ItemList.itemBool[ItemList.e] && this.GetItemWeapon(ItemList.e))
 		{
-			float num = 0f;
-			float num2 = 0f;
-			DataBase.GetWeaponPower(ItemList.itemNum[ItemList.e], ItemList.itemMin[ItemList.e], ItemList.itemMax[ItemList.e], ItemList.itemSp[ItemList.e], ItemList.itemKnock[ItemList.e], ref min, ref max, ref num, ref num2);
+			float speed = 0f;
+			float knock = 0f;
+			DataBase.GetWeaponPower(ItemList.itemNum[ItemList.e], ItemList.itemMin[ItemList.e], ItemList.itemMax[ItemList.e], ItemList.itemSp[ItemList.e], ItemList.itemKnock[ItemList.e], ref min, ref max, ref speed, ref knock);
 		}
 	}
 
-	//OK
 	public bool GetUseType(int i)
 	{
 		bool result = false;
 		// True only for an occupied slot with a positive item id whose item type is Weapon.
 		if (ItemList.itemBool[i] && ItemList.itemNum[i] > 0)
 		{
-			ItemEffect.Type type = (ItemEffect.Type)Enum.ToObject(typeof(ItemEffect.Type), DataBase.dataItem[ItemList.itemNum[i]].type);
+			ItemEffect.Type type = (ItemEffect.Type)DataBase.dataItem[ItemList.itemNum[i]].type;
 			if (type != ItemEffect.Type.Weapon)
 			{
 			}
@@ -416,13 +381,11 @@ public class ItemList : MonoBehaviour
 		return result;
 	}
 
-	//OK
 	public ItemEffect.Type GetItemType2(int i)
 	{
-		return (ItemEffect.Type)Enum.ToObject(typeof(ItemEffect.Type), DataBase.dataItem[ItemList.itemNum[i]].type);
+		return (ItemEffect.Type)DataBase.dataItem[ItemList.itemNum[i]].type;
 	}
 
-	//OK
 	public void SetRollItem(int i, MenuItemData roll)
 	{
 		// The sold and value labels are hidden for every inventory slot; a filled slot hands its
@@ -445,36 +408,32 @@ public class ItemList : MonoBehaviour
 		roll.itemSpecial.gameObject.SetActive(false);
 	}
 
-	//OK
 	private void Update()
 	{
 	}
 
-	//OK
 	public void GetNewItem(int tempid, bool newflag = false, TempParam test = null, bool defaultparam = false, int special = 0, int speciallv = 0)
 	{
 		// j counts slots alongside the foreach so the first free slot is written; writing into
 		// itemBool during the loop is allowed because it is an array.
-		int num = tempid;
 		int j = 0;
-		j = 0;
-		foreach (bool flag in ItemList.itemBool)
+		foreach (bool used in ItemList.itemBool)
 		{
-			if (!flag)
+			if (!used)
 			{
 				ItemList.itemBool[j] = true;
-				ItemList.itemNum[j] = num;
+				ItemList.itemNum[j] = tempid;
 				if (this.GetItemWeapon(j))
 				{
-					int num2 = 0;
-					int num3 = 0;
-					int num4 = 0;
-					int num5 = 0;
-					ItemList.GetSetParameter(num, ref num2, ref num3, ref num4, ref num5);
-					ItemList.itemMin[j] = num2;
-					ItemList.itemMax[j] = num3;
-					ItemList.itemKnock[j] = num4;
-					ItemList.itemSp[j] = num5;
+					int min = 0;
+					int max = 0;
+					int knock = 0;
+					int speed = 0;
+					ItemList.GetSetParameter(tempid, ref min, ref max, ref knock, ref speed);
+					ItemList.itemMin[j] = min;
+					ItemList.itemMax[j] = max;
+					ItemList.itemKnock[j] = knock;
+					ItemList.itemSp[j] = speed;
 					ItemList.itemSPID[j] = 0;
 					ItemList.itemSPLV[j] = 0;
 					DataBase.GetSpecial(ref ItemList.itemSPID[j], ref ItemList.itemSPLV[j], ItemList.itemNum[j]);
@@ -515,7 +474,6 @@ public class ItemList : MonoBehaviour
 		}
 	}
 
-	//OK
 	public static int GetSetPowerMin()
 	{
 		// Unity's integer Random.Range excludes its upper bound, so this gives -6 to 5; the speed
@@ -523,25 +481,21 @@ public class ItemList : MonoBehaviour
 		return UnityEngine.Random.Range(-6, 6);
 	}
 
-	//OK
 	public static int GetSetPowerMax()
 	{
 		return UnityEngine.Random.Range(-6, 6);
 	}
 
-	//OK
 	public static int GetSetSpeed()
 	{
 		return UnityEngine.Random.Range(-11, 11);
 	}
 
-	//OK
 	public static int GetSetKnock()
 	{
 		return UnityEngine.Random.Range(-11, 11);
 	}
 
-	//OK
 	public static void GetSetParameter(int id, ref int min, ref int max, ref int knock, ref int speed)
 	{
 		// Rolls offsets so that base plus offset stays at least 1 for both powers, with the
@@ -550,15 +504,15 @@ public class ItemList : MonoBehaviour
 		// -1, giving a total of 1.
 		min = UnityEngine.Random.Range(-6, 6);
 		max = UnityEngine.Random.Range(-6, 6);
-		if (DataBase.dataItem[id].powerMax + (float)max < 1f)
+		if (DataBase.dataItem[id].powerMax + max < 1f)
 		{
 			max = (int)(-DataBase.dataItem[id].powerMax + 1f);
 		}
-		if (DataBase.dataItem[id].powerMin + (float)min > DataBase.dataItem[id].powerMax + (float)max)
+		if (DataBase.dataItem[id].powerMin + min > DataBase.dataItem[id].powerMax + max)
 		{
-			min -= (int)(DataBase.dataItem[id].powerMin + (float)min - (DataBase.dataItem[id].powerMax + (float)max));
+			min -= (int)(DataBase.dataItem[id].powerMin + min - (DataBase.dataItem[id].powerMax + max));
 		}
-		if (DataBase.dataItem[id].powerMin + (float)min < 1f)
+		if (DataBase.dataItem[id].powerMin + min < 1f)
 		{
 			min = (int)(-DataBase.dataItem[id].powerMin + 1f);
 		}
@@ -567,15 +521,15 @@ public class ItemList : MonoBehaviour
 		// Knock and speed offsets are clamped so the percent total never goes below zero. For
 		// example, knockBackRate 0.05 and knock -8 gives -3, so knock becomes -5 and the total is
 		// 0.
-		if (DataBase.dataItem[id].knockBackRate * 100f + (float)knock < 0f)
+		if (DataBase.dataItem[id].knockBackRate * 100f + knock < 0f)
 		{
-			knock = (int)(-(int)(DataBase.dataItem[id].knockBackRate * 100f));
+			knock = -(int)(DataBase.dataItem[id].knockBackRate * 100f);
 		}
 
 		speed = UnityEngine.Random.Range(-11, 11);
-		if (DataBase.dataItem[id].spRate * 100f + (float)speed < 0f)
+		if (DataBase.dataItem[id].spRate * 100f + speed < 0f)
 		{
-			speed = (int)(-(int)(DataBase.dataItem[id].spRate * 100f));
+			speed = -(int)(DataBase.dataItem[id].spRate * 100f);
 		}
 	}
 }
