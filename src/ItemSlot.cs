@@ -5,17 +5,14 @@ using UnityEngine;
 
 public class ItemSlot : MonoBehaviour
 {
-	//OK
 	private void Start()
 	{
 	}
 
-	//OK
 	private void Update()
 	{
 	}
 
-	//OK
 	public void SelectSlot()
 	{
 		if (Info.ctrDont)

@@ -5,12 +5,10 @@ using UnityEngine;
 
 public class ItenSlot : MonoBehaviour
 {
-	//OK
 	private void Start()
 	{
 	}
 
-	//OK
 	private void Update()
 	{
 	}

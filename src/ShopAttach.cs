@@ -16,7 +16,6 @@ public class ShopAttach : MonoBehaviour
 
 	public static ShopAttach main;
 
-	//OK
 	private void Awake()
 	{
 		// Each Awake overwrites main, so the instance that woke last is the one other scripts
@@ -24,12 +23,10 @@ public class ShopAttach : MonoBehaviour
 		ShopAttach.main = this;
 	}
 
-	//OK
 	private void Start()
 	{
 	}
 
-	//OK
 	private void Update()
 	{
 	}
