@@ -28,11 +28,11 @@ public class LineUp : MonoBehaviour
         Info.main.fallobj = new List<GameObject>();
         for (int i = 0; i < num; i++)
         {
-            GameObject g = Instantiate(obj);
-            g.name = "block" + i;
-            g.transform.localPosition = transform.localPosition + new Vector3(i * interval, 0, 0);
-            g.transform.SetParent(transform.parent, false);
-            Info.main.fallobj.Add(g);
+            GameObject block = Instantiate(obj);
+            block.name = "block" + i;
+            block.transform.localPosition = transform.localPosition + new Vector3(i * interval, 0, 0);
+            block.transform.SetParent(transform.parent, false);
+            Info.main.fallobj.Add(block);
         }
         // Destroying the spawner means the row is built only once.
         Destroy(this.gameObject);

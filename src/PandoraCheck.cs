@@ -12,12 +12,12 @@ public class PandoraCheck : MonoBehaviour
     public LayerMask mask;
 
     /// <summary>
-    /// pp, dis and disOld are parallel lists with one entry per circle and must stay the same
-    /// length.
+    /// centers, radii and oldRadii are parallel lists with one entry per circle and must stay the
+    /// same length.
     /// </summary>
-    List<Vector3> pp = new List<Vector3>();
-    List<float> dis = new List<float>();
-    List<float> disOld = new List<float>();
+    List<Vector3> centers = new List<Vector3>();
+    List<float> radii = new List<float>();
+    List<float> oldRadii = new List<float>();
 
     // Start is called before the first frame update
     void Start()
@@ -28,51 +28,51 @@ public class PandoraCheck : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        for (int i = dis.Count - 1; i >= 0; i--)
+        for (int i = radii.Count - 1; i >= 0; i--)
         {
-            disOld[i] = dis[i];
+            oldRadii[i] = radii[i];
             // The radius grows 160 units per second; the old radius is kept so GetDis can test the
             // band crossed this frame.
-            dis[i] += Time.deltaTime * 160;
+            radii[i] += Time.deltaTime * 160;
         }
-        for (int i = dis.Count - 1; i >= 0; i--)
+        for (int i = radii.Count - 1; i >= 0; i--)
         {
 
 
             // At 600 units, about 3.75 s after Open, the circle is dropped.
-            if (dis[i] > 600)
+            if (radii[i] > 600)
             {
                 print("パンドラ変化終わり");
-                dis.Remove(dis[i]);
-                disOld.Remove(disOld[i]);
-                pp.Remove(pp[i]);
+                radii.Remove(radii[i]);
+                oldRadii.Remove(oldRadii[i]);
+                centers.Remove(centers[i]);
             }
         }
     }
     //半径の距離に入りました
     public bool GetDis(Vector3 p)
     {
-        bool t = false;
-        for (int i = 0; i < dis.Count; i++)
+        bool crossed = false;
+        for (int i = 0; i < radii.Count; i++)
         {
-            float actualdistance = Vector3.Distance(p, pp[i]);
+            float actualdistance = Vector3.Distance(p, centers[i]);
             // True only on the frame the edge passes the point; e.g. a point 100 away is hit when
             // the radius goes from 96 to 101.3.
-            if (dis[i] > actualdistance && disOld[i] <= actualdistance)
+            if (radii[i] > actualdistance && oldRadii[i] <= actualdistance)
             {
-                print(string.Empty + disOld[i] + " " + dis[i] + " " + actualdistance);
-                t = true;
+                print(string.Empty + oldRadii[i] + " " + radii[i] + " " + actualdistance);
+                crossed = true;
                 break;
             }
         }
-        return t;
+        return crossed;
     }
     //パンドラ開け始めた
     public void Open(Vector3 p)
     {
-        pp.Add(p);
+        centers.Add(p);
         print("パンドラ変化追加");
-        dis.Add(0);
-        disOld.Add(0);
+        radii.Add(0);
+        oldRadii.Add(0);
     }
 }
