@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public class PandoraOption : MonoBehaviour
@@ -13,7 +12,7 @@ public class PandoraOption : MonoBehaviour
     bool changeFlag = false;
 
     public string log = string.Empty;
-    GameObject m;
+    GameObject changeTo;
     public Block.Type type = Block.Type.empty;
     bool breakChip = false;
     bool _isRendered = false;
@@ -32,23 +31,23 @@ public class PandoraOption : MonoBehaviour
             if (changeCnt > changeCntMax && !breakChip)
             {
                 Destroy(this.gameObject);
-                if (m == null)
+                if (changeTo == null)
                 {
-                    Debug.LogError("Error " + m);
+                    Debug.LogError("Error " + changeTo);
                     Debug.LogError("Error " + this.gameObject.name);
                     Debug.LogError("Error " + type);
                     return;
                 }
                 if (this.gameObject == null)
                 {
-                    Debug.LogError("Error " + m);
+                    Debug.LogError("Error " + changeTo);
                     Debug.LogError("Error " + this.gameObject);
                     Debug.LogError("Error " + type);
                     return;
                 }
-                GameObject c = Instantiate(m, this.gameObject.transform.position, Quaternion.identity);
-                Block.SetTempID(tempID, type, c, log);
-                if(c.GetComponent<PandoraOption>())c.GetComponent<PandoraOption>().flag = flag;
+                GameObject spawned = Instantiate(changeTo, this.gameObject.transform.position, Quaternion.identity);
+                Block.SetTempID(tempID, type, spawned, log);
+                if(spawned.GetComponent<PandoraOption>())spawned.GetComponent<PandoraOption>().changedBy = changedBy;
                 
                 if (breakChip)
                 {
@@ -67,23 +66,23 @@ public class PandoraOption : MonoBehaviour
             if (GetComponent<OneAnime>().finish)
             {
                 Destroy(this.gameObject);
-                if (m == null)
+                if (changeTo == null)
                 {
-                    Debug.LogError("Error " + m);
+                    Debug.LogError("Error " + changeTo);
                     Debug.LogError("Error " + this.gameObject.name);
                     Debug.LogError("Error " + type);
                     return;
                 }
                 if (this.gameObject == null)
                 {
-                    Debug.LogError("Error " + m);
+                    Debug.LogError("Error " + changeTo);
                     Debug.LogError("Error " + this.gameObject);
                     Debug.LogError("Error " + type);
                     return;
                 }
-                GameObject c = Instantiate(m, this.gameObject.transform.position, Quaternion.identity);
-                Block.SetTempID(tempID, type, c, log);
-                if (c.GetComponent<PandoraOption>()) c.GetComponent<PandoraOption>().flag = flag;
+                GameObject spawned = Instantiate(changeTo, this.gameObject.transform.position, Quaternion.identity);
+                Block.SetTempID(tempID, type, spawned, log);
+                if (spawned.GetComponent<PandoraOption>()) spawned.GetComponent<PandoraOption>().changedBy = changedBy;
 
                 GameObject effect = Instantiate(CharAttach.main.blockBreakEffect, this.transform, false);
                 Destroy(effect, effect.GetComponent<ParticleSystem>().main.duration + effect.GetComponent<ParticleSystem>().main.startLifetimeMultiplier);
@@ -96,31 +95,31 @@ public class PandoraOption : MonoBehaviour
     }
 
 
-    List<GameObject> flag = new List<GameObject>();
+    List<GameObject> changedBy = new List<GameObject>();
 
     public void Add(GameObject pan)
     {
-        flag.Add(pan);
+        changedBy.Add(pan);
     }
 
     public bool CheckPandora(GameObject pan)
     {
-        GameObject temp = flag.Find(c => c == pan);
-        return temp == pan;
+        GameObject found = changedBy.Find(c => c == pan);
+        return found == pan;
     } 
 
-    public void Change(GameObject pan,int tempID,Block.Type type,string log)
+    public void Change(GameObject template,int tempID,Block.Type type,string log)
     {
         if (changeFlag)
         {
             return;
         }
         this.log = log;
-        if (pan == null)
+        if (template == null)
         {
             Debug.LogError("Error " + type);
         }
-        m = pan;
+        changeTo = template;
         this.tempID = tempID;
         this.type = type;
         changeFlag = true;
