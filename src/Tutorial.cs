@@ -16,7 +16,7 @@ public class Tutorial : MonoBehaviour
     public UnityEvent eventStart;
     public UnityEvent eventEnd;
     bool oneTime;
-    float cnt = 1.4f;
+    float closeDelay = 1.4f;
     // Use this for initialization
     void Start()
     {
@@ -30,10 +30,10 @@ public class Tutorial : MonoBehaviour
 
         if (oneTime)
         {
-            cnt -= Time.unscaledDeltaTime;
+            closeDelay -= Time.unscaledDeltaTime;
         }
 
-        if (cnt < 0 && roll && roll.GetComponent<Key2>().GetKeyAll())
+        if (closeDelay < 0 && roll && roll.GetComponent<Key2>().GetKeyAll())
         {
             roll.SetRoll(false);
 
@@ -42,14 +42,14 @@ public class Tutorial : MonoBehaviour
             {
                 eventEnd.Invoke();
             }
-            foreach (var a in active)
+            foreach (var key in active)
             {
-                print(a.name);
-                if (mainKey == a)
+                print(key.name);
+                if (mainKey == key)
                 {
                     continue;
                 }
-                a.enabled = true;
+                key.enabled = true;
             }
 
 
@@ -123,14 +123,14 @@ public class Tutorial : MonoBehaviour
             active = Key2.GetEnable();
 
             print("@@ " + active.Count);
-            foreach (var a in active)
+            foreach (var key in active)
             {
-                print(a.name);
-                if (mainKey == a)
+                print(key.name);
+                if (mainKey == key)
                 {
                     continue;
                 }
-                a.enabled = false;
+                key.enabled = false;
             }
         }
 

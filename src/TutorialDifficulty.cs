@@ -13,31 +13,31 @@ public class TutorialDifficulty : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        var lis = new List<string>();
+        var options = new List<string>();
         drop.ClearOptions();
 
-        var cnt = 0;
-        var op = DataBase.dataText[1451].text.GetText().Split('/');
+        var selected = 0;
+        var names = DataBase.dataText[1451].text.GetText().Split('/');
 
-        foreach (var a in op)
+        foreach (var difficulty in names)
         {
-            lis.Add(a);
+            options.Add(difficulty);
         }
             
             
         // The listener is added before the options and the value are set, so assigning drop.value
         // below can fire OnDifficulty, which saves the same index again.
-        drop.onValueChanged.AddListener((int a) => {
+        drop.onValueChanged.AddListener((int value) => {
             OnDifficulty(drop);
         });
 
 
-        cnt = Info.difficultyVol;
+        selected = Info.difficultyVol;
 
 
-        drop.AddOptions(lis);
+        drop.AddOptions(options);
 
-        drop.value = cnt;
+        drop.value = selected;
     }
 
     // Update is called once per frame
