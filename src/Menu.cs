@@ -143,9 +143,9 @@ public class Menu : MonoBehaviour
     {
     }
 
-    public void ButtonIndexAdd(int p1)
+    public void ButtonIndexAdd(int step)
     {
-        index += p1;
+        index += step;
         key.IndexMinMax(ref index, rolls.Length);
         IconUpdate(true);
     }
@@ -341,7 +341,7 @@ public class Menu : MonoBehaviour
                 isIconMove = false;
             }
 
-            bool isKanna = false;
+            bool closeOnLR = false;
             if (r.GetComponent<MenuBack>()
                || r.GetComponent<MenuSNS>()
                || r.GetComponent<MenuReview>()
@@ -350,13 +350,13 @@ public class Menu : MonoBehaviour
                || r.GetComponent<MenuProfile>()
                )
             {
-                isKanna = true;
+                closeOnLR = true;
             }
 
             //サブ画面表示時
             if ( r.GetComponent<Key2>().GetKeyD() 
                 || isBackButton
-                || ( isKanna && ( r.GetComponent<Key2>().GetKeyL() || r.GetComponent<Key2>().GetKeyR() ) )
+                || ( closeOnLR && ( r.GetComponent<Key2>().GetKeyL() || r.GetComponent<Key2>().GetKeyR() ) )
                 )
             {
 
@@ -470,7 +470,7 @@ public class Menu : MonoBehaviour
         }
         
 
-        Roll2 roll = rolls[index].GetComponent<Roll2>();
+        Roll2 selectedRoll = rolls[index].GetComponent<Roll2>();
         if (bag)
         {
             if (rolls[index] == bag.gameObject)
@@ -483,9 +483,9 @@ public class Menu : MonoBehaviour
             }
             else
             {
-                if (roll)
+                if (selectedRoll)
                 {
-                    roll.SetRoll(true);
+                    selectedRoll.SetRoll(true);
                 }
             }
         }
@@ -501,11 +501,11 @@ public class Menu : MonoBehaviour
             }
             else
             {
-                if (roll)
+                if (selectedRoll)
                 {
                     Debug.LogWarning("roll　OPEN");
                     Info.main.IsMenu = true;
-                    roll.SetRoll(true);
+                    selectedRoll.SetRoll(true);
                 }
 
                 Debug.LogWarning("MenuChar");
@@ -584,7 +584,7 @@ public class Menu : MonoBehaviour
 
     void IconUpdate(bool sound = false)
     {
-        iconPos.anchoredPosition3D = iconPos0 + Vector3.left * (float)index * 16;
+        iconPos.anchoredPosition3D = iconPos0 + Vector3.left * index * 16;
         if (sound)
         {
             Sound.Play(18, 3);
