@@ -48,13 +48,13 @@ public class MenuChar : MonoBehaviour
     bool isLock;
     bool isUnlock;
 
-    public void ButtonIndexAdd(int p1)
+    public void ButtonIndexAdd(int step)
     {
         if( key.enabled == false )
         {
             return;
         }
-        select += p1;
+        select += step;
         key.IndexMinMax(ref select, max,true);
         ListUpdate();
 
@@ -128,7 +128,7 @@ public class MenuChar : MonoBehaviour
         //七つ生成する
         for (int i = 0; i < 7; i++)
         {
-            charIcons[i] = Instantiate(charIcon, iconPos) as GameObject;
+            charIcons[i] = Instantiate(charIcon, iconPos);
             charIcons[i].SetActive(true);
         }
 
@@ -136,16 +136,16 @@ public class MenuChar : MonoBehaviour
 
         for (int i = 0; i < 3; i++)
         {
-            int n = (select - 1 - i) % ids.Count;
-            int p = (select + 1 + i) % ids.Count;
+            int prev = (select - 1 - i) % ids.Count;
+            int next = (select + 1 + i) % ids.Count;
 
-            if (n <= -1)
+            if (prev <= -1)
             {
-                n = ids.Count + n;
+                prev = ids.Count + prev;
             }
 
-            charID[2 - i] = ids[n];
-            charID[4 + i] = ids[p];
+            charID[2 - i] = ids[prev];
+            charID[4 + i] = ids[next];
         }
 
         print("0~6");
@@ -161,10 +161,9 @@ public class MenuChar : MonoBehaviour
 
         for (int i = 0; i < 7; i++)
         {
-            int n = 0;
-            n = charID[i];
-            DataBase.DataPlayer dp = DataBase.dataPlayer[n];
-            if (Info.main.pointData.charLock[n - 1])
+            int id = charID[i];
+            DataBase.DataPlayer dp = DataBase.dataPlayer[id];
+            if (Info.main.pointData.charLock[id - 1])
             {
                 charIcons[i].GetComponent<ImageAnime>().anime[0] = DataBase.GetSprite(1, dp.spriteID * BodySpriteMax);
                 charIcons[i].GetComponent<ImageAnime>().anime[1] = DataBase.GetSprite(1, dp.spriteID * BodySpriteMax + 1);
@@ -182,9 +181,9 @@ public class MenuChar : MonoBehaviour
     }
 
     //終了してよいか
-    public void SetClose(bool p1)
+    public void SetClose(bool close)
     {
-        isIconMove = p1;
+        isIconMove = close;
     }
 
     void Update()
@@ -313,33 +312,33 @@ public class MenuChar : MonoBehaviour
         {
             Sound.Play(18, 3);
         }
-        int n = ids[select];
+        int id = ids[select];
 
-        print("" + select + " " + n);
+        print("" + select + " " + id);
 
-        textName.text = DataBase.dataPlayer[n].name.GetText();
+        textName.text = DataBase.dataPlayer[id].name.GetText();
 
-        int faceid = DataBase.dataPlayer[n].faceid;
-        int spriteid = DataBase.dataPlayer[n].spriteID;
+        int faceid = DataBase.dataPlayer[id].faceid;
+        int spriteid = DataBase.dataPlayer[id].spriteID;
         print(faceid * 2);
 
         imageFace.sprite = DataBase.GetSprite(9, faceid * 2);
         imageBody.sprite = DataBase.GetSprite(1, spriteid * BodySpriteMax);
-        textPoint.text = "" + DataBase.dataPlayer[n].needpoint + "P";
+        textPoint.text = "" + DataBase.dataPlayer[id].needpoint + "P";
 
-        int hp = (int)((float)DataBase.dataPlayer[n].hp * DataBase.basePlayerHP + 0.1f);
-        int atk = (int)((float)DataBase.dataPlayer[n].atk * DataBase.basePlayerDAM + 0.1f);
+        int hp = (int)(DataBase.dataPlayer[id].hp * DataBase.basePlayerHP + 0.1f);
+        int atk = (int)(DataBase.dataPlayer[id].atk * DataBase.basePlayerDAM + 0.1f);
 
 
         textStatus.text = "" + DataBase.dataText[1100].text.GetText() + ":" + hp + "\n";
         textStatus.text += "" + DataBase.dataText[1101].text.GetText() + " : " + atk + "\n";
-        textStatus.text += "" + DataBase.dataText[1102].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[n].movesp * 100)) + "%\n";
-        textStatus.text += "" + DataBase.dataText[1103].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[n].jump * 100)) + "%\n";
-        textStatus.text += "" + DataBase.dataText[1104].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[n].knockPower * 100)) + "%\n";
-        textStatus.text += "" + DataBase.dataText[1105].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[n].knockSusceptible * 100)) + "%\n";
+        textStatus.text += "" + DataBase.dataText[1102].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[id].movesp * 100)) + "%\n";
+        textStatus.text += "" + DataBase.dataText[1103].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[id].jump * 100)) + "%\n";
+        textStatus.text += "" + DataBase.dataText[1104].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[id].knockPower * 100)) + "%\n";
+        textStatus.text += "" + DataBase.dataText[1105].text.GetText() + " : " + (int)(((decimal)DataBase.dataPlayer[id].knockSusceptible * 100)) + "%\n";
 
 
-        textComment.text = DataBase.dataText[DataBase.dataPlayer[n].comment].text.GetText();
+        textComment.text = DataBase.dataText[DataBase.dataPlayer[id].comment].text.GetText();
 
         if (Info.main.pointData.charLock[select])
         {
@@ -363,7 +362,7 @@ public class MenuChar : MonoBehaviour
             imageFace.sprite = DataBase.GetSprite(9, faceid * 2 + 1);
             imageBody.sprite = DataBase.GetSprite(1, spriteid * BodySpriteMax + 5);
 
-            if (DataBase.dataPlayer[n].needpoint <= Info.main.pointData.point)
+            if (DataBase.dataPlayer[id].needpoint <= Info.main.pointData.point)
             {
                 isUnlock = true;
             }
