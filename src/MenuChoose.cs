@@ -27,20 +27,20 @@ public class MenuChoose : MonoBehaviour
 
 	RectTransform arrowRect;
 	bool isUpdate;
-	CanvsPositon cp;
+	CanvsPositon arrowCanvasPos;
 
 	void OnEnable()
 	{
 		index = 0;
-		cp.pos = arrowPos + Vector3.right * index * 46.0f; 
+		arrowCanvasPos.pos = arrowPos + Vector3.right * index * 46.0f; 
 	}
 
 	void Awake ()
 	{
 		arrowRect = arrow.GetComponent<RectTransform> ();
 		arrowPos = arrowRect.anchoredPosition3D;
-		cp = arrow.AddComponent<CanvsPositon> ();
-		cp.pos = arrowPos;
+		arrowCanvasPos = arrow.AddComponent<CanvsPositon> ();
+		arrowCanvasPos.pos = arrowPos;
 	}
 
 
@@ -79,9 +79,9 @@ public class MenuChoose : MonoBehaviour
 	}
 
 
-	public void SetType(int p1){
+	public void SetType(int type){
 
-		switch (p1) {
+		switch (type) {
 			case 0:
 				leftText.text = DataBase.dataText [buy].text.GetText();
 				rightText.text = DataBase.dataText [cancel].text.GetText();
