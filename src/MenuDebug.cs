@@ -20,31 +20,31 @@ public class MenuDebug : MonoBehaviour
 	int floorNum;
 
 
-	public void ButtonLvAdd(int p1){
+	public void ButtonLvAdd(int amount){
 
 		if (Info.main.pc) {
-			Info.main.pc.LvAdd (p1);
+			Info.main.pc.LvAdd (amount);
 			textLv.text = "" + Info.main.pc.LV;
 		}
 	}
 
-	public void ButtonGoldAdd(int p1){
+	public void ButtonGoldAdd(int amount){
 		if (Info.main.pc) {
-			Info.main.pc.GetCoin (p1);
+			Info.main.pc.GetCoin (amount);
 			textGold.text = "" + Info.main.pc.Gold;
 		}
 	}
 
-	public void ButtonPointAdd(int p1){
-		Info.main.GetPoint (p1);
+	public void ButtonPointAdd(int amount){
+		Info.main.GetPoint (amount);
 		textPoint.text = "" + Info.main.pointData.point;
 		Info.main.SavePoint ();
 	}
 
-	public void ButtonFloorAdd(int p1){
+	public void ButtonFloorAdd(int amount){
 		if (Info.main.pc) {
 			var fmax = (int)Info.main.exptable.floorMax;
-				floorNum += p1; 
+				floorNum += amount; 
 				if (floorNum <= 0) {
 					floorNum = 0;
 				}
