@@ -9,12 +9,10 @@ public class GameStart : MonoBehaviour
 	public Key2 key;
 	public NextSceneVer2 nextScene;
 
-	//OK
 	private void Start()
 	{
 	}
 
-	//OK
 	//このオブジェクトはTittleシーンに最初から配置されている
 	private void Update()
 	{

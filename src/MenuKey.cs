@@ -31,28 +31,25 @@ public class MenuKey : MonoBehaviour
 	/// </summary>
 	private static float waitTime = 0.6f;
 	
-	//OK
 	private void Start()
 	{
 		// Stores the starting index so SetIndex0 can return to it.
 		this.index0 = this.index;
 	}
 
-	//OK
 	//メニューの初期化
 	public void UpdateInit()
 	{
 		this.updateFlag = false;
 	}
 
-	//OK
 	//その他
 	//メニューの初期化
-	public void SetIndex(int p1, int p2, int p3)
+	public void SetIndex(int start, int max, int current)
 	{
-		this.index0 = p1;
-		this.indexmax = p2;
-		this.index = p3;
+		this.index0 = start;
+		this.indexmax = max;
+		this.index = current;
 	}
 	private void Update()
 	{
@@ -114,11 +111,11 @@ public class MenuKey : MonoBehaviour
 	}
 
 	//update
-	private void MoveIndex(int p)
+	private void MoveIndex(int step)
 	{
 		// Wraps at both ends. For example, with indexmax 3, stepping back from 0 gives 2 and
 		// stepping forward from 2 gives 0.
-		this.index += p;
+		this.index += step;
 		if (this.index < 0)
 		{
 			this.index = this.indexmax - 1;
@@ -145,7 +142,6 @@ public class MenuKey : MonoBehaviour
 		return this.updateFlag;
 	}
 
-	//OK
 	public bool GetU()
 	{
 		if (this.activeCheck && this.activeCheck.activeInHierarchy)
@@ -159,7 +155,6 @@ public class MenuKey : MonoBehaviour
 		return MenuKey.keyU;
 	}
 
-	//OK
 	public bool GetD()
 	{
 		if (this.activeCheck && this.activeCheck.activeInHierarchy)
@@ -174,7 +169,6 @@ public class MenuKey : MonoBehaviour
 	}
 
 
-	//OK
 	public bool GetAll()
 	{
 		if (this.activeCheck && this.activeCheck.activeInHierarchy)
@@ -188,7 +182,6 @@ public class MenuKey : MonoBehaviour
 		return MenuKey.keyD || MenuKey.keyU || MenuKey.keyL || MenuKey.keyR;
 	}
 
-	//OK
 	//その他
 	public static void KeyInit()
 	{
@@ -204,24 +197,21 @@ public class MenuKey : MonoBehaviour
 		MenuKey.oneR = false;
 	}
 
-	//OK
-	public void SetIndex0(bool p1 = false)
+	public void SetIndex0(bool notify = false)
 	{
 		this.index = this.index0;
-		if (p1)
+		if (notify)
 		{
 			this.updateButtonFlag = true;
 		}
 	}
 
-	//OK
-	public void SetIndex(int p1)
+	public void SetIndex(int newIndex)
 	{
-		this.index = p1;
+		this.index = newIndex;
 		this.updateButtonFlag = true;
 	}
 
-	//OK
 	//Key
 	public static void DownL()
 	{
@@ -251,7 +241,6 @@ public class MenuKey : MonoBehaviour
 		}
 	}
 
-	//OK
 	public static void DownR()
 	{
 		if (Info.ctrDont)

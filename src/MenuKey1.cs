@@ -12,14 +12,12 @@ public class MenuKey1 : MonoBehaviour
 	public static bool keyUMoment;
 	private static bool keyU;
 	
-	//OK
 	public static void KeyMoment()
 	{
 		MenuKey1.keyUMomentOld = MenuKey1.keyUMoment;
 		MenuKey1.keyUMoment = false;
 	}
 
-	//OK
 	public static void KeyMomentInit()
 	{
 		MenuKey1.keyUMomentOld = false;
@@ -28,7 +26,6 @@ public class MenuKey1 : MonoBehaviour
 	}
 
 	//Up+Down
-	//OK
 	public static void DownU()
 	{
 		if (Info.ctrDont)
