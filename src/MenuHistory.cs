@@ -19,26 +19,26 @@ public class MenuHistory : MonoBehaviour
 
 		print ("History " + Info.main.history.Count);
 		if (Info.main.history.Count == 0) {
-			var g = Instantiate (unit, parent, false);
-			g.SetActive (true);
-			var t1 = g.transform.Find ("Text").GetComponent<Text> ();
-			var t2 = g.transform.Find ("Text_Dead").GetComponent<Text> ();
+			var row = Instantiate (unit, parent, false);
+			row.SetActive (true);
+			var text = row.transform.Find ("Text").GetComponent<Text> ();
+			var textDead = row.transform.Find ("Text_Dead").GetComponent<Text> ();
 
-			var s = DataBase.dataText [700].text.GetText().Split('@');
-			t1.text = "" + s [0];
-			t2.text = "";
-			colList.Add (g);
+			var parts = DataBase.dataText [700].text.GetText().Split('@');
+			text.text = "" + parts [0];
+			textDead.text = "";
+			colList.Add (row);
 		}else{
-			foreach (string t in Info.main.history) {
-				var g = Instantiate (unit, parent, false);
-				g.SetActive (true);
-				var t1 = g.transform.Find ("Text").GetComponent<Text> ();
-				var t2 = g.transform.Find ("Text_Dead").GetComponent<Text> ();
+			foreach (string record in Info.main.history) {
+				var row = Instantiate (unit, parent, false);
+				row.SetActive (true);
+				var text = row.transform.Find ("Text").GetComponent<Text> ();
+				var textDead = row.transform.Find ("Text_Dead").GetComponent<Text> ();
 
-				var s = t.Split('@');
-				t1.text = "" + s [0];
-				t2.text = "" + s [1];
-				colList.Add (g);
+				var parts = record.Split('@');
+				text.text = "" + parts [0];
+				textDead.text = "" + parts [1];
+				colList.Add (row);
 			}
 		}
 	}
