@@ -23,26 +23,26 @@ public class MenuProfile : MonoBehaviour
 		enterName.text = Info.main.myname;
 		var hour = DataBase.dataText [770].text.GetText();
 		var min = DataBase.dataText [771].text.GetText ();
-		float t = Info.main.totalTime;
-		print ("thisTime  " + t);
-		if (((int)t) / 3600 == 0) {
-			playTime.text = "" + ((int)(t / 60.0f) % 60).ToString ("0") + min;
+		float seconds = Info.main.totalTime;
+		print ("thisTime  " + seconds);
+		if (((int)seconds) / 3600 == 0) {
+			playTime.text = "" + ((int)(seconds / 60.0f) % 60).ToString ("0") + min;
 		} else {
-			playTime.text = "" + ((int)t) / 3600 + hour + ((int)(t / 60.0f) % 60).ToString ("0") + min;
+			playTime.text = "" + ((int)seconds) / 3600 + hour + ((int)(seconds / 60.0f) % 60).ToString ("0") + min;
 		}
 
 		bestF.text = "" + Info.main.best + "F";
 
 		if (Info.main.pc) {
-			t = Info.main.pc.totalTime;
+			seconds = Info.main.pc.totalTime;
 		} else {
-			t = 0.0f;
+			seconds = 0.0f;
 		}
 
-		if (((int)t) / 3600 == 0) {
-			playTime2.text = "" + ((int)(t / 60.0f) % 60).ToString ("0") + min;
+		if (((int)seconds) / 3600 == 0) {
+			playTime2.text = "" + ((int)(seconds / 60.0f) % 60).ToString ("0") + min;
 		} else {
-			playTime2.text = "" + ((int)t) / 3600 + hour + ((int)(t / 60.0f) % 60).ToString ("0") + min;
+			playTime2.text = "" + ((int)seconds) / 3600 + hour + ((int)(seconds / 60.0f) % 60).ToString ("0") + min;
 		}
 
 	}
