@@ -1233,19 +1233,19 @@ public class Info : MonoBehaviour
             if (place == Place.inn)
             {
                 GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
-                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.inn;
+                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NameType.inn;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
             if (place == Place.shop)
             {
                 GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
-                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.shop;
+                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NameType.shop;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
             if (place == Place.boss)
             {
                 GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
-                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.boss;
+                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NameType.boss;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
         }
@@ -1648,7 +1648,7 @@ public class Info : MonoBehaviour
             if (place == Place.tower)
             {
                 GameObject roll = (GameObject)Instantiate(rollNamePlace, rollPos.transform, false);
-                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NemeTyep.floor;
+                roll.GetComponent<MenuRoomName>().type = MenuRoomName.NameType.floor;
                 roll.GetComponent<MenuRoomName>().SetType();
             }
         }

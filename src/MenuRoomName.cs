@@ -11,12 +11,12 @@ public class MenuRoomName : MonoBehaviour
 	public GameObject text;
 
 	[HideInInspector]
-	public NemeTyep type;
+	public NameType type;
 
 	GameObject txtobj;
 	Roll2 roll;
 
-	public enum NemeTyep{
+	public enum NameType{
 		floor,
 		shop,
 		inn,
@@ -34,32 +34,32 @@ public class MenuRoomName : MonoBehaviour
 
 	public void SetType(){
 		switch (type) {
-		case NemeTyep.floor:
+		case NameType.floor:
 			txtobj = Object.Instantiate (floor.gameObject, roll.data.transform, false);
 			break;
-		case NemeTyep.shop:
+		case NameType.shop:
 			txtobj = Object.Instantiate (shop.gameObject,roll.data.transform, false);
 			break;
-		case NemeTyep.inn:
+		case NameType.inn:
 			txtobj = Object.Instantiate (inn.gameObject, roll.data.transform, false);
 			break;
-		case NemeTyep.boss:
+		case NameType.boss:
 			txtobj = Object.Instantiate (text.gameObject, roll.data.transform, false);
 			txtobj.GetComponent<Text> ().text = "???";
 			break;
 		}
 
-		var s = txtobj.GetComponent<TextLocalize> ();
+		var localize = txtobj.GetComponent<TextLocalize> ();
 
 		switch (type) {
-		case NemeTyep.floor:
-			s.text.mainText = "" + (Info.main.GetF () + 1) + "F";
-				foreach(StringLocalize.SettingLanguage p in s.text.settingLanguage){
-				p.text = s.text.mainText;
+		case NameType.floor:
+			localize.text.mainText = "" + (Info.main.GetF () + 1) + "F";
+				foreach(StringLocalize.SettingLanguage language in localize.text.settingLanguage){
+				language.text = localize.text.mainText;
 			}
 
 			break;
-		case NemeTyep.boss:
+		case NameType.boss:
 			break;
 		}
 	}
