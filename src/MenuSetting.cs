@@ -34,8 +34,8 @@ public class MenuSetting : MonoBehaviour
 	[HideInInspector]
 	public int sellv;
 
-	private int vol1 = 1;
-	private int vol2 = 1;
+	private int musicVol = 1;
+	private int soundVol = 1;
 	private int select = 0;
 	private int camvol = 0;
 	public Roll2 roll;
@@ -45,8 +45,8 @@ public class MenuSetting : MonoBehaviour
 
 	void OnEnable()
 	{
-		vol1 = Sound.musicVol;
-		vol2 = Sound.soundVol;
+		musicVol = Sound.musicVol;
+		soundVol = Sound.soundVol;
 		camvol = Info.cameraVol;
 		nanido = Info.difficultyVol;
 		UpdateVolume();
@@ -89,7 +89,7 @@ public class MenuSetting : MonoBehaviour
 			}
 			if(key.GetKeyU()) {
 				sellv = 1;
-				UpdateHand2();
+				UpdateHandVolume();
 				Sound.Play(18,3,true);
 			}
 		}
@@ -101,19 +101,19 @@ public class MenuSetting : MonoBehaviour
 			}
 			if(key.GetKeyL()) {
 				if(select==0) {
-					vol1--;
+					musicVol--;
 				}
 				if(select==1) {
-					vol2--;
+					soundVol--;
 				}
 				if(select==2) {
 					camvol--;
 				}
-				if(vol1<0) {
-					vol1 = 4;
+				if(musicVol<0) {
+					musicVol = 4;
 				}
-				if(vol2<0) {
-					vol2 = 4;
+				if(soundVol<0) {
+					soundVol = 4;
 				}
 				if(camvol<0) {
 					camvol = 1;
@@ -123,19 +123,19 @@ public class MenuSetting : MonoBehaviour
 			}
 			if(key.GetKeyR()) {
 				if(select==0) {
-					vol1++;
+					musicVol++;
 				}
 				if(select==1) {
-					vol2++;
+					soundVol++;
 				}
 				if(select==2) {
 					camvol++;
 				}
-				if(vol1>4) {
-					vol1 = 0;
+				if(musicVol>4) {
+					musicVol = 0;
 				}
-				if(vol2>4) {
-					vol2 = 0;
+				if(soundVol>4) {
+					soundVol = 0;
 				}
 				if(camvol>1) {
 					camvol = 0;
@@ -159,7 +159,7 @@ public class MenuSetting : MonoBehaviour
 		}
 	}
 
-	private void UpdateHand2()
+	private void UpdateHandVolume()
 	{
 		if(select==0) {
 			handImage.transform.SetParent(musicVolumePos,false);
@@ -178,10 +178,10 @@ public class MenuSetting : MonoBehaviour
 			musicVolumeImage[i].SetActive(false);
 			soundVolumeImage[i].SetActive(false);
 		}
-		for(int i=0;i<vol1;i++) {
+		for(int i=0;i<musicVol;i++) {
 			musicVolumeImage[i].SetActive(true);
 		}
-		for(int i=0;i<vol2;i++) {
+		for(int i=0;i<soundVol;i++) {
 			soundVolumeImage[i].SetActive(true);
 		}
 		camImageL.sprite = offsprite;
@@ -194,8 +194,8 @@ public class MenuSetting : MonoBehaviour
 			zoom.sprite = offsprite;
 			camImageR.sprite = onsprite;
 		}
-		Sound.musicVol = vol1;
-		Sound.soundVol = vol2;
+		Sound.musicVol = musicVol;
+		Sound.soundVol = soundVol;
 		Info.cameraVol = camvol;
 		Info.difficultyVol = nanido;
 		Sound.SetVolume();
@@ -216,16 +216,16 @@ public class MenuSetting : MonoBehaviour
 	{
 		Sound.Play(18,3,true);
 		if(select==0 && sellv!=0) {
-			vol1++;
+			musicVol++;
 		}
 		else {
 			select = 0;
 		}
-		if(vol1>4) {
-			vol1 = 0;
+		if(musicVol>4) {
+			musicVol = 0;
 		}
 		sellv = 1;
-		UpdateHand2();
+		UpdateHandVolume();
 		UpdateVolume();
 	}
 
@@ -233,16 +233,16 @@ public class MenuSetting : MonoBehaviour
 	{
 		Sound.Play(18,3,true);
 		if(select==1 && sellv!=0) {
-			vol2++;
+			soundVol++;
 		}
 		else {
 			select = 1;
 		}
-		if(vol2>4) {
-			vol2 = 0;
+		if(soundVol>4) {
+			soundVol = 0;
 		}
 		sellv = 1;
-		UpdateHand2();
+		UpdateHandVolume();
 		UpdateVolume();
 	}
 
@@ -259,7 +259,7 @@ public class MenuSetting : MonoBehaviour
 			camvol = 0;
 		}
 		sellv = 1;
-		UpdateHand2();
+		UpdateHandVolume();
 		UpdateVolume();
 	}
 
@@ -270,7 +270,7 @@ public class MenuSetting : MonoBehaviour
 		if(nanido>1) {
 			nanido = 0;
 		}
-		UpdateHand2();
+		UpdateHandVolume();
 		UpdateVolume();
 		print("Nanido3"+Info.difficultyVol);
 	}
