@@ -12,8 +12,8 @@ public class MenuSetting_new : MonoBehaviour
 	public ScrollRect scroll;
 	public Sprite muteSprite;
 
-	private int vol1 = 1;
-	private int vol2 = 1;
+	private int musicVol = 1;
+	private int soundVol = 1;
 	private int select = 0;
 	private int camvol = 0;
 	private int languagevol = 0;
@@ -56,8 +56,8 @@ public class MenuSetting_new : MonoBehaviour
 		isPi = false;
 		isMainButton = new bool[4];
 
-		vol1 = Sound.musicVol;
-		vol2 = Sound.soundVol;
+		musicVol = Sound.musicVol;
+		soundVol = Sound.soundVol;
 		languagevol = Info.languageType;
 		camvol = Info.cameraVol;
 		difficulty = Info.difficultyVol;
@@ -96,8 +96,8 @@ public class MenuSetting_new : MonoBehaviour
 			var MainSize = mainFields[mainCount].transform.Find("MainButton").gameObject.GetComponent<RectTransform>().sizeDelta;
 			mainFields[mainCount].GetComponent<RectTransform>().sizeDelta = MainSize;
 
-			var temp = mainCount;
-			mainFields[mainCount].transform.Find("MainButton").GetComponent<Button>().onClick.AddListener(() => { OnButton(temp); });
+			var fieldIndex = mainCount;
+			mainFields[mainCount].transform.Find("MainButton").GetComponent<Button>().onClick.AddListener(() => { OnButton(fieldIndex); });
 
 			text = mainFields[mainCount].transform.Find("MainButton/Text").GetComponent<Text>();
 			switch (mainCount) {
@@ -120,26 +120,26 @@ public class MenuSetting_new : MonoBehaviour
 			}
 
 			unith[mainCount] = 0f;
-			GameObject obj;
+			GameObject firstUnit;
 			bool isDropDown = false;
 			if(mainCount!=1) {
 				isDropDown = true;
-				obj = mainFields[mainCount].transform.Find("SubField/Unit").gameObject;
+				firstUnit = mainFields[mainCount].transform.Find("SubField/Unit").gameObject;
 			}
 			else {
 				isDropDown = false;
-				obj = mainFields[mainCount].transform.Find("SubFieldSlider/Unit").gameObject;
+				firstUnit = mainFields[mainCount].transform.Find("SubFieldSlider/Unit").gameObject;
 			}
 			for(int subCount = 0;subCount<subnum[mainCount];subCount++) {
-				GameObject obj2;
+				GameObject unit;
 				if(subCount==0) {
-					obj2 = obj;
+					unit = firstUnit;
 				}
 				else {
-					obj2 = Instantiate(obj,obj.transform.parent);
+					unit = Instantiate(firstUnit,firstUnit.transform.parent);
 				}
 
-				text = obj2.GetComponentInChildren<Text>();
+				text = unit.GetComponentInChildren<Text>();
 				switch (mainCount) {
 					case 0:
 					if(subCount==0) {
@@ -176,7 +176,7 @@ public class MenuSetting_new : MonoBehaviour
 				}
 
 				if(isDropDown) {
-					var drop = obj2.transform.Find("Dropdown").GetComponent<Dropdown>();
+					var drop = unit.transform.Find("Dropdown").GetComponent<Dropdown>();
 					var nowList = new List<string>();
 					drop.ClearOptions();
 					int nowValue = 0;
@@ -235,7 +235,7 @@ public class MenuSetting_new : MonoBehaviour
 					drop.value = nowValue;
 				}
 				else {
-					var slider = obj2.transform.Find("Slider").GetComponent<Slider>();
+					var slider = unit.transform.Find("Slider").GetComponent<Slider>();
 					int nowValue = 0;
 					switch (mainCount) {
 						case 1:
@@ -264,9 +264,9 @@ public class MenuSetting_new : MonoBehaviour
 		textListID.Add(id);
 	}
 
-	private void AddListText(Dropdown text,int id)
+	private void AddListText(Dropdown drop,int id)
 	{
-		textDrop.Add(text);
+		textDrop.Add(drop);
 		textDropID.Add(id);
 	}
 
@@ -311,8 +311,8 @@ public class MenuSetting_new : MonoBehaviour
 
 	private void ValueUpdate()
 	{
-		Sound.musicVol = vol1;
-		Sound.soundVol = vol2;
+		Sound.musicVol = musicVol;
+		Sound.soundVol = soundVol;
 		Info.languageType = languagevol;
 		Info.cameraVol = camvol;
 		Info.difficultyVol = difficulty;
@@ -354,7 +354,7 @@ public class MenuSetting_new : MonoBehaviour
 
 	public void OnBGM(Slider change)
 	{
-		vol1 = (int)change.value;
+		musicVol = (int)change.value;
 		ValueUpdate();
 
 		if((int)change.value==0) {
@@ -370,7 +370,7 @@ public class MenuSetting_new : MonoBehaviour
 
 	public void OnSE(Slider change)
 	{
-		vol2 = (int)change.value;
+		soundVol = (int)change.value;
 		ValueUpdate();
 
 		if((int)change.value==0) {
