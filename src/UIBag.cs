@@ -28,9 +28,9 @@ public class UIBag : MonoBehaviour
     public Roll2 rollChoose;
     public Image itemSelectImage;
 	List<GameObject> newList = new List<GameObject>();
-	Vector3 bagPos0;
-	Vector3 bagPos1;
-	Vector3 bagPos2;
+	Vector3 startAnchorPos;
+	Vector3 waitAnchorPos;
+	Vector3 mainAnchorPos;
 	Vector3 bagPos3;
 	float cntMove;
 	bool moveFlag;
@@ -122,7 +122,7 @@ public class UIBag : MonoBehaviour
 	}
 
 	float dropcnt;
-	IEnumerator UAction(bool flag) {
+	IEnumerator UAction(bool isUse) {
 		Image icon = itemSlots[index].GetComponent<Image>();
 		Info.main.SetGotobj(DataBase.dataItem[ItemList.main.GetEItemID2(index)].name.GetText());
 		Info.main.SetWait2(true);
@@ -138,7 +138,7 @@ public class UIBag : MonoBehaviour
 			yield return null;
 		}
 		Info.main.SetWait2(false);
-		if (flag == false) {
+		if (isUse == false) {
 			ItemList.main.SetDrop(index);
 			if (Info.main.pc.isHitGrave == true) {
 				Info.main.SetMessageSel(Message.MessageType.Sonae);
@@ -159,14 +159,14 @@ public class UIBag : MonoBehaviour
 		StartCoroutine(UAction(false));
 	}
 
-	public void SelectSlot(GameObject a) {
+	public void SelectSlot(GameObject selected) {
 		if (rollChoose.gameObject.activeInHierarchy == true) {
 			return;
 		}
 		print("SelectSlot");
 		int cnt = 0;
-		foreach (GameObject e in itemSlots) {
-			if (a == e) {
+		foreach (GameObject slot in itemSlots) {
+			if (selected == slot) {
 				if (index == cnt) {
 					OpenUse();
 				}
@@ -181,9 +181,9 @@ public class UIBag : MonoBehaviour
 	}
 
 	void ItemListUpdate() {
-		foreach (GameObject n in this.newList)
+		foreach (GameObject icon in this.newList)
 		{
-			Destroy(n);
+			Destroy(icon);
 		}
 		this.newList.Clear();
 		newList = new List<GameObject>();
@@ -198,12 +198,12 @@ public class UIBag : MonoBehaviour
 				newList.Add(Instantiate(newIcon, itemSlots[cnt].transform, false));
 			}
 		}
-		int a = ItemList.main.GetE();
+		int equipIndex = ItemList.main.GetE();
 
-		if (a >= 0) {
-			e.transform.SetParent(itemSlots[a].transform, false);
-			if (ItemList.main.GetBool(a)) {
-				if (ItemList.main.GetItemWeapon(a) == true) {
+		if (equipIndex >= 0) {
+			e.transform.SetParent(itemSlots[equipIndex].transform, false);
+			if (ItemList.main.GetBool(equipIndex)) {
+				if (ItemList.main.GetItemWeapon(equipIndex) == true) {
 					e.SetActive(true);
 				} else {
 					e.SetActive(false);
@@ -218,10 +218,10 @@ public class UIBag : MonoBehaviour
 
     void Awake() {
         main = this;
-		bagPos0 = bagPosStart.anchoredPosition3D;
-		bagPos1 = bagPosWait.anchoredPosition3D;
-		bagPos2 = bagPosMain.anchoredPosition3D;
-		bagPosMy.anchoredPosition3D = bagPos0;
+		startAnchorPos = bagPosStart.anchoredPosition3D;
+		waitAnchorPos = bagPosWait.anchoredPosition3D;
+		mainAnchorPos = bagPosMain.anchoredPosition3D;
+		bagPosMy.anchoredPosition3D = startAnchorPos;
 
 		for (int cnt = 0; cnt < itemSlots.Length; cnt++) {
 			itemSlots[cnt] = Instantiate(itemSlot, itemSlot.transform.parent);
@@ -236,11 +236,11 @@ public class UIBag : MonoBehaviour
 	public void Init() {
         itemSelectImage.enabled = false;
 		gameObject.SetActive(true);
-		bagPosMy.anchoredPosition3D = bagPos0;
+		bagPosMy.anchoredPosition3D = startAnchorPos;
 		cntMove = 0;
 		endFlag = false;
 		moveFlag = true;
-		targetPos = bagPos1;
+		targetPos = waitAnchorPos;
 		startPos = bagPosMy.anchoredPosition3D;
 		bagStartButton.SetActive(true);
 		for (int cnt = 0; cnt < itemSlots.Length; cnt++) {
@@ -262,7 +262,7 @@ public class UIBag : MonoBehaviour
 		endFlag = false;
 		moveFlag = true;
 		cntMove = 0;
-		targetPos = bagPos2;
+		targetPos = mainAnchorPos;
 		startPos = bagPosMy.anchoredPosition3D;
 		bagStartButton.SetActive(false);
 		for (int cnt = 0; cnt < itemSlots.Length; cnt++) {
@@ -280,7 +280,7 @@ public class UIBag : MonoBehaviour
 		endFlag = false;
 		moveFlag = true;
 		cntMove = 0;
-		targetPos = bagPos1;
+		targetPos = waitAnchorPos;
 		startPos = bagPosMy.anchoredPosition3D;
 		bagStartButton.SetActive(true);
 		for (int cnt = 0; cnt < itemSlots.Length; cnt++) {
@@ -296,7 +296,7 @@ public class UIBag : MonoBehaviour
 	public void End() {
 		moveFlag = true;
 		cntMove = 0;
-		targetPos = bagPos0;
+		targetPos = startAnchorPos;
 		startPos = bagPosMy.anchoredPosition3D;
 		endFlag = true;
 		bagStartButton.SetActive(false);
