@@ -144,12 +144,12 @@ public class Result : MonoBehaviour
 
 		float max = 0;
 		int index = -1;
-		foreach (var ati in Info.main.pc.okini)
+		foreach (var tally in Info.main.pc.okini)
 		{
-			if (max < ati.Value)
+			if (max < tally.Value)
 			{
-				max = ati.Value;
-				index = ati.Key;
+				max = tally.Value;
+				index = tally.Key;
 			}
 		}
 		if (index != -1)
