@@ -6,5 +6,5 @@ using UnityEngine;
 public interface IInfiniteScrollSetup
 {
 	void OnPostSetupItems();
-	void OnUpdateItem(int itemCount, GameObject obj);
+	void OnUpdateItem(int itemIndex, GameObject obj);
 }

@@ -71,28 +71,28 @@ public class ItemControllerLimited : UIBehaviour, IInfiniteScrollSetup
         this.GetComponentInParent<ScrollRect>().movementType = ScrollRect.MovementType.Clamped;
 
         // 移動範囲の調整
-        RectTransform vrt = this.GetComponent<RectTransform>();
-        Vector2 rs = vrt.sizeDelta;
+        RectTransform rect = this.GetComponent<RectTransform>();
+        Vector2 size = rect.sizeDelta;
         // 移動範囲は、(アイテムの大きさ * アイテムの個数) とする
-        rs.x = infiniteScroll.itemScale * max;
+        size.x = infiniteScroll.itemScale * max;
 
-        vrt.sizeDelta = rs;
+        rect.sizeDelta = size;
     }
 
 
     // 更新イベントの処理（購読者）
     public void OnUpdateItem(
-        int itemCount, GameObject obj)
+        int itemIndex, GameObject obj)
     {
         // Slot indexes outside 0 to max - 1 are hidden, so the endless list behaves as a finite
         // one.
-        if (itemCount < 0 || itemCount >= this.max)
+        if (itemIndex < 0 || itemIndex >= this.max)
             obj.SetActive(false);
         else
         {
             obj.SetActive(true);
             var debugItem = obj.GetComponentInChildren<DebugItem>();
-            debugItem.UpdateItem(itemCount);
+            debugItem.UpdateItem(itemIndex);
         }
     }
 
