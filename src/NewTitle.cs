@@ -93,8 +93,8 @@ public class NewTitle : MonoBehaviour
 		Info.main.superCool.isOn = false;
     }
 
-	private const int A = 4;
-	int index = A;
+	private const int FirstIndex = 4;
+	int index = FirstIndex;
 	Vector3 titleImagesPos;
 	float titleImagesCnt;
 	Vector3 iconsPos;
