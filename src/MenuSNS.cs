@@ -51,8 +51,8 @@ public class MenuSNS : MonoBehaviour
 
 	public static void ShareForAndroid(string text)
 	{
-		AndroidJavaClass ajc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject currentActivity = ajc.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
 		AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
 		intentObject.Call<AndroidJavaObject>("setAction","android.intent.action.SEND");
@@ -62,6 +62,6 @@ public class MenuSNS : MonoBehaviour
 		currentActivity.Call("startActivity",new object[] { intentObject });
 		intentObject.Dispose();
 		currentActivity.Dispose();
-		ajc.Dispose();
+		unityPlayer.Dispose();
 	}
 }
