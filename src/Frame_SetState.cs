@@ -7,62 +7,62 @@ using UnityEngine;
 
 public partial class Frame : MonoBehaviour
 {
-    public static void SetWaitState(WaitState num,bool type)
+    public static void SetWaitState(WaitState state,bool on)
     {
-        if (type)
+        if (on)
         {
-            waitState |= num;
+            waitState |= state;
         }
         else
         {
             // Clearing ANDs with the complement, so the other bits are untouched. Clearing a bit
             // that is not set changes nothing.
-            waitState &= ~num;   // Reverse
+            waitState &= ~state;   // Reverse
         }
     }
 
-    public static void SetFrameState(FrameState num, bool type)
+    public static void SetFrameState(FrameState state, bool on)
     {
-        if (type)
+        if (on)
         {
-            frameState |= num;
+            frameState |= state;
         }
         else
         {
-            frameState &= ~num;   // Reverse
+            frameState &= ~state;   // Reverse
         }
 
         if(Info.main.superCool.isOn)
         {
-            float f = 0.2f;
+            float rate = 0.2f;
 
             if (Info.main.isNormalMode)
             {
-                f = 0f;
+                rate = 0f;
             }
             // These difficultyVol checks come after isNormalMode and replace its value when
             // difficultyVol is 0, 1 or 2. For example, difficultyVol 1 gives 0.2.
             if (Info.difficultyVol == 0)
             {
-                f = 0f;
+                rate = 0f;
             }
             if (Info.difficultyVol == 1)
             {
-                f = 0.2f;
+                rate = 0.2f;
             }
             if (Info.difficultyVol == 2)
             {
-                f = 1f;
+                rate = 1f;
             }
 
-            frameRate = f;
+            frameRate = rate;
         }
         else
         {
             frameRate = 1f;
         }
 
-        bool flag = false;
+        bool showSpeed = false;
 
         // With cool set, the speed returns to 1. While debug speed is on and the player is active,
         // it becomes debugSPRateTweenCnt instead.
@@ -78,7 +78,7 @@ public partial class Frame : MonoBehaviour
                 {
                     frameRate = 1f * Player.debugSPRateTweenCnt;
 
-                    flag = true;
+                    showSpeed = true;
                 }
             }
 
@@ -102,9 +102,9 @@ public partial class Frame : MonoBehaviour
         }
         // This runs when a different bit is cleared while cool stays set, and it resets the debug
         // speed values.
-        if ((frameState & FrameState.cool) == FrameState.cool && !type)   // 念のため
+        if ((frameState & FrameState.cool) == FrameState.cool && !on)   // 念のため
         {
-            flag = false;
+            showSpeed = false;
             Player.debugSPRateTweenCnt = 1f;
             Player.debugSPRate = false;
             Player.debugSPRateCnt = 0f;
@@ -114,17 +114,17 @@ public partial class Frame : MonoBehaviour
             || (frameState & FrameState.stop) == FrameState.stop 
             || (frameState & FrameState.fade) == FrameState.fade)
         {
-            flag = false;
+            showSpeed = false;
             frameRate = 0f;
         }
         // This check runs last, so gameover overrides every other bit with half speed.
         if ((frameState & FrameState.gameover) == FrameState.gameover)
         {
-            flag = false;
+            showSpeed = false;
             frameRate = 0.5f;
         }
 
-        if (flag)
+        if (showSpeed)
         {
             // The indicator's alpha is half the speed above 1, so a tween value of 1.6 gives 0.3.
             Info.main.speedImage.color = new Color(
