@@ -17,9 +17,9 @@ public class ActionButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     /// Replaces the idle sprite at runtime; while the pushed sprite is showing (state 1), Update
     /// applies the new sprite when it restores the idle look.
     /// </summary>
-    public void ChangeInitSprite(Sprite a)
+    public void ChangeInitSprite(Sprite sprite)
     {
-        initSprite = a;
+        initSprite = sprite;
         if(state != 1)
             GetComponent<Image>().sprite = initSprite;
     }
@@ -139,9 +139,9 @@ public class ActionButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         }
     }
 
-    private void SetFirst(bool p1)
+    private void SetFirst(bool value)
     {
-        first = p1;
+        first = value;
     }
 
     private bool GetFirst()

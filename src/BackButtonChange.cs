@@ -19,7 +19,7 @@ public class BackButtonChange : MonoBehaviour
 	public Sprite spriteSNS;
 	public Sprite spriteSNSDown;
 	private bool skip;
-	private bool old;
+	private bool wasMenu;
 
 	/// <summary>
 	/// Unlike the overload, this only switches to skip and cannot restore the default.
@@ -67,18 +67,16 @@ public class BackButtonChange : MonoBehaviour
 		this.spriteDefaultDown = this.target.spritePush;
 	}
 
-	//OK
 	private void Start()
 	{
-		this.old = Info.main.IsMenu;
+		this.wasMenu = Info.main.IsMenu;
 	}
 
-	//OK
 	//Backボタンが変更された時だけ
 	//Pauseメニューが開くと戻る画像に戻る
 	private void Update()
 	{
-		if (Info.main.IsMenu != this.old)
+		if (Info.main.IsMenu != this.wasMenu)
 		{
 			// Entering the menu shows the back sprites and leaving it restores the defaults, so a
 			// skip or SNS sprite set earlier is replaced at the next menu change.
@@ -93,6 +91,6 @@ public class BackButtonChange : MonoBehaviour
 				this.target.spritePush = this.spriteDefaultDown;
 			}
 		}
-		this.old = Info.main.IsMenu;
+		this.wasMenu = Info.main.IsMenu;
 	}
 }

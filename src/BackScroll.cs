@@ -47,8 +47,8 @@ public class BackScroll : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var p = Time.unscaledDeltaTime * sp;
-        movex += p;
+        var step = Time.unscaledDeltaTime * sp;
+        movex += step;
         if (movex > w)
         {
             movex = 0;
@@ -62,7 +62,7 @@ public class BackScroll : MonoBehaviour
                 GetComponent<RectTransform>().anchoredPosition3D = firstPos;
             }
         }
-        GetComponent<RectTransform>().anchoredPosition3D += Vector3.right * p;
+        GetComponent<RectTransform>().anchoredPosition3D += Vector3.right * step;
 
     }
 }
