@@ -7,11 +7,11 @@ public class BlackFade:MonoBehaviour
 {	
 		
 	public Image panel;
-	float cnt;
+	float elapsed;
 	float alpha;
 	public float fadeSP = 100;
 	string sceneName;
-	float time0 = 0;
+	float startTime = 0;
 
 	// Use this for initialization
 	void Awake()
@@ -33,7 +33,7 @@ public class BlackFade:MonoBehaviour
 			alpha = 255;
 		}
 
-    time0 = Time.realtimeSinceStartup;
+    startTime = Time.realtimeSinceStartup;
   
     SetColor();
 
@@ -47,9 +47,9 @@ public class BlackFade:MonoBehaviour
       print("UnityLogo");
       return;
     }
-    cnt =  Time.realtimeSinceStartup - time0;
+    elapsed =  Time.realtimeSinceStartup - startTime;
     
-    if (cnt < 0.5f)
+    if (elapsed < 0.5f)
     {
       return;
     }

@@ -8,20 +8,20 @@ public class CameraAspect : MonoBehaviour
     public float y_aspect = 16;
 
 
-    float bai = 1f;
+    float scale = 1f;
     void Awake()
     {
         Camera camera = GetComponent<Camera>();
         Rect rect = calcAspect(x_aspect, y_aspect);
         camera.rect = rect;
-        bai = camera.orthographicSize / (Screen.height / 2f);
+        scale = camera.orthographicSize / (Screen.height / 2f);
         
     }
 
     private void LateUpdate()
     {
         Camera camera = GetComponent<Camera>();
-        Rect rect = calcAspect(x_aspect*bai, y_aspect*bai);
+        Rect rect = calcAspect(x_aspect*scale, y_aspect*scale);
         camera.rect = rect;
     }
     // アスペクトを計算
@@ -40,10 +40,10 @@ public class CameraAspect : MonoBehaviour
         }
         else
         {   // 差が1より大きい場合は左右に差が出て影響を受けるのでそれぞれを設定
-            float scalWidth = 1.0f / scaleHeight;
-            rect.x = (1.0f - scalWidth) / 2.0f;
+            float scaleWidth = 1.0f / scaleHeight;
+            rect.x = (1.0f - scaleWidth) / 2.0f;
             rect.y = 0;
-            rect.width = scalWidth;
+            rect.width = scaleWidth;
             rect.height = 1;
         }
         return rect;

@@ -9,12 +9,11 @@ public class Dim : MonoBehaviour
 {
 	public Image blackImage;
 	private float cnt;
-	private bool f;
+	private bool dimming;
 	private AnimationCurve curve;
 
 	private float max = 1f;
 
-	//OK
 	private void Start()
 	{
 		// Curve shape: alpha goes from 0 to 1 by 40% of the time, holds until 60%, then returns to
@@ -26,15 +25,14 @@ public class Dim : MonoBehaviour
 		this.curve.AddKey(new Keyframe(1f, 0f, 0f, 0f));
 	}
 
-	//OK
 	private void Update()
 	{
-		if (this.f)
+		if (this.dimming)
 		{
 			this.cnt += Time.unscaledDeltaTime;
 			if (this.cnt >= this.max)
 			{
-				this.f = false;
+				this.dimming = false;
 				this.blackImage.enabled = false;
 			}
 			// For example, with SetDim(2) and cnt at 0.8, the input is 0.4 and alpha is 1.
@@ -42,12 +40,11 @@ public class Dim : MonoBehaviour
 		}
 	}
 
-	//OK
-	public void SetDim(float p1)
+	public void SetDim(float time)
 	{
-		this.f = true;
+		this.dimming = true;
 		this.cnt = 0f;
-		this.max = p1;
+		this.max = time;
 		this.blackImage.enabled = true;
 	}
 }
