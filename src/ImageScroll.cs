@@ -12,59 +12,59 @@ public class ImageScroll : MonoBehaviour
 
     public GameObject copy;
     public Transform parent;
-    private GameObject[] obj;
+    private GameObject[] copies;
     private float[] moveLength;
     public int copyMax = 10;
     public int w = 32;
     public float maxcolor = 0.25f;
     private Vector3 basePos;
-    private float al;
+    private float alpha;
     public Vector3 moveVector = new Vector3(1f, 0, 0);
     public float scale = 1f;
     public bool isRealTime = false;
     int dir;
-    float w2;
+    float spacing;
 
     /// <summary>
     /// Makes every copy fully transparent and restarts the fade whenever the object is re-enabled;
-    /// obj is null on the first enable because Start has not run yet.
+    /// copies is null on the first enable because Start has not run yet.
     /// </summary>
     private void OnEnable()
     {
-        int i = 0;
-        if (obj != null) {
-            foreach (GameObject g in obj)
+        if (copies != null) {
+            foreach (GameObject g in copies)
             {
                 if (g.GetComponent<Image>()) {
                     g.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
                 }
-                al = 0f;
+                alpha = 0f;
             }
         }
     }
     void Start()
     {
         // Spacing between neighbouring copies, in the same units as their positions.
-        w2 = w * scale;
+        spacing = w * scale;
         dir = 1;
         if (SP < 0) {
             dir = -1;
         }
-        obj = new GameObject[copyMax];
+        copies = new GameObject[copyMax];
         moveLength = new float[copyMax];
         for (int i = 0; i < copyMax; i++)
         {
-            obj[i] = GameObject.Instantiate(copy, parent, false);
-            if (obj[i].GetComponent<Image>()) {
-                obj[i].GetComponent<RectTransform>().anchoredPosition3D =
-                    this.gameObject.GetComponent<RectTransform>().anchoredPosition3D + (Vector3.right) * i * w2 * 1;
+            copies[i] = GameObject.Instantiate(copy, parent, false);
+            if (copies[i].GetComponent<Image>()) {
+                copies[i].GetComponent<RectTransform>().anchoredPosition3D =
+                    this.gameObject.GetComponent<RectTransform>().anchoredPosition3D + (Vector3.right) * i * spacing * 1;
             }
             else {
-                obj[i].transform.position =
-                this.gameObject.transform.position + moveVector * i * w2 * 1;
+                copies[i].transform.position =
+                this.gameObject.transform.position + moveVector * i * spacing * 1;
             }
-            // Each copy starts w2 further along, so the strip covers 0 to w2 * (copyMax - 1).
-            moveLength[i] = i * w2;
+            // Each copy starts spacing further along, so the strip covers 0 to
+            // spacing * (copyMax - 1).
+            moveLength[i] = i * spacing;
         }
         if (this.GetComponent<RectTransform>()) {
             if (this.GetComponent<Image>()) {
@@ -83,13 +83,13 @@ public class ImageScroll : MonoBehaviour
     {
         int i = 0;
         // The fade steps once a frame, the same for every copy.
-        bool fade = al < maxcolor;
+        bool fade = alpha < maxcolor;
         if (fade) {
-            al += Time.unscaledDeltaTime * 0.1f;
-            if (al > maxcolor)
-                al = maxcolor;
+            alpha += Time.unscaledDeltaTime * 0.1f;
+            if (alpha > maxcolor)
+                alpha = maxcolor;
         }
-        foreach (GameObject g in obj)
+        foreach (GameObject g in copies)
         {
             if (g.GetComponent<Image>()) {
                 g.GetComponent<RectTransform>().anchoredPosition3D = 
@@ -105,27 +105,27 @@ public class ImageScroll : MonoBehaviour
             { moveLength[i] += Time.unscaledDeltaTime * SP; }
             else
             { moveLength[i] += Time.deltaTime * SP; }
-            // Wraps past either end and keeps the overshoot. With w2 = 32 and copyMax = 10 the far
-            // end is 288, so 290 becomes -32 + 2 = -30. Moving back, -33 becomes 288 + (-1) = 287,
-            // because C# % keeps the sign of the left operand.
+            // Wraps past either end and keeps the overshoot. With spacing = 32 and copyMax = 10 the
+            // far end is 288, so 290 becomes -32 + 2 = -30. Moving back, -33 becomes
+            // 288 + (-1) = 287, because C# % keeps the sign of the left operand.
             if (SP > 0)
             {
-                if (moveLength[i] > w2 * (copyMax - 1))
+                if (moveLength[i] > spacing * (copyMax - 1))
                 {
-                    moveLength[i] = (-w2) + moveLength[i] % (w2 *(copyMax - 1));
+                    moveLength[i] = (-spacing) + moveLength[i] % (spacing *(copyMax - 1));
                 }
             }
             else
             {
-                if (moveLength[i] < -w2)
+                if (moveLength[i] < -spacing)
                 {
-                    moveLength[i] = w2 * (copyMax - 1) + moveLength[i] % (-w2 );
+                    moveLength[i] = spacing * (copyMax - 1) + moveLength[i] % (-spacing );
                 }
             }
             
 
             if (fade && g.GetComponent<Image>()) {
-                g.GetComponent<Image>().color = new Color(1f,1f,1f, al);
+                g.GetComponent<Image>().color = new Color(1f,1f,1f, alpha);
             }
             i++;
         }

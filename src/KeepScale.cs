@@ -24,10 +24,10 @@ public class KeepScale : MonoBehaviour
 
     void LateUpdate()
     {
-        Vector3 gs = transform.lossyScale;
-        Vector3 ls = transform.localScale;
+        Vector3 worldScale = transform.lossyScale;
+        Vector3 localScale = transform.localScale;
         // Dividing by the world scale cancels the parents' scale; e.g. local 1, world 2, default 1
         // gives local 0.5, so world scale returns to 1.
-        transform.localScale = new Vector3(ls.x / gs.x * defaultScale.x, ls.y / gs.y * defaultScale.y, ls.z / gs.z * defaultScale.z);
+        transform.localScale = new Vector3(localScale.x / worldScale.x * defaultScale.x, localScale.y / worldScale.y * defaultScale.y, localScale.z / worldScale.z * defaultScale.z);
     }
 }

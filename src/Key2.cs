@@ -105,21 +105,21 @@ public class Key2 : MonoBehaviour {
     /// Ignored while Info.ctrDont is true, but Up always clears the key, so a release is never
     /// missed.
     /// </summary>
-    public static void Down(Type p1) {
+    public static void Down(Type key) {
         // どのボタンでも反応するように
         if (Info.ctrDont) {
             return;
         }
-        isKey[(int)p1] = true;
+        isKey[(int)key] = true;
     }
 
-    public static void Up(Type p1) {
+    public static void Up(Type key) {
         // 離したら押されてない的な　isKeyが離されるとtrueになって離す瞬間だけトリガーにできるように＾＾
-        if (isKey[(int)p1]) {
-            isKeyUpMoment[(int)p1] = true;
+        if (isKey[(int)key]) {
+            isKeyUpMoment[(int)key] = true;
         }
         // 離したらfalse
-        isKey[(int)p1] = false;
+        isKey[(int)key] = false;
     }
 
     public bool GetKeyU() { return this.keyOne[0]; }
@@ -148,12 +148,12 @@ public class Key2 : MonoBehaviour {
         }
         // キーが押されているか確認
         if (initFlag) {
-            int c = 0;
+            int held = 0;
             for (int i = 0; i < 5; i++) {
                 if (isKey[i])
-                    c++;
+                    held++;
             }
-            if (c == 0) {
+            if (held == 0) {
                 initFlag = false;
             }
             return;
