@@ -52,7 +52,7 @@ public class NextSceneVer2 : MonoBehaviour
 //----------
 
 	private float time = 0.0f;
-	private float time2 = 0.0f;
+	private float elapsed = 0.0f;
 	private bool canvasFadeOut = false;
 
 	private string nextSceneName;
@@ -89,7 +89,7 @@ public class NextSceneVer2 : MonoBehaviour
 	private void Start ()
 	{
 		startTime = Time.realtimeSinceStartup;
-		time2 = 0.1f;
+		elapsed = 0.1f;
 		SetNextScene();
 	}
 
@@ -116,8 +116,8 @@ public class NextSceneVer2 : MonoBehaviour
 			return;
 		}
 
-		time2 = Time.realtimeSinceStartup - startTime;
-		if(time2 <= noReactionTime)
+		elapsed = Time.realtimeSinceStartup - startTime;
+		if(elapsed <= noReactionTime)
 		{
 			return;
 		}
@@ -266,20 +266,20 @@ public class NextSceneVer2 : MonoBehaviour
 			SceneCtrl.dontFrame = false;
 			// Scene names have no folder part, so GetSceneByName is given the file name, and an
 			// already loaded scene is not added twice.
-			string nextScene2 = Path.GetFileName(nextSceneName);
-			if (!SceneManager.GetSceneByName("" + nextScene2).IsValid()){
+			string nextSceneFile = Path.GetFileName(nextSceneName);
+			if (!SceneManager.GetSceneByName("" + nextSceneFile).IsValid()){
 				SceneManager.LoadScene("" + nextSceneName, LoadSceneMode.Additive);
 			}
 		}
 		else if (changeMethod == ChangeMethod.NextSceneSingleLoadFadeIn)
 		{
-			string nextScene2 = Path.GetFileName(fadeSceneName);
+			string fadeSceneFile = Path.GetFileName(fadeSceneName);
 
 			// An already loaded fade scene is reused. dontFrame stays set until Update does the
 			// final load.
-			if (!SceneManager.GetSceneByName(nextScene2).IsValid())
+			if (!SceneManager.GetSceneByName(fadeSceneFile).IsValid())
 			{
-				SceneCtrl.loadSceneName = nextScene2;
+				SceneCtrl.loadSceneName = fadeSceneFile;
 				SceneManager.LoadScene(fadeSceneName, LoadSceneMode.Additive);
 			}
 			fadeing = true;

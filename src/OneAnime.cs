@@ -12,11 +12,11 @@ public class OneAnime : MonoBehaviour
 
 	public bool waitOneFrame;
 
-	SpriteRenderer sprite;
+	SpriteRenderer spriteRenderer;
 
 	void Start()
 	{
-		sprite = GetComponent<SpriteRenderer>();
+		spriteRenderer = GetComponent<SpriteRenderer>();
 	}
 
 	void Update()
@@ -27,11 +27,11 @@ public class OneAnime : MonoBehaviour
 				finish = true;
 			}
 			else {
-				sprite.sprite = breakAnime[((int)((animeCnt / (animeTime / breakAnime.Length))) % breakAnime.Length)];
+				spriteRenderer.sprite = breakAnime[((int)((animeCnt / (animeTime / breakAnime.Length))) % breakAnime.Length)];
 			}
 		}
 		if(waitOneFrame&&!play&&!finish) {
-			sprite.sprite = breakAnime[0];
+			spriteRenderer.sprite = breakAnime[0];
 		}
 	}
 }

@@ -11,14 +11,12 @@ public class PosUpdate : MonoBehaviour
 {
 	private Vector3 pos;
 
-	//OK
 	private void Start()
 	{
 	}
 
-	//OK
-	public void SetPosEnable(Vector3 p)
+	public void SetPosEnable(Vector3 position)
 	{
-		this.pos = p;
+		this.pos = position;
 	}
 }
