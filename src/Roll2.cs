@@ -45,11 +45,11 @@ public class Roll2 : MonoBehaviour
     {
         roll = new Sprite[sprite.sprite.Length];
 
-        int cnt = 0;
-        foreach (Sprite a in sprite.sprite)
+        int i = 0;
+        foreach (Sprite frame in sprite.sprite)
         {
-            roll[cnt] = a;
-            cnt++;
+            roll[i] = frame;
+            i++;
         }
 
         GetComponent<Image>().sprite = roll[0];
@@ -116,10 +116,10 @@ public class Roll2 : MonoBehaviour
         GetComponent<Image>().sprite = roll[(int)(cnt * animeSP) % roll.Length];
     }
 
-    public void SetRoll(bool f)
+    public void SetRoll(bool isOpen)
     {
         // A call with the state already set returns before the sound plays.
-        if(open == f)
+        if(open == isOpen)
         {
             return;
         }
@@ -127,7 +127,7 @@ public class Roll2 : MonoBehaviour
         Sound.Play(28, 3);
 
         // Closing a roll that is already inactive does nothing more.
-        if (f == false && !gameObject.activeInHierarchy)
+        if (isOpen == false && !gameObject.activeInHierarchy)
         {
             return;
         }
@@ -138,7 +138,7 @@ public class Roll2 : MonoBehaviour
             gameObject.SetActive(true);
         }
 
-        if (f)
+        if (isOpen)
         {
             // The content is hidden as opening starts; Update shows it again only after the last
             // frame.
@@ -154,6 +154,6 @@ public class Roll2 : MonoBehaviour
             if(GetComponent<Key2>())
                 GetComponent<Key2>().enabled = false;
         }
-        open = f;
+        open = isOpen;
     }
 }

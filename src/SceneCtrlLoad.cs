@@ -11,8 +11,8 @@ public class SceneCtrlLoad : MonoBehaviour
     /// <summary>
     /// Statics survive scene changes, so these flags stop repeat loads for the whole run.
     /// </summary>
-    static bool oneLoad;
-    static bool oneLoadScemeCtrl;
+    static bool soundLoaded;
+    static bool sceneCtrlLoaded;
 
     void Awake()
     {
@@ -26,15 +26,15 @@ public class SceneCtrlLoad : MonoBehaviour
             }
             NextSceneVer2.fadeStatus = 2;
         }
-        if (!oneLoadScemeCtrl)
+        if (!sceneCtrlLoaded)
         {
             SceneManager.LoadScene("Scenes/Others/SceneCtrl", LoadSceneMode.Additive);
-            oneLoadScemeCtrl = true;
+            sceneCtrlLoaded = true;
         }
-        if (!oneLoad)
+        if (!soundLoaded)
         {
             SceneManager.LoadScene("Scenes/Others/Sound", LoadSceneMode.Additive);
-            oneLoad = true;
+            soundLoaded = true;
         }
     }
 
