@@ -15,9 +15,9 @@ public class Sound : MonoBehaviour
     public float volume = 1;
     public AudioClip[] audioClip;
     public static AudioClip[] audioClip2;
-    private static int[] old;
+    private static int[] lastSoundID;
     private static bool[] moment;
-    private static int[] momentID;
+    private static int[] momentWaitSlot;
     public static AudioSource[] audioSource;
 
     /// <summary>
@@ -37,7 +37,7 @@ public class Sound : MonoBehaviour
         {
             pitchAdd = 7;
         }
-        audioSource[slot].pitch = 1f + (0.15f * ((float)pitchAdd));
+        audioSource[slot].pitch = 1f + (0.15f * pitchAdd);
         pitchAdd++;
         // Three seconds without another call lets Update reset the climb.
         pitchCnt = 3;
@@ -56,14 +56,14 @@ public class Sound : MonoBehaviour
         {
             // Unless soon is set, asking for the clip already playing on that slot does nothing
             // rather than restarting it.
-            if (audioSource[slot].isPlaying && (old[slot] == soundID))
+            if (audioSource[slot].isPlaying && (lastSoundID[slot] == soundID))
             {
                 return;
             }
         }
         audioSource[slot].clip = audioClip2[soundID];
         audioSource[slot].Play();
-        old[slot] = soundID;
+        lastSoundID[slot] = soundID;
     }
     public static void Pitch(int soundID, int slot, float pitch)
     {
@@ -78,14 +78,14 @@ public class Sound : MonoBehaviour
         Debug.LogWarning("Stop Sound");
         audioSource[slot].Stop();
     }
-    public static void PauseMoment(int slot, int slot2)
+    public static void PauseMoment(int waitSlot, int pauseSlot)
     {
         Debug.LogWarning("PauseMoment");
-        // Remembers which slot to wait for; Update unpauses slot2 once that slot has stopped
+        // Remembers which slot to wait for; Update unpauses pauseSlot once waitSlot has stopped
         // playing.
-        momentID[slot2] = slot;
-        audioSource[slot2].Pause();
-        moment[slot2] = true;
+        momentWaitSlot[pauseSlot] = waitSlot;
+        audioSource[pauseSlot].Pause();
+        moment[pauseSlot] = true;
     }
     public static void SetVolume()
     {
@@ -113,12 +113,12 @@ public class Sound : MonoBehaviour
         print("Sound Awake");
         DontDestroyOnLoad(this);
         moment = new bool[audioClip.Length];
-        old = new int[audioClip.Length];
-        momentID = new int[audioClip.Length];
+        lastSoundID = new int[audioClip.Length];
+        momentWaitSlot = new int[audioClip.Length];
         for (int i = 0; i < audioClip.Length; i++)
         {
             // -1 matches no clip ID, so the first Play on a slot always starts.
-            old[i] = -1;
+            lastSoundID[i] = -1;
         }
         // Slot numbers follow the order of the AudioSource components on this object.
         audioSource = this.GetComponents<AudioSource>();
@@ -135,18 +135,18 @@ public class Sound : MonoBehaviour
         SetVolume();
     }
 
-    static bool switchold;
+    static bool wasCool;
     private static float coolVolumeRate = 0.8f;
     private static float coolPitchRate = 0.5f;
-    public static void AutoVolume(bool flag, bool init = false)
+    public static void AutoVolume(bool cool, bool init = false)
     {
-        // Acts only when flag changes or init is set, so calling it every frame does no extra
+        // Acts only when cool changes or init is set, so calling it every frame does no extra
         // work.
-        if ((switchold != flag) || init)
+        if ((wasCool != cool) || init)
         {
             for (int i = 0; i < audioSource.Length; i++)
             {
-                if (!flag)
+                if (!cool)
                 {
                     if (i > 1)
                     {
@@ -160,7 +160,7 @@ public class Sound : MonoBehaviour
                 }
                 else
                 {
-                    // When flag is true, all volumes drop to 80% and effect pitch halves, except
+                    // When cool is true, all volumes drop to 80% and effect pitch halves, except
                     // on slots 5 and 6; e.g. soundVol 2 gives 0.5 normally and 0.4 here.
                     if (i > 1)
                     {
@@ -181,19 +181,19 @@ public class Sound : MonoBehaviour
                 }
             }
         }
-        switchold = flag;
+        wasCool = cool;
     }
 
-    public static void SetPause(int i, bool p1)
+    public static void SetPause(int slot, bool pause)
     {
-        if (p1)
+        if (pause)
         {
             Debug.LogWarning("SetPause");
-            audioSource[i].Pause();
+            audioSource[slot].Pause();
         }
         else
         {
-            audioSource[i].UnPause();
+            audioSource[slot].UnPause();
         }
     }
     // Update is called once per frame
@@ -203,7 +203,7 @@ public class Sound : MonoBehaviour
         for (int i = 0; i < audioSource.Length; i++)
         {
             // Resumes a slot once the slot it was waiting on has finished.
-            if (moment[i] == true && audioSource[momentID[i]].isPlaying == false)
+            if (moment[i] == true && audioSource[momentWaitSlot[i]].isPlaying == false)
             {
                 moment[i] = false;
                 audioSource[i].UnPause();
