@@ -18,22 +18,22 @@ public class SpriteAnimation : MonoBehaviour
 	{
 	}
 
-	public static void Copy(GameObject p, GameObject c)
+	public static void Copy(GameObject target, GameObject source)
 	{
-		p.GetComponent<SpriteRenderer>().sprite = c.GetComponent<SpriteRenderer>().sprite;
+		target.GetComponent<SpriteRenderer>().sprite = source.GetComponent<SpriteRenderer>().sprite;
 		// Unless both objects carry this component, only the current sprite is copied.
-		if (p.GetComponent<SpriteAnimation>() == null) return;
-		if (c.GetComponent<SpriteAnimation>() == null) return;
+		if (target.GetComponent<SpriteAnimation>() == null) return;
+		if (source.GetComponent<SpriteAnimation>() == null) return;
 
-		p.GetComponent<SpriteAnimation>().sprite = new Sprite[c.GetComponent<SpriteAnimation>().sprite.Length];
-		for (int i = 0; i < c.GetComponent<SpriteAnimation>().sprite.Length; i++)
+		target.GetComponent<SpriteAnimation>().sprite = new Sprite[source.GetComponent<SpriteAnimation>().sprite.Length];
+		for (int i = 0; i < source.GetComponent<SpriteAnimation>().sprite.Length; i++)
 		{ 
-			p.GetComponent<SpriteAnimation>().sprite[i] = c.GetComponent<SpriteAnimation>().sprite[i];
+			target.GetComponent<SpriteAnimation>().sprite[i] = source.GetComponent<SpriteAnimation>().sprite[i];
 		}
-		p.GetComponent<SpriteAnimation>().animeSP = c.GetComponent<SpriteAnimation>().animeSP;
-		p.GetComponent<SpriteAnimation>().unscaledDeltaTime = c.GetComponent<SpriteAnimation>().unscaledDeltaTime;
-		p.GetComponent<SpriteAnimation>().destroy = c.GetComponent<SpriteAnimation>().destroy;
-		p.GetComponent<SpriteAnimation>().destroyTime = c.GetComponent<SpriteAnimation>().destroyTime;
+		target.GetComponent<SpriteAnimation>().animeSP = source.GetComponent<SpriteAnimation>().animeSP;
+		target.GetComponent<SpriteAnimation>().unscaledDeltaTime = source.GetComponent<SpriteAnimation>().unscaledDeltaTime;
+		target.GetComponent<SpriteAnimation>().destroy = source.GetComponent<SpriteAnimation>().destroy;
+		target.GetComponent<SpriteAnimation>().destroyTime = source.GetComponent<SpriteAnimation>().destroyTime;
 	}
 
 	public void SetSprite(Sprite [] anime)

@@ -25,25 +25,25 @@ public class SpriteCloudEndRess : MonoBehaviour {
 	// Update is called once per frame
 	private void Update ()
 	{
-		float WIDTH = GetComponent<SpriteRenderer>().bounds.size.x;
+		float width = GetComponent<SpriteRenderer>().bounds.size.x;
 		foreach (GameObject c in clouds)
 		{
 			c.transform.position += Vector3.right * sp * Time.deltaTime;
 		}
 		foreach (GameObject c in clouds)
 		{
-			if (c.transform.position.x > transform.position.x + WIDTH)
+			if (c.transform.position.x > transform.position.x + width)
 			{
 				// With width 10 and this object at x 0, the copy passing 10 moves to -10 and its
 				// partner is set to exactly 0. This keeps the two copies one width apart without
 				// drift.
-				c.transform.position = new Vector3(transform.position.x - WIDTH, c.transform.position.y, c.transform.position.z);
-                int numOppositeType = 0;
+				c.transform.position = new Vector3(transform.position.x - width, c.transform.position.y, c.transform.position.z);
+                int partner = 0;
 				if(c == clouds[0])
 				{
-					numOppositeType = 1;
+					partner = 1;
 				}
-				clouds[numOppositeType].transform.position = new Vector3(transform.position.x, c.transform.position.y, c.transform.position.z);
+				clouds[partner].transform.position = new Vector3(transform.position.x, c.transform.position.y, c.transform.position.z);
 			}
 		}
 

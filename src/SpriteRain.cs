@@ -12,7 +12,7 @@ public class SpriteRain : MonoBehaviour
     //ドロップエフェクト
     public GameObject effectDrop;
     //生成したレインのリスト
-    private List<GameObject> rains2 = new List<GameObject>();
+    private List<GameObject> rains = new List<GameObject>();
     //ドロップ生成用タイマー
     private float dropCnt;
 
@@ -25,33 +25,33 @@ public class SpriteRain : MonoBehaviour
     void Start()
     {
         //値を初期化
-        float testY = 0 ;
-        Vector3 createPos = new Vector3(this.transform.position.x, this.transform.position.y + testY, this.transform.position.z);
-        Vector3 aw = Vector3.right;
+        float offsetY = 0 ;
+        Vector3 createPos = new Vector3(this.transform.position.x, this.transform.position.y + offsetY, this.transform.position.z);
+        Vector3 rowDirection = Vector3.right;
         if (sp.x > 0)
         {
-            aw = Vector3.left;
+            rowDirection = Vector3.left;
         }
         createCnt = 0;
 
         for (var x = 0; x < 3; x++)
         {
-            GameObject rainStart = (GameObject)Instantiate(rain, createPos + aw * GetComponent<SpriteRenderer>().bounds.size.x * x, Quaternion.identity);
+            GameObject rainStart = Instantiate(rain, createPos + rowDirection * GetComponent<SpriteRenderer>().bounds.size.x * x, Quaternion.identity);
             //生成したレインを親登録
             rainStart.transform.SetParent(this.transform, true);
             //リストに登録
-            rains2.Add(rainStart);
+            rains.Add(rainStart);
 
         }
-        testY = GetComponent<SpriteRenderer>().bounds.size.y;
-        createPos = new Vector3(this.transform.position.x, this.transform.position.y + testY, this.transform.position.z);
+        offsetY = GetComponent<SpriteRenderer>().bounds.size.y;
+        createPos = new Vector3(this.transform.position.x, this.transform.position.y + offsetY, this.transform.position.z);
         for (var x = 0; x < 3; x++)
         {
-            GameObject rainStart = (GameObject)Instantiate(rain, createPos + aw * GetComponent<SpriteRenderer>().bounds.size.x * x, Quaternion.identity);
+            GameObject rainStart = Instantiate(rain, createPos + rowDirection * GetComponent<SpriteRenderer>().bounds.size.x * x, Quaternion.identity);
             //生成したレインを親登録
             rainStart.transform.SetParent(this.transform, true);
             //リストに登録
-            rains2.Add(rainStart);
+            rains.Add(rainStart);
 
         }
 
@@ -62,9 +62,9 @@ public class SpriteRain : MonoBehaviour
     void Update()
     {
 
-        float mag = 0;
+        float rainHeight = 0;
         //ここだとアフィン変換後の値になる。
-        mag = GetComponent<SpriteRenderer>().bounds.size.y ;
+        rainHeight = GetComponent<SpriteRenderer>().bounds.size.y ;
 
         //雨生成タイミング
         if (rainFlag)//雨を生成中
@@ -72,33 +72,33 @@ public class SpriteRain : MonoBehaviour
 
             bool createNew = false;
             createCnt += Time.deltaTime;
-            if (Mathf.Abs(createCnt * sp.y) > mag)
+            if (Mathf.Abs(createCnt * sp.y) > rainHeight)
             {
                 //雨を生成する
                 createNew = true;
             }
 
-            if (rains2.Count == 0)
+            if (rains.Count == 0)
             {
                 createNew = true;
             }
 
             if (createNew)
             {
-                Vector3 createPos = new Vector3(this.transform.position.x, this.transform.position.y + mag, this.transform.position.z);
-                Vector3 aw = Vector3.right;
+                Vector3 createPos = new Vector3(this.transform.position.x, this.transform.position.y + rainHeight, this.transform.position.z);
+                Vector3 rowDirection = Vector3.right;
                 if (sp.x > 0)
                 {
-                    aw = Vector3.left;
+                    rowDirection = Vector3.left;
                 }
                 createCnt = 0;
                 for (var x = 0; x < 3; x++)
                 {
-                    GameObject rainStart = (GameObject)Instantiate(rain, createPos + aw * GetComponent<SpriteRenderer>().bounds.size.x * x, Quaternion.identity);
+                    GameObject rainStart = Instantiate(rain, createPos + rowDirection * GetComponent<SpriteRenderer>().bounds.size.x * x, Quaternion.identity);
                     //生成したレインを親登録
                     rainStart.transform.SetParent(this.transform, true);
                     //リストに登録
-                    rains2.Add(rainStart);
+                    rains.Add(rainStart);
 
                 }
             }
@@ -107,29 +107,29 @@ public class SpriteRain : MonoBehaviour
         //削除するアイテムリスト
         List<int> deleters = new List<int>();
         //移動
-        Vector3 temp = sp * Time.deltaTime;
+        Vector3 move = sp * Time.deltaTime;
 
-        bool climbFlag = false;
+        bool reachedGround = false;
         //全アイテムを移動させる
-        for (var x = 0; x < rains2.Count; x++)
+        for (var x = 0; x < rains.Count; x++)
         {
-            var rainTmp = rains2[x];
-            rainTmp.transform.position += temp;
+            var rainTile = rains[x];
+            rainTile.transform.position += move;
             //一定座標を超えたらリストに追加
-            if (rainTmp.transform.position.y < this.transform.position.y - mag)
+            if (rainTile.transform.position.y < this.transform.position.y - rainHeight)
             {
                 deleters.Add(x);
             }
 
-            if (rainTmp.transform.position.y - mag / 2 < -58)//この辺
+            if (rainTile.transform.position.y - rainHeight / 2 < -58)//この辺
             {
-                climbFlag = true;
+                reachedGround = true;
             }
 
 
         }
         //水滴をドロップ
-        if (climbFlag)
+        if (reachedGround)
         {
             dropCnt += Time.deltaTime;
 
@@ -138,9 +138,9 @@ public class SpriteRain : MonoBehaviour
                 for (int i = 0; i < 8; i++)
                 {
                     var pos = new Vector3(this.transform.position.x + Random.Range(-512, 512), -68, -5);
-                    GameObject effectDropT = (GameObject)Instantiate(effectDrop, pos, Quaternion.identity);
-                    effectDropT.transform.SetParent(this.transform, true);
-                    Destroy(effectDropT, effectDropT.GetComponent<ParticleSystem>().main.duration + effectDropT.GetComponent<ParticleSystem>().main.startLifetimeMultiplier);
+                    GameObject drop = Instantiate(effectDrop, pos, Quaternion.identity);
+                    drop.transform.SetParent(this.transform, true);
+                    Destroy(drop, drop.GetComponent<ParticleSystem>().main.duration + drop.GetComponent<ParticleSystem>().main.startLifetimeMultiplier);
                 }
                 dropCnt = 0f;
             }
@@ -150,8 +150,8 @@ public class SpriteRain : MonoBehaviour
         //一定ラインを超えたらオブジェクトを消す
         for (int x = deleters.Count - 1; x >= 0; x--)
         {
-            Destroy(rains2[deleters[x]]);
-            rains2.RemoveAt(deleters[x]);
+            Destroy(rains[deleters[x]]);
+            rains.RemoveAt(deleters[x]);
 
         }
     }
