@@ -48,12 +48,10 @@ public class Message : MonoBehaviour
 		Home
 	}
 	
-	//OK
 	private void Start()
 	{
 	}
 
-	//OK
 	private void Update()
 	{
 	}

@@ -44,13 +44,12 @@ public class StringLocalize
 		{
 			return result;
 		}
-		StringLocalize.SettingLanguage[] array = this.settingLanguage;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.settingLanguage.Length; i++)
 		{
-			StringLocalize.SettingLanguage settingLanguage = array[i];
-			if (settingLanguage.systemLanguage.ToString() == "Japanese")
+			StringLocalize.SettingLanguage setting = this.settingLanguage[i];
+			if (setting.systemLanguage.ToString() == "Japanese")
 			{
-				result = settingLanguage.text;
+				result = setting.text;
 			}
 		}
 		return result;

@@ -9,13 +9,11 @@ public class StringLocalize2 : MonoBehaviour
 
 	//廃止
 
-	//OK
 	private void Start()
 	{
 		Debug.LogError("StringLocalize2は使用禁止　廃止されました " + base.name);
 	}
 
-	//OK
 	private void Update()
 	{
 	}

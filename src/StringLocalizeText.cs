@@ -7,12 +7,10 @@ public class StringLocalizeText : MonoBehaviour
 {
 	public StringLocalize text;
 
-	//OK
 	private void Start()
 	{
 	}
 
-	//OK
 	private void Update()
 	{
 	}

@@ -13,8 +13,8 @@ public class Tenmetu : MonoBehaviour
 
 	void Update()
 	{
-        int puri = (int)(flashingCnt * 9f) % 2;
-        GetComponent<SpriteRenderer>().color = new Color(puri, puri, puri, puri);
+        int lit = (int)(flashingCnt * 9f) % 2;
+        GetComponent<SpriteRenderer>().color = new Color(lit, lit, lit, lit);
 
         flashingCnt += Time.deltaTime;
 	}

@@ -27,40 +27,38 @@ public class TextLocalize : MonoBehaviour
 	//写っている文字列
 	public TextLocalize.SettingLanguage[] settingLanguage = new TextLocalize.SettingLanguage[1];
 
-	//Awake OK
 	private void Awake()
 	{
-		Text component = base.gameObject.GetComponent<Text>();
-		Twitter component2 = base.gameObject.GetComponent<Twitter>();
+		Text textComponent = base.gameObject.GetComponent<Text>();
+		Twitter twitter = base.gameObject.GetComponent<Twitter>();
 		// The outer loop runs once for each supported language name; a component is written only
 		// when the device language equals that name and an entry is tagged with it, and the last
 		// matching entry wins.
-		string[] array = this.language;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < this.language.Length; i++)
 		{
-			string b = array[i];
-			if (component)
+			string languageName = this.language[i];
+			if (textComponent)
 			{
-				if (UnityEngine.Application.systemLanguage.ToString() == b)
+				if (UnityEngine.Application.systemLanguage.ToString() == languageName)
 				{
 					foreach (TextLocalize.SettingLanguage sl in this.settingLanguage)
 					{
 						if (sl.systemLanguage.ToString() == UnityEngine.Application.systemLanguage.ToString())
 						{
-							component.text = sl.text;
+							textComponent.text = sl.text;
 						}
 					}
 				}
 			}
-			if (component2)
+			if (twitter)
 			{
-				if (UnityEngine.Application.systemLanguage.ToString() == b)
+				if (UnityEngine.Application.systemLanguage.ToString() == languageName)
 				{
 					foreach (TextLocalize.SettingLanguage sl in this.settingLanguage)
 					{
 						if (sl.systemLanguage.ToString() == UnityEngine.Application.systemLanguage.ToString())
 						{
-							component2.txt = sl.text;
+							twitter.txt = sl.text;
 						}
 					}
 				}
@@ -68,7 +66,6 @@ public class TextLocalize : MonoBehaviour
 		}
 	}
 
-	//OnEnable OK
 	private void OnEnable()
 	{
 		// OnEnable runs after Awake, so the Text value set in Awake is replaced here by the
@@ -77,7 +74,6 @@ public class TextLocalize : MonoBehaviour
 		if (component) component.text = this.text.GetText();
 	}
 
-	//Start OK
 	//Text Only
 	private void Start()
 	{
